@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using DG.Tweening;
+using Vuforia;
+using UnityEngine.UI;
+using Galbevel.Common;
+using ProtoBuf;
+using Gamelogic.Extensions;
+using LitJson;
+using UnityEngine.Networking;
+
+
+/// <summary>
+/// 点击退出的脚本
+/// </summary>
+public class ClickAndQuit : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+
+	/// <summary>
+	/// Button callback; Application.Quit has no effect in the editor.
+	/// </summary>
+	public void exitApplication(){
+		Application.Quit ();
+	}
+}

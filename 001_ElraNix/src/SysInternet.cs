@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public static class SysInternet
+{
+    public static NetworkReachability InternetReachability
+    {
+        get
+        {
+            return Application.internetReachability;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+using BestHTTP;
+using LitJson;
+using ElraNix.Data;
+
+
+public class Threads : MonoBehaviour
+{
+
+    private static Threads instance;
+
+    private Coroutine hotBannerLoad;
+
+    public Threads()
+    {
+
+    }
+
+    public static Threads Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new Threads();
+            }
+            return instance;
+        }
+    }
+
+    void Awake()
+    {
+        Debug.Log("Threads Awake!!!!!!!!!!!");
+        instance = this;
+    }
+
+    public void getIconForFurnitureIcon(FurnitureIcon _icon)
+    {
+        StartCoroutine(_icon.loadIcon());
+    }
+
+    public void loadHotBanner(HotBannerViewScrollerControl _hot)
+    {
+        if (hotBannerLoad != null)
+            StopCoroutine(hotBannerLoad);
+        hotBannerLoad = StartCoroutine(_hot.LoadData(StaticFunctionList.GethomePageRoll_url()));
+    }
+
+
+ 
+
+  
+}
