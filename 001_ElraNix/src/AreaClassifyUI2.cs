@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Galbevel.Data;
 using LitJson;
-using PelteVio.Localizer;
 using PelteVio;
 using Galbevel.UI;
 using BestHTTP;

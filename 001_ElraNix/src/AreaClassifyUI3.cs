@@ -82,7 +82,7 @@ public class AreaClassifyUI3 : MonoBehaviour
     public void OnBtnClick()
     {
         bacBtn.onClick.AddListener(()=> {
-			UIManager.Instance.getInterfaceBack((UIContainer)MainUI.instance.Area_classify_UI);
+			UIManager.Instance.getInterfaceBack(MainUI.instance.Area_classify_UI);
         });
         searchbtn.onClick.AddListener(()=>{
 			MainUI.instance.gotoSearchUI();

@@ -212,7 +212,7 @@ public class AssetBundleLoader : SingletonBehaviour<AssetBundleLoader>
         Destroy(slider);
 
         GalbevelUIManager.Instance.LoadUI("contentUI", CanvasType.normalUICanvas).SetActive(false);
-        AROOM.Framework.SendEvent("loadend", null);
+        PelteVio.PelteVio.SendEvent("loadend", null);
 
 
 

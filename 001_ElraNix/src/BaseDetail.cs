@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using UnityEngine.UI;
 using System.IO;
 

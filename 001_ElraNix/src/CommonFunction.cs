@@ -1,22 +1,14 @@
-using FairyGUI;
 using UnityEngine;
-using MrChun.HPUtils;
-using MrChun.HPGUI;
 using ElraNix.Data;
 using System;
-using ARLocation;
-using UnityEngine.XR.iOS;
-using EnhancedScrollerDemos.ExampleDemos;
-using EnhancedScrollerDemos.PullToRefresh;
-using EnhancedScrollerDemos.DynamicScroll;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
-public class CommonFunction
+public static class CommonFunction
 {
     /// <summary>
     /// Returns true only for usable text. Null, blank and whitespace-only strings, and the word
     /// "null" in any letter case after trimming, all return false.
     /// </summary>
-    public static bool CheckStringNull(string str)
+    public static bool CheckStringNull(this string str)
     {
         if (str == null)
         {

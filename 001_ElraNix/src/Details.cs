@@ -65,7 +65,7 @@ public class Details : MonoBehaviour
 
         if (ProductInfoUpdater.instance != null)
         {
-            ProductInfoUpdater.instance.refreshProductInfo(_para, gameObject, UpdateInterfaceEnum.ProductListDetails);
+            ProductInfoUpdater.instance.refreshProductInfo(_para, gameObject, UpdateInterfaceEnum.ProductDetail);
         }
     }
 

@@ -1,12 +1,9 @@
-using SimpleJSON;
 using System.Collections;
 using System.Collections.Generic;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using UnityEngine.UI;
-using LuaFramework;
-using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using EnhancedUI.EnhancedScroller;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using System;
-using PathologicalGames;
 using System.Collections.Generic;
 
 using UnityEngine.UI;

@@ -6,10 +6,8 @@ using FrameWork.Sys;
 using System.IO;
 using UnityEngine.SceneManagement;
 using FrameWork.UI;
-using ElraNix.PreUI;
 using ElraNix.UI;
 using ElraNix.Data;
-using FrameWork.Net;
 using BestHTTP;
 using ElraNix.DataNotConfuser;
 
@@ -56,7 +54,7 @@ public class LoadVR : MonoBehaviour
     /// resource download and selects 3D mode. "1000", "1002" and any other code show an error or
     /// log it, then unload the system environment.
     /// </summary>
-    IEnumerator DownAndLoadHouseDataThread(string _id)
+    public static IEnumerator DownAndLoadHouseDataThread(string _id)
     {
         UserConfig.selectHouseDetailsData = null;
         UserConfig.loadViewMode = ViewMode.No;

@@ -174,6 +174,17 @@ public partial class ModelControl5:MonoBehaviour
         }
     }
     /// <summary>
+    /// 双指滑动时，按手指横向移动的距离旋转模型
+    /// </summary>
+    /// <param name="gesture"></param>
+    private void EasyTouch_On_Swipe2Fingers(Gesture gesture)
+    {
+        if (controlOperation == Control_Operation.TwoFingerSwipe && selected_object != null)
+        {
+            selected_object_parent_transform.Rotate(0, -gesture.deltaPosition.x * rotate_ratio, 0);
+        }
+    }
+    /// <summary>
     /// 左右按钮按下时 控制模型的旋转
     /// </summary>
     private void Update()

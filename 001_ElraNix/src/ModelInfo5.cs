@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using EnhancedUI.EnhancedScroller;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
-using SWS;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

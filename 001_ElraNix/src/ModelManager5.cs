@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 /// <summary>
 /// Keeps one shown product at a time as currentModelInfo, and caches every product it built by
@@ -324,11 +323,11 @@ public class ModelManager5 : MonoBehaviour {
     }
     
     /// <summary>
-    /// Only Bundle and Picture types start a download. Any other type does nothing.
+    /// Only Furniture and Picture types start a download. Any other type does nothing.
     /// </summary>
     private void startModelInfoLoading(ModelInfo5 _info)
     {
-        if (_info.para.type == ProductPara.ParaType.Bundle)
+        if (_info.para.type == ProductPara.ParaType.Furniture)
         {
             StartCoroutine(_info.downloadBundleDirectFromInternet());
         }

@@ -1,4 +1,3 @@
-using Mojing;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;//头部需要导入所需要的类

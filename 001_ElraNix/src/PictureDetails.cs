@@ -248,7 +248,7 @@ public class PictureDetails : BaseDetail
         ARContent.currentARContentEnum = ARContentEnum.SingleRealView;
         if (ARUI.instance != null)
         {
-            ARUI.instance.gotoAR();
+            ARUI.instance.gotoAR(true);
         }
         else
         {

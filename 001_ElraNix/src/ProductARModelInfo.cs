@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 

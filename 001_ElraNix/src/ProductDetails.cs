@@ -258,7 +258,7 @@ public class ProductDetails : BaseDetail
         ARContent.currentARContentEnum = ARContentEnum.SingleRealView;
         if (ARUI.instance != null)
         {
-            ARUI.instance.gotoAR();
+            ARUI.instance.gotoAR(true);
         }
         else
         {

@@ -647,13 +647,16 @@ public partial class ProductInfoParse : MonoBehaviour
             return;
         }
 
-        // addClickNumService is declared here with a PicturePara parameter, so this call needs a
-        // ProductPara overload.
         StartCoroutine(addClickNumService(_para));
 
     }
 
     IEnumerator addClickNumService(PicturePara _para)
+    {
+        yield return null;
+    }
+
+    IEnumerator addClickNumService(ProductPara _para)
     {
         yield return null;
     }

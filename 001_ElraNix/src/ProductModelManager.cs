@@ -6,10 +6,7 @@ using DG.Tweening;
 using Vuforia;
 using UnityEngine.UI;
 using Galbevel.Common;
-using ProtoBuf;
-using Gamelogic.Extensions;
 using LitJson;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Holds the parent, size object and measure plane for product models, plus the IDs and info of the

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SRFramework;
 using UnityEngine;
 using EnhancedUI.EnhancedScroller;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
@@ -8,8 +7,6 @@ using UnityEngine.UI;
 using Vuforia;
 using PelteVio;
 using UnityEngine.EventSystems;
-using SRDebugger;
-using SimpleDebugger = SRDebugger.SimpleDebugger;
 
 /// <summary>
 /// Drives a paged product list: the first page comes from LoadData, and each later page is

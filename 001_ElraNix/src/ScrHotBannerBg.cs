@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using EnhancedUI.EnhancedScroller;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
-using PathologicalGames;
 /// <summary>
 /// Banner cell that, when its data asks for it, reloads the carousel on the same object.
 /// </summary>

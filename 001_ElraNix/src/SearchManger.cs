@@ -1,10 +1,6 @@
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
-using SRFramework;
-using SRF;
 using UnityEngine;
 using UnityEngine.UI;
-using SRDebugger;
-using SimpleDebugger = SRDebugger.SimpleDebugger;
 
 /// <summary>
 /// Switches the search screen between product and store mode and starts the first page of a search

@@ -5,10 +5,7 @@ using DG.Tweening;
 using Vuforia;
 using UnityEngine.UI;
 using Galbevel.Common;
-using ProtoBuf;
-using Gamelogic.Extensions;
 using LitJson;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Toggles the "open" and "close" clips of the Animation on this object, one per call.

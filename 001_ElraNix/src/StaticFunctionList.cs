@@ -255,6 +255,46 @@ public class StaticFunctionList : MonoBehaviour {
     }
 
     /// <summary>
+    /// 增加家具至收藏夹
+    /// </summary>
+    public static void addProductPara(ProductPara _para)
+    {
+        if (ElraNix.Data.DBManager.instance == null || _para == null)
+        {
+            return;
+        }
+        if (ElraNix.Data.DBManager.instance.HaveProductInfo(_para.product_id))
+        {
+            if (MainUI.instance != null) MainUI.instance.confirmAlreadyAddToFavoritePrevious();
+        }
+        else if (ElraNix.Data.DBManager.instance.saveProductInfo(_para))
+        {
+            if (MainUI.instance != null) MainUI.instance.confirmAddToFavorite();
+            FurnitureSuitController.staticUpdateData(_para.product_id, _para.likeNum);
+        }
+    }
+
+    /// <summary>
+    /// 增加图片至收藏夹
+    /// </summary>
+    public static void addProductPara(PicturePara _para)
+    {
+        if (ElraNix.Data.DBManager.instance == null || _para == null)
+        {
+            return;
+        }
+        if (ElraNix.Data.DBManager.instance.HavePictureInfo(_para.pictureId))
+        {
+            if (MainUI.instance != null) MainUI.instance.confirmAlreadyAddToFavoritePrevious();
+        }
+        else if (ElraNix.Data.DBManager.instance.savePictureInfo(_para))
+        {
+            if (MainUI.instance != null) MainUI.instance.confirmAddToFavorite();
+            FurnitureSuitController.staticUpdateData(_para.pictureId, _para.favorite);
+        }
+    }
+
+    /// <summary>
     /// 保存目录
     /// </summary>
     /// <returns></returns>

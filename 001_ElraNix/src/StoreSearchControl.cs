@@ -4,10 +4,7 @@ using UnityEngine;
 using EnhancedUI.EnhancedScroller;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using PelteVio;
-using SRFramework;
 using UnityEngine.EventSystems;
-using SRDebugger;
-using SimpleDebugger = SRDebugger.SimpleDebugger;
 
 /// <summary>
 /// Drives the paged store list. Unlike the product list, it has no download state, so drags during

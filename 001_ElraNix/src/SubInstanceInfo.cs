@@ -5,10 +5,7 @@ using DG.Tweening;
 using Vuforia;
 using UnityEngine.UI;
 using Galbevel.Common;
-using ProtoBuf;
-using Gamelogic.Extensions;
 using LitJson;
-using UnityEngine.Networking;
 
 
 /// <summary>

@@ -76,6 +76,14 @@ public partial class Welcome : MonoBehaviour {
     }
 
 
+    public void On_TouchDown(Gesture gesture) {
+        if (fingerId == gesture.fingerIndex) {
+            current_Offest_X = gesture.deltaPosition.x;
+            moving_Pivot_X = pivot.localPosition.x + current_Offest_X;
+            pivot.localPosition = new Vector3(moving_Pivot_X, pivot.localPosition.y, pivot.localPosition.z);
+        }
+    }
+
     /// <summary>
     /// Runs on every touch release, not only the tracked finger, so the distance is measured from
     /// the last recorded drag start.

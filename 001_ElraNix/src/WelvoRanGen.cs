@@ -2,7 +2,6 @@ using System.Text;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using ElraNix.PreUI;
 
 public class WelvoRanGen : MonoBehaviour
 {

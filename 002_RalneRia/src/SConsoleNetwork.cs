@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SPlugins.Network;
+using SPluginsNetwork;
 using System.Threading;
 
 namespace RalneRia {
@@ -90,10 +90,10 @@ namespace RalneRia {
         private Queue<AbstractPacket> _sendPacketQueue = new Queue<AbstractPacket> ();
 
         /// ポーズ中かどうか
-        private bool _isPause = false;
+        private volatile bool _isPause = false;
 
         /// 一歩進めるかどうか
-        private bool _canStep = false;
+        private volatile bool _canStep = false;
 
         /// エラーが発生したらポーズし、次の送信指令がなければ、ポーズしているか
         private bool _errorPause = false;

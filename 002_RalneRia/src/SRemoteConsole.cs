@@ -435,16 +435,16 @@ namespace RalneRia
         /// ネットワークイベントハンドリング
         /// </summary>
         /// <param name="eventType_">イベントタイプ.</param>
-		private static void _HandleOnNetworkEvent(RalneRia.NetworkEventType eventType_)
+		private static void _HandleOnNetworkEvent(SPluginsNetwork.NetworkEventType eventType_)
         {
 
             // Every kind of connection triggers the same resend. All other events are ignored.
             switch (eventType_)
             {
 
-                case NetworkEventType.CONNECT_ESTABLISHED:
-                case NetworkEventType.ACCEPT_CONNECTED:
-                case NetworkEventType.LOCAL_CONNECTED:
+                case SPluginsNetwork.NetworkEventType.CONNECTION_SUCCESS:
+                case SPluginsNetwork.NetworkEventType.ACCEPTED:
+                case SPluginsNetwork.NetworkEventType.OPEN_LOCAL:
                     if (null != _consoleNetwork)
                     {
                         // System info goes first, then every stored command, so a viewer that

@@ -7,7 +7,6 @@ using System.Data;
 using LitJson;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using ElraNix.DataNotConfuser;
-using UnityEngine.Networking;
 
 namespace ElraNix.Data
 {
@@ -40,10 +39,12 @@ namespace ElraNix.Data
         public int downloadprogress;
         //ID
         public int index;
-        //下载状态，0：未下载 1：已经下载完成 2：正在下载中 3：删除
+        //下载状态，0：未下载 1：已经下载完成 2：下载错误 3：正在下载中 5：服务器错误
         public int downState;
         //下载文件大小
         public int downloadlength;
+
+        public enum DownState { DownSuccess = 1, DownLoadError = 2 }
 
         public DB_Table_DownFileInfo()
         {
@@ -107,6 +108,7 @@ namespace ElraNix.Data
                 // records by url, with up to 200 characters of the url in the key.
                 server_public.GetConfig().EnsureTable<DB_Table_HouseData>("HouseDataTable", new string[] { "id" });
                 server_public.GetConfig().EnsureTable<DB_Table_DownFileInfo>("DownFileTable", new string[] { "url(200)" });
+                server_public.GetConfig().EnsureTable<DB_Table_ProductInfo>("ProductInfoTable", new string[] { "id" });
                 server_public.MinConfig();
                 // Grows the database file in the smallest step, keeping files small on device
                 // storage.
@@ -480,6 +482,15 @@ namespace ElraNix.Data
                 {
                     Debug.LogError("下载未完成，不能正确使用-》" + row.url + " " + row.localpath + "/" + row.filename + "  " + row.downloadprogress);
                 }
+                return row;
+            }
+            return null;
+        }
+
+        public DB_Table_ProductInfo Select_ProductInfo_WithID(int id)
+        {
+            foreach (var row in db_public.Select<DB_Table_ProductInfo>("from ProductInfoTable where id == ?", id))
+            {
                 return row;
             }
             return null;

@@ -1,11 +1,9 @@
-using SRDebugger;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using ElraNix.DataNotConfuser;
 using UnityEngine.EventSystems;
-using EasyTouch_UGUI;
 
 namespace ElraNix.Pack
 {

@@ -1,4 +1,3 @@
-using System.Collections;
 using ElraNix.Data;
 using ElraNix.DataNotConfuser;
 using UnityEngine;
@@ -53,7 +52,7 @@ namespace ElraNix.UI
             // The 3D view mode is set before the load starts, even when the id turns out to be
             // null.
             UserConfig.loadViewMode = ViewMode.D3;
-            StartCoroutine(DownAndLoadHouseDataThread(GetScanCodeId(dataText)));
+            StartCoroutine(LoadVR.DownAndLoadHouseDataThread(GetScanCodeId(dataText)));
         }
 
         /// <summary>
@@ -81,11 +80,6 @@ namespace ElraNix.UI
             {
                 return res[1];
             }
-        }
-
-        IEnumerator DownAndLoadHouseDataThread(string _id)
-        {
-            yield return null;
         }
     }
 

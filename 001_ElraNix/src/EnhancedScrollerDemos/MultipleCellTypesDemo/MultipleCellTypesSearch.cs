@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using EnhancedUI;
 using EnhancedUI.EnhancedScroller;
-using SimpleJSON;
 
 namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 {

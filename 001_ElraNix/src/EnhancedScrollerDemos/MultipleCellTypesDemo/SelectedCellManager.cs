@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SRF;
-using SRDebugger.Services;
-using SRDebugger.UI.Controls;
 using System;
-using EnhancedScroller;
 using UnityEngine.SceneManagement;
-using EnhancedScrollerDemos.MultipleCellTypesDemo.SimpleFunctions;
 using UnityEngine.UI;
 using DG.Tweening;
 using cn.sharesdk.unity3d;

@@ -7,11 +7,8 @@ using DG.Tweening;
 using Vuforia;
 using UnityEngine.UI;
 using Galbevel.Common;
-using ProtoBuf;
-using Gamelogic.Extensions;
 using System;
 using LitJson;
-using UnityEngine.Networking;
 
 namespace Galbevel.Common{
 /// <summary>

@@ -1,0 +1,4 @@
+namespace EnhancedScrollerDemos.MultipleCellTypesDemo
+{
+    public enum FavoriteUIDisplayEnum { Null, ByProduct, ByPicture }
+}

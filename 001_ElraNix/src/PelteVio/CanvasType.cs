@@ -1,0 +1,6 @@
+namespace PelteVio
+{
+    public enum CanvasType { none, normalUICanvas, tipsUICanvas }
+
+    public enum EnumUIType { }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using RalneRia;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ElraNix.Tests
+{
+    public class RemoteConsoleTests
+    {
+        static void Pump(SConsoleNetwork viewer, Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Engine.Frame();
+                SRemoteConsole.Update();
+                viewer.Update();
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void ClientSendsLogsAndCommandsToTheHost()
+        {
+            var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
+            var logs = new List<LogData>();
+            var commands = new List<string>();
+            viewer.delegateOnReceiveLog = logs.Add;
+            viewer.delegateOnReceiveRegistCommand = commands.Add;
+            viewer.StartHost(27950, 10, true);
+            string received = null;
+            SRemoteConsole.delegateOnReceiveCommand = c => received = c;
+            SRemoteConsole.StartClient("127.0.0.1", viewer.GetSocketPort());
+            SRemoteConsole.RegisterUnityDebugLogCallback();
+            SRemoteConsole.RegistCommand("reload");
+            int frame = Time.frameCount;
+            Debug.LogWarning("remote hello");
+            Pump(viewer, () => logs.Exists(l => l.logContent == "remote hello") && commands.Contains("reload"));
+            var log = logs.Find(l => l.logContent == "remote hello");
+            Assert.Equal(LogType.Warning, log.logType);
+            Assert.Equal(frame, log.frameCount);
+            Assert.Contains(nameof(ClientSendsLogsAndCommandsToTheHost), log.logStackTrace);
+            viewer.SendCommand("pause-all");
+            Pump(viewer, () => received == "pause-all");
+            SRemoteConsole.ShoutDown();
+            Assert.True(SRemoteConsole.IsShotDown());
+            viewer.End();
+        }
+
+        [Fact]
+        public void LocalModePassesThePacketsInProcess()
+        {
+            SRemoteConsole.StartLocal();
+            SRemoteConsole.RegisterUnityDebugLogCallback();
+            var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
+            var logs = new List<LogData>();
+            SystemInfoData system = null;
+            viewer.delegateOnReceiveLog = logs.Add;
+            viewer.delegateOnReceiveSystemInfo = s => system = s;
+            viewer.StartLocal();
+            Debug.Log("local hello");
+            Pump(viewer, () => logs.Exists(l => l.logContent == "local hello") && system != null);
+            Assert.Equal(SystemInfo.deviceModel, system.deviceModel);
+            SRemoteConsole.ShoutDown();
+            viewer.End();
+        }
+    }
+}
