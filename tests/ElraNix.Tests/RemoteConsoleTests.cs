@@ -67,5 +67,33 @@ namespace ElraNix.Tests
             SRemoteConsole.ShoutDown();
             viewer.End();
         }
+    
+        [Fact]
+        public void HostTakesTheNextPortAndSendsItsInformationToEachClient()
+        {
+            var busy = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 27970);
+            busy.Start();
+            SRemoteConsole.StartHost(27970);
+            SRemoteConsole.RegistCommand("reset");
+            var viewers = new List<SConsoleNetwork>();
+            var got = new List<(SystemInfoData system, ProfileInfoData profile, string command)>();
+            for (int i = 0; i < 2; i++)
+            {
+                var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
+                int n = got.Count;
+                got.Add((null, null, null));
+                viewer.delegateOnReceiveSystemInfo = s => got[n] = (s, got[n].profile, got[n].command);
+                viewer.delegateOnReceiveProfileInfo = p => got[n] = (got[n].system, p, got[n].command);
+                viewer.delegateOnReceiveRegistCommand = c => got[n] = (got[n].system, got[n].profile, c);
+                viewer.StartClient("127.0.0.1", 27971, false);
+                viewers.Add(viewer);
+                Pump(viewer, () => got[n].system != null && got[n].profile != null && got[n].command == "reset");
+            }
+            Assert.All(got, g => Assert.Equal(SystemInfo.deviceModel, g.system.deviceModel));
+            Assert.True(got[1].profile.framePerSecond > 0);
+            SRemoteConsole.ShoutDown();
+            viewers.ForEach(v => v.End());
+            busy.Stop();
+        }
     }
 }
