@@ -13,7 +13,11 @@ namespace UnityEngine
     {
         public static readonly List<string> Calls = new List<string>();
         internal readonly string m_name;
-        internal AndroidJavaObject(string name) { m_name = name; }
+        readonly string m_msg;
+        internal AndroidJavaObject(string name, string msg = null) { m_name = name; m_msg = msg; }
+
+        /// <summary>The web page's messages the shell holds until PopMsg takes them (the player's `send OBJECT receivemessage TEXT` queues TEXT).</summary>
+        public static readonly Queue<string> WebMessages = new Queue<string>();
 
         static string Format(object a)
         {
@@ -33,6 +37,8 @@ namespace UnityEngine
             var line = m_name + "." + member + (args == null ? "" : "(" + string.Join(", ", args.Select(Format)) + ")");
             lock (Calls) Calls.Add(line);
             lock (Console.Out) Console.WriteLine("[Android] " + line);
+            if (member == "PopMsg") lock (WebMessages) return WebMessages.Count == 0 ? default : (T)(object)new AndroidJavaObject(m_name + ".PopMsg()", WebMessages.Dequeue());
+            if (member == "msg" && m_msg != null) return (T)(object)m_msg;
             if (member == "runOnUiThread") foreach (var r in args.OfType<AndroidJavaRunnable>()) r();
             if (typeof(T) == typeof(AndroidJavaObject) && (args == null || member.StartsWith("get")))
                 return (T)(object)new AndroidJavaObject(m_name + "." + member + (args == null ? "" : "()"));

@@ -105,6 +105,7 @@ namespace UnityEngine
                     {
                         var p = rest.Split(new[] { ' ' }, 3);
                         var go = GameObject.Find(p[0]) ?? PlayerCommands.Resolve(p[0]) ?? throw new Exception("no object " + p[0]);
+                        if (p[1] == "receivemessage") lock (AndroidJavaObject.WebMessages) AndroidJavaObject.WebMessages.Enqueue(p.Length > 2 ? p[2] : "");
                         go.SendMessage(p[1], p.Length > 2 ? p[2] : "");
                         break;
                     }
