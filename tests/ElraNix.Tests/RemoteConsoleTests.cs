@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RalneRia;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,8 +34,11 @@ namespace ElraNix.Tests
             viewer.StartHost(27950, 10, true);
             string received = null;
             SRemoteConsole.delegateOnReceiveCommand = c => received = c;
-            SRemoteConsole.StartClient("127.0.0.1", viewer.GetSocketPort());
-            SRemoteConsole.RegisterUnityDebugLogCallback();
+            // the app's RemoteDebug starts the client and hooks Debug.Log in its Start
+            var remote = new GameObject("RemoteDebug").AddComponent<RemoteDebug>();
+            remote.hostIPAddress = "127.0.0.1";
+            remote.port = viewer.GetSocketPort();
+            Engine.Frame();
             SRemoteConsole.RegistCommand("reload");
             int frame = Time.frameCount;
             Debug.LogWarning("remote hello");
@@ -45,8 +49,35 @@ namespace ElraNix.Tests
             Assert.Contains(nameof(ClientSendsLogsAndCommandsToTheHost), log.logStackTrace);
             viewer.SendCommand("pause-all");
             Pump(viewer, () => received == "pause-all");
-            SRemoteConsole.ShoutDown();
+            Object.DestroyImmediate(remote.gameObject);
             Assert.True(SRemoteConsole.IsShotDown());
+            viewer.End();
+        }
+
+        [Fact]
+        public void PausePacketHoldsTheAppUntilReleasedOrStepped()
+        {
+            var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
+            viewer.StartHost(27990, 10, true);
+            var app = new SConsoleNetwork(SConsoleType.APPLICATION);
+            bool accepted = false;
+            viewer.delegateOnNetwokrEvent = e => accepted |= e == SPluginsNetwork.NetworkEventType.ACCEPTED;
+            app.StartClient("127.0.0.1", viewer.GetSocketPort(), false);
+            Pump(viewer, () => accepted);
+            viewer.SendPreference(new PreferencesData { profileRefreshIntervalTimeS = 2.5f, skipStackFrameCount = 3 });
+            Pump(viewer, () => { app.Update(); return app.profileRefreshIntervalTimeS == 2.5f; });
+            Assert.Equal(3u, app.skipStackFrameCount);
+            viewer.SendPause(new PauseData { isPause = true });
+            System.Threading.Thread.Sleep(200);
+            var held = System.Threading.Tasks.Task.Run(app.Update);
+            Assert.False(held.Wait(300));
+            viewer.SendPause(new PauseData { isPause = true, canStep = true });
+            Assert.True(held.Wait(2000));
+            var next = System.Threading.Tasks.Task.Run(app.Update);
+            Assert.False(next.Wait(300));
+            viewer.SendPause(new PauseData { isPause = false });
+            Assert.True(next.Wait(2000));
+            app.End();
             viewer.End();
         }
 
