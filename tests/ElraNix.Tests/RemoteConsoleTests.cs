@@ -122,6 +122,11 @@ namespace ElraNix.Tests
             }
             Assert.All(got, g => Assert.Equal(SystemInfo.deviceModel, g.system.deviceModel));
             Assert.True(got[1].profile.framePerSecond > 0);
+            var logs = new List<string>();
+            viewers.ForEach(v => v.delegateOnReceiveLog = l => { lock (logs) logs.Add(l.logContent); });
+            SRemoteConsole.RegisterUnityDebugLogCallback();
+            Debug.Log("to every client");
+            Pump(viewers[0], () => { viewers[1].Update(); return logs.FindAll(l => l == "to every client").Count == 2; });
             SRemoteConsole.ShoutDown();
             viewers.ForEach(v => v.End());
             busy.Stop();
