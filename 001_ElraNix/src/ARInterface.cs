@@ -177,6 +177,8 @@ public class ARInterface : MonoBehaviour {
         var _gameObject = PelteVio.GalbevelUIManager.Instance.LoadUI("ShareImageUI2",UIManager.Instance.m_pHorizontalCanvas.transform);
         _gameObject.SetActive(true);
 
+        // 截图保存的位置，分享界面由此读取
+        PhotoPath = Application.persistentDataPath + "/RalvoVik.png";
         StartCoroutine(ScreenshotManager.Save("RalvoVik", "Galbevel", true));
 
         //close input_size_box
@@ -199,7 +201,7 @@ public class ARInterface : MonoBehaviour {
     {
         if(instance != null)
         {
-            PelteVio.GalbevelUIManager.Instance.LoadUI("WrongCodeNotices", GameObject.Find("Horizontal_Mesaure_UI").transform);
+            PelteVio.GalbevelUIManager.Instance.LoadUI("WrongCodeNotices", GameObject.Find("Horizontal_Mesaure_UI").transform).GetComponent<WrongCodeNotices>().Show(txt, _times);
         }
     }
     

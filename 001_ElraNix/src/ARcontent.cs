@@ -33,10 +33,19 @@ public class ARContent : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// 按内容模式载入：单个产品（详情页）或多个选中的产品与壁画（收藏夹）
+    /// </summary>
     public  IEnumerator loadARContent()
     {
-        Debug.LogError("loadARContent :Removed , not work now! ");
-
+        if (currentARContentEnum == ARContentEnum.SingleRealView)
+        {
+            yield return StartCoroutine(singleRealViewLoader(SelectedCellManager.singleViewPara));
+        }
+        else if (currentARContentEnum == ARContentEnum.MultipleRealView)
+        {
+            multipleRealViewLoader();
+        }
         yield return null;
     }
 

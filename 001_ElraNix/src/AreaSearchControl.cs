@@ -38,6 +38,7 @@ public class AreaSearchControl : MonoBehaviour, IEnhancedScrollerDelegate,IBegin
 
     public   EnhancedScroller scroller;
     public EnhancedScrollerCellView cellPrefab;
+    public EnhancedScrollerCellView pictureCellViewPrefab;
     public RectTransform _content;
 
     public int cellSize;
@@ -398,9 +399,18 @@ public class AreaSearchControl : MonoBehaviour, IEnhancedScrollerDelegate,IBegin
 
     public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
     {
-        // The pooled view is cast to CellProductSearch. A prefab of another type would yield null
-        // and fail on the next line.
-        CellView cellView = scroller.GetCellView(cellPrefab) as CellProductSearch;
+        // Pictures get the picture row, everything else the product row (cellPrefab).
+        CellView cellView;
+        if (_data[dataIndex] is PictureData)
+        {
+            cellView = scroller.GetCellView(pictureCellViewPrefab) as CellPictureSearch;
+            cellView.name = "[Picture] " + (_data[dataIndex] as PictureData).para.pictureName;
+        }
+        else
+        {
+            cellView = scroller.GetCellView(cellPrefab) as CellProductSearch;
+            cellView.name = "[Product] " + (_data[dataIndex] as ProductData).para.product_name;
+        }
 
 
         // Recycled cells may come back inactive from the pool, so each one is switched on before

@@ -72,6 +72,7 @@ public class CallPhoneFunction : MonoBehaviour
 
 		calltext.text = getPhone(_phone, btn);
 		MainUI.instance.MakeSureCallUI.SetActive(true);
+		callSureBtn.onClick.RemoveAllListeners();
 		callSureBtn.onClick.AddListener(CallPhone);
 		CallCancelBtn.onClick.AddListener(delegate ()
 		{
@@ -121,6 +122,7 @@ public class CallPhoneFunction : MonoBehaviour
                 // to btn.
                 calltext.text = getMobilePhone(_mobilephone, btn);
                 MainUI.instance.MakeSureCallUI.SetActive(true);
+                callSureBtn.onClick.RemoveAllListeners();
                 callSureBtn.onClick.AddListener(CallMobilePhone);
 
                 CallCancelBtn.onClick.AddListener(delegate ()

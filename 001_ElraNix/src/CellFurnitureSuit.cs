@@ -76,6 +76,10 @@ public class CellFurnitureSuit : EnhancedScrollerDemos.MultipleCellTypesDemo.Cel
     IEnumerator loadProductImage() {
         WWW www;
         float progress;
+        // OnEnable can start this before SetData has handed the cell its set.
+        while (furnitureSuitData == null) {
+            yield return new WaitForEndOfFrame();
+        }
         if (furnitureSuitData != null) {
             progress = 0f;
             www = new WWW(furnitureSuitData.para.productIcon_url);
@@ -110,6 +114,7 @@ public class CellFurnitureSuit : EnhancedScrollerDemos.MultipleCellTypesDemo.Cel
     }
 
     public void OnPointerClick(PointerEventData eventData) {
+        WelvoRaDetail.url = StaticFunctionList.GetfunitureProduct_url() + "code=" + furnitureSuitData.para.productCode;
         UIManager.Instance.SetInterfaceForward(MainUI.instance.Welvora_Detail_UI);
 
         if (WelvoRaDetail.instance != null) {

@@ -75,24 +75,34 @@ public sealed class DownFile : MonoBehaviour
             {
                 // The entry goes into m_szDown before StreamLargeFile runs, so a Down call made in
                 // the meantime sees the url as already taken and does not queue it twice.
-                m_szDown.Add(m_szNeedDown[0]);
+                DB_Table_DownFileInfo next = m_szNeedDown[0];
+                m_szDown.Add(next);
                 try
                 {
-                    StreamLargeFile(m_szNeedDown[0]);
+                    StreamLargeFile(next);
                 }
                 catch (System.Exception err)
                 {
                     Debug.LogError(err);
                 }
-                // The entry is removed from the queue whether or not StreamLargeFile threw, so a
-                // failing entry is not retried in a loop.
-                m_szNeedDown.RemoveAt(0);
+                // The entry itself is removed from the queue (Down may have inserted another at the
+                // front meanwhile), whether or not StreamLargeFile threw, so a failing entry is not
+                // retried in a loop.
+                m_szNeedDown.Remove(next);
             }
             // Sleeping 100 ms keeps the loop from spinning while the queue is empty or all five
             // slots are busy.
             Thread.Sleep(100);
 		}
 	}
+    /// <summary>
+    /// 还有排队或下载中的文件：未开始的文件尚无长度，不计入进度
+    /// </summary>
+    public static bool IsDownloading
+    {
+        get { return m_szNeedDown.Count > 0 || m_szDown.Count > 0; }
+    }
+
     public static void Stop()
     {
         for (int i = 0; i < m_szHttpRequest.Count; i++)

@@ -8,12 +8,6 @@ public static class DownHouse {
 
 	public static void DownHouseData (HouseDetailsData2 houseDetail,bool effect = false, bool panorma=false, bool scene = true)
     {
-        // The three parameters are overwritten with fixed values, so callers always get scene and
-        // model downloads only, whatever they pass in.
-        effect = false;
-        panorma = false;
-        scene = true;
-
         if (houseDetail == null)
         {
             UnityEngine.Debug.LogError("户型详情信息空");
@@ -23,6 +17,24 @@ public static class DownHouse {
         string houseId = houseDetail.house_mes.house_id;//户型ID
 
         PathManager.CreateHouseDir(houseId);
+
+        //下载效果图（小图和大图）
+        if (effect) {
+            foreach (EffectImage img in houseDetail.house_img_effect)
+            {
+                DownFile.Down(new DB_Table_DownFileInfo(UrlManager.GetImageUrl(img.effect_img_small), PathManager.GetHouseEffectDir(houseId), GetEndString(img.effect_img_small)));
+                DownFile.Down(new DB_Table_DownFileInfo(UrlManager.GetImageUrl(img.effect_img_big), PathManager.GetHouseEffectDir(houseId), GetEndString(img.effect_img_big)));
+            }
+        }
+
+        //下载全景图（小图和大图）
+        if (panorma) {
+            foreach (PanoramaImage img in houseDetail.house_img_panorama)
+            {
+                DownFile.Down(new DB_Table_DownFileInfo(UrlManager.GetImageUrl(img.panorama_img_small), PathManager.GetHousePanormaDir(houseId), GetEndString(img.panorama_img_small)));
+                DownFile.Down(new DB_Table_DownFileInfo(UrlManager.GetImageUrl(img.panorama_img), PathManager.GetHousePanormaDir(houseId), GetEndString(img.panorama_img)));
+            }
+        }
 
         //下载模型+场景
         if (scene) {

@@ -40,8 +40,8 @@ public class HotBannerView : CellView,IPointerClickHandler
         Debug.Log("Load Data!!!");
         _data = data;
         _hotbannerdata = _data as SingleHotBannerData;
-        // Stays empty for FurnitureSuitData, so the download is still requested with an empty url.
-        string url = "";
+        // Stays null for FurnitureSuitData, so no download is requested.
+        string url = null;
         if (_hotbannerdata._data is ProductData)
         {
             cellIdentifier = (_hotbannerdata._data as ProductData).para.product_id;
@@ -87,15 +87,14 @@ public class HotBannerView : CellView,IPointerClickHandler
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (_hotbannerdata._data is ProductData)
         {
-            UIManager.Instance.SetInterfaceForward(MainUI.instance.Product_Detail_UI, false);
             if (ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productScan] == null)
             {
                 Debug.Log("ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productScan] not exist!");
             }
             if (_hotbannerdata._data is ProductData)
             {
+                UIManager.Instance.SetInterfaceForward(MainUI.instance.Product_Detail_UI, false);
                ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productScan].Init((_hotbannerdata._data as ProductData).para);
                 Debug.Log("跳转到家具详情");
             }

@@ -641,12 +641,15 @@ public class JsonParse : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads products from a fixed local text file rather than from the given address, and collects
-    /// plain ProductPara values instead of list entries. No scroller is refreshed.
+    /// Fetches products from the address and collects plain ProductPara values instead of list
+    /// entries. No scroller is refreshed.
     /// </summary>
     public static IEnumerator GetProductParaFromUrl(List<ProductPara> _product_List, string _url)
     {
-        JsonData data = JsonMapper.ToObject(File.ReadAllText(@"F:\Galbevel_V1.3\Assets\TextFile2.txt").Trim());
+        WWW ww = new WWW(_url);
+        yield return ww;
+        if (ww.error != null || ww.text.Trim() == "null") yield break;
+        JsonData data = JsonMapper.ToObject(ww.text.Trim());
         if (int.Parse(StaticFunctionList.getJsonData(data, "message")) > 0)
         {
             if ((data["code"]).ToString().Equals("0") || (data["code"]).ToString().Equals("1"))

@@ -92,6 +92,7 @@ public class LoadVR : MonoBehaviour
 
                         //存储数据库
                         DBManager.instance.UpdateHouseData(new DB_Table_HouseData() { id = data.data.house_mes.house_id, jsondata = LitJson.JsonMapper.ToJson(data.data) });
+                        DBManager.instance.Update_BrowseHouseDataTime(data.data.house_mes.house_id);//记录浏览历史
 
                         // 下载资源
                         DownHouse.DownHouseData(data.data, false, false,true);
@@ -258,6 +259,7 @@ public class LoadVR : MonoBehaviour
         UIMaskDialog.instance.Hide();
         UILoadingDialog.instance.Hide();
         Debug.LogError("已经取消下载");
+        StopAllCoroutines();
         if (sceneBundle != null) sceneBundle.Unload(true);
         SceneManager.LoadScene("start");
     }

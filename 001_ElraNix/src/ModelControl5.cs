@@ -374,6 +374,8 @@ public partial class ModelControl5:MonoBehaviour
                 setSelectObjectHightlight(true);
                 //显示左右旋转按钮的UI
                 controlRotateUi.SetActive(true);
+                //有尺寸的物体显示测量按钮
+                showMearsureBtn();
                 // A new selection starts with both buttons usable and neither marked as pressed,
                 // so a press left over from the previous model does not carry over.
                 right_Btn_EventTrigger.enabled = true;

@@ -122,8 +122,8 @@ public class ModelInfo5
                 modelname = "product_id" + _para.product_id;
             }
             version = 1;
-            width = _para.product_width;
-            length = _para.product_length;
+            width = _para.product_width * 10;
+            length = _para.product_length * 10;
             parent_object = new GameObject();
             parent_object.name = modelname;
 
@@ -164,8 +164,8 @@ public class ModelInfo5
                 modelname = "product_id" + _para.product_id;
             }
             version = 1;
-            width = _para.product_width;
-            length = _para.product_length;
+            width = _para.product_width * 10;
+            length = _para.product_length * 10;
             parent_object = new GameObject();
             parent_object.name = modelname;
 
@@ -522,6 +522,8 @@ public class ModelInfo5
                 error_info = www.error;
                 downloadState = DownloadState.DownloadWithError;
                 www = null;
+                // 下载失败时取消登记，重新载入时再次下载而不是等待自己
+                ModelManager5.instance.model_name_modelinfo_dict.Remove(para.unique_model_name);
             }
             else
             {
@@ -538,6 +540,7 @@ public class ModelInfo5
                     error_info = "Can not find the specific model";
                     downloadState = DownloadState.DownloadWithError;
                     www = null;
+                    ModelManager5.instance.model_name_modelinfo_dict.Remove(para.unique_model_name);
                 }
                 else
                 {

@@ -71,8 +71,8 @@ public partial class ProductInfoParse : MonoBehaviour
     }
 
     /// <summary>
-    /// Only builds the request URL and shows the busy note; it starts no request, so parseState
-    /// stays Parsing until another path changes it.
+    /// Builds the product request for the typed code, shows the busy note and sends it as the
+    /// scanned product links are sent.
     /// </summary>
     public void ProductInfoParseFromCode(string _code)
     {
@@ -83,6 +83,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
         // Needs MainUI.instance to exist; unlike the URL path there is no null check here.
         MainUI.instance.setNoteNews(true, "正在处理中......");
+        StartCoroutine(getProductInfoAndDisplayWithProductDetailsUI(webUrl));
     }
 
     void Awake()
@@ -620,6 +621,39 @@ public partial class ProductInfoParse : MonoBehaviour
         }
     }
 
+    IEnumerator setFavoriteState(ProductPara _para)
+    {
+        yield return StartCoroutine(changeFavoriteState(_para.product_id, 1, num => { _para.likeNum = num; ElraNix.Data.DBManager.updateProductPara(_para); }));
+    }
+
+    IEnumerator removeFavoriteState(ProductPara _para)
+    {
+        yield return StartCoroutine(changeFavoriteState(_para.product_id, 0, num => _para.likeNum = num));
+    }
+
+    IEnumerator setPictureFavoriteState(PicturePara _para)
+    {
+        yield return StartCoroutine(changeFavoriteState(_para.pictureId, 1, num => { _para.favorite = num; ElraNix.Data.DBManager.instance.updatePictureInfo(_para); }));
+    }
+
+    /// <summary>
+    /// 告诉服务器本设备收藏(1)或取消收藏(0)，服务器回复该商品的收藏数
+    /// </summary>
+    IEnumerator changeFavoriteState(string _code, int _favorite, Action<int> _on_favorite_num)
+    {
+        WWW www = new WWW(StaticFunctionList.getFavoriteChangeBaseUrl() + "code=" + _code + "&favorite=" + _favorite + "&userCode=" + StaticFunctionList.getDeviceUniqueId());
+        yield return www;
+        if(www.error == null)
+        {
+            JsonData json = JsonMapper.ToObject(www.text);
+            if(getJsonData(json, "code") == "0")
+            {
+                _on_favorite_num(int.Parse(getJsonData(json["data"], "favorite")));
+            }
+        }
+        www.Dispose();
+    }
+
     /// <summary>
     /// Counts a click at most once per interval for each product. Recorded session times are
     /// checked first; otherwise the stored last visit time is used.
@@ -658,7 +692,10 @@ public partial class ProductInfoParse : MonoBehaviour
 
     IEnumerator addClickNumService(ProductPara _para)
     {
-        yield return null;
+        click_product_dict[_para.product_id] = DateTime.Now;
+        WWW www = new WWW(StaticFunctionList.getClickUrl() + "code=" + _para.product_id);
+        yield return www;
+        www.Dispose();
     }
 
 

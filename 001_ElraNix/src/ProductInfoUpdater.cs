@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
 using iBoxDB.LocalServer;
 using lanravan;
+using LitJson;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 
 /// <summary>
@@ -57,6 +59,28 @@ public partial class ProductInfoUpdater : MonoBehaviour
         // ProductPara argument.
         StartCoroutine("refreshProductInfoThread", _para);
 
+    }
+
+    /// <summary>
+    /// 取商品的最新收藏数与状态，更新收藏数据库与界面
+    /// </summary>
+    IEnumerator refreshProductInfoThread(ProductPara _para)
+    {
+        WWW www = new WWW(StaticFunctionList.getBaseProductInfoJsonURL() + "code=" + _para.product_id);
+        yield return www;
+        if (www.error == null)
+        {
+            JsonData json = JsonMapper.ToObject(www.text);
+            if (json != null && ProductInfoParse.getJsonData(json, "code") == "0")
+            {
+                _para.likeNum = int.Parse(ProductInfoParse.getJsonData(json["data"], "favorite"));
+                _para.status = ProductInfoParse.getJsonData(json["data"], "status");
+                _para.pre_refresh_time = DateTime.Now;
+                ElraNix.Data.DBManager.updateProductPara(_para);
+                refreshDataToInterface(_para);
+            }
+        }
+        www.Dispose();
     }
 
     public void refreshDataToInterface(ProductPara _para)

@@ -14,16 +14,8 @@ public class ProductModel : MonoBehaviour
         public string modelGlobalID;
         public string productname;
         public string key;
-        public string targetId;
         public Vector3 modelParentLocalPostion;
         public Quaternion modelParentLocalRotation;
         public Vector3 modelParentLocalScale;
-        public Vector3 modelParentLocalPositionOffset;
-        public Quaternion modelParentLocalRotationOffset;
-        public Vector3 modelParentLocalScaleOffset;
-        public bool hasDesignAsset;
-        public Vector3 modelLocalPositionOffset;
-        public Quaternion modelLocalRotationOffset;
-        public Vector3 modelLocalScaleOffset;
     }
 }

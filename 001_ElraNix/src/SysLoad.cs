@@ -104,6 +104,9 @@ public class SysLoad : MonoBehaviour
 
     IEnumerator UnloadWithNoFileExistThread()
     {
+        //文件丢失，立即停止显示进度，不再载入场景
+        if (m_loadProgressRoutine != null)
+            StopCoroutine(m_loadProgressRoutine);
         UILoadingDialog.instance.Show("Oops,文件丢失！");
         yield return new WaitForSeconds(1);
         UnLoad();
@@ -116,7 +119,26 @@ public class SysLoad : MonoBehaviour
     {
         Debug.LogError("下载完成 开始载入场景");
         UILoadingDialog.instance.HideUIOnDownLoaded();//在等待过程里
-        SysSceneManager.instance.Load3DWorld();
+        //载入后清除加载视角，下次加载等待新的选择
+        ElraNix.DataNotConfuser.UserConfig.loadViewMode = ElraNix.DataNotConfuser.ViewMode.No;
+        if (ElraNix.DataNotConfuser.UserConfig.curViewMode == ElraNix.DataNotConfuser.ViewMode.D3)
+            SysSceneManager.instance.Load3DWorld();
+        else
+            SysSceneManager.GotoScene_Effect();
+    }
+
+    /// <summary>
+    /// 按加载视角取下载进度：3D为场景和模型，效果图、全景图为各自的图片
+    /// </summary>
+    private bool GetDownloadProgress(out int progress, out int needDownLength)
+    {
+        var house = ElraNix.DataNotConfuser.UserConfig.selectHouseDetailsData;
+        progress = needDownLength = 0;
+        if (ElraNix.DataNotConfuser.UserConfig.loadViewMode == ElraNix.DataNotConfuser.ViewMode.Effect)
+            return ElraNix.Data.DBManager.instance.GetDownloadProgress_Effect(house, ref progress, ref needDownLength);
+        if (ElraNix.DataNotConfuser.UserConfig.loadViewMode == ElraNix.DataNotConfuser.ViewMode.Panorama)
+            return ElraNix.Data.DBManager.instance.GetDownloadProgress_Panorama(house, ref progress, ref needDownLength);
+        return ElraNix.Data.DBManager.instance.GetDownloadProgress_HouseScene(house, out progress, out needDownLength);
     }
 
     private void SetProgress(float progress)
@@ -137,8 +159,7 @@ public class SysLoad : MonoBehaviour
                 int needDownLength = 0;
                 bool isHaveScene = false;
                 Debug.Log("### Show Load Progress 222222222: " + Time.frameCount);
-                isHaveScene = ElraNix.Data.DBManager.instance.GetDownloadProgress_HouseScene
-                    (ElraNix.DataNotConfuser.UserConfig.selectHouseDetailsData, out progress, out needDownLength);
+                isHaveScene = GetDownloadProgress(out progress, out needDownLength);
                 Debug.Log("### SysLoad.ShowLoadProgress progress: " + progress +
                     ",needDownLength: " + needDownLength);
                 Debug.Log("### UserConfig: bundle " + ElraNix.DataNotConfuser.UserConfig.selectHouseDetailsData.house_mes.asset_android);
@@ -158,10 +179,9 @@ public class SysLoad : MonoBehaviour
                     {
                         SetProgress((float)progress / (float)needDownLength);
                     }
-                    ElraNix.Data.DBManager.instance.GetDownloadProgress_HouseScene
-                        (ElraNix.DataNotConfuser.UserConfig.selectHouseDetailsData, out progress, out needDownLength);
+                    GetDownloadProgress(out progress, out needDownLength);
                     yield return new WaitForFixedUpdate();
-                } while (progress < needDownLength || needDownLength == 0);
+                } while (progress < needDownLength || needDownLength == 0 || DownFile.IsDownloading);
                 UILoadingDialog.instance.Show("下载完成,准备加载...");
                 if (LoadOK != null)
                 {

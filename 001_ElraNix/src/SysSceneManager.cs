@@ -245,43 +245,37 @@ public class SysSceneManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator LoadModel(GameObject partent)
     {
-        //根据3DEnviSenceDB根节点创造载物
+        //根据户型的设计方案创造载物
+        var houseDesign = UserConfig.selectHouseDetailsData.house_mes.GetHouseDesign();
+        if (ReferenceEquals(houseDesign, null))
+            yield break;
 
-        foreach (var item in UserConfig.envData.designContent.productdataList)
+        foreach (var item in houseDesign.productinstancelist)
         {
             GameObject produceRoot = new GameObject();
             produceRoot.transform.SetParent(partent.transform);
-            produceRoot.transform.localPosition = GalbevelMath.ConvertArrayToVector3(item.originposition);
-            produceRoot.transform.localRotation = GalbevelMath.ConvertArrayToQuaternion(item.originrotation);
-            produceRoot.transform.localScale = GalbevelMath.ConvertArrayToVector3(item.originscale);
 
-            produceRoot.name = item.number;
-            foreach (var item2 in item.productinstancelist)
+            produceRoot.name = item.productid;
+            foreach (var item2 in item.objinstance)
             {
                 #region 通过bundle加载
                 GameObject prefab = null;
-                DB_Table_DownFileInfo downFileConfig = DBManager.instance.Select_DownFile_WithModeName(item.number + ".assetBundle");
-                DB_Table_ProductInfo productConfig = DBManager.instance.Select_ProductInfo_WithID(Convert.ToInt32(item.number));
-                string assetname = Path.GetFileNameWithoutExtension(item.productname);
+                string assetname = Path.GetFileNameWithoutExtension(item.modelname);
 
-                yield return StartCoroutine(GetInstanceProduct_WithName(assetname + ".assetBundle", prefab));
+                yield return StartCoroutine(GetInstanceProduct_WithName(assetname, product => prefab = product));
 
-                if (productConfig == null)
-                {
-                    Debug.LogError("单品未配置对应分类->" + assetname);
-                }
                 if (prefab == null)
                 {
                     continue;
                 }
                 #endregion
 
-                GameObject productOne = GameObject.Instantiate(prefab);
+                GameObject productOne = prefab;
                 productOne.transform.name = assetname;
                 productOne.transform.SetParent(produceRoot.transform);
-                productOne.transform.localPosition = GalbevelMath.ConvertArrayToVector3(item2.originposition);
-                productOne.transform.localRotation = GalbevelMath.ConvertArrayToQuaternion(item2.originrotation);
-                productOne.transform.localScale = GalbevelMath.ConvertArrayToVector3(item2.originscale);
+                productOne.transform.localPosition = GalbevelMath.ConvertArrayToVector3(item2.position);
+                productOne.transform.localRotation = GalbevelMath.ConvertArrayToQuaternion(item2.rotation);
+                productOne.transform.localScale = GalbevelMath.ConvertArrayToVector3(item2.scale);
 
                 #region 初始化单品数据
                 // 初始化模型信息
@@ -299,32 +293,14 @@ public class SysSceneManager : MonoBehaviour
                 }
 
                 // 模型全局ID
-                productModelInfo.modelGlobalID = item2.modelglobalid;
-                productModelInfo.productname = item.productname;
+                productModelInfo.modelGlobalID = item2.name;
+                productModelInfo.productname = item.modelname;
 
                 // 3D单品层共同信息
-                productModelInfo.key = item.number;
-                productModelInfo.targetId = item2.targetid;
+                productModelInfo.key = item.productid;
                 productModelInfo.modelParentLocalPostion = productOne.transform.localPosition;
                 productModelInfo.modelParentLocalRotation = productOne.transform.localRotation;
                 productModelInfo.modelParentLocalScale = productOne.transform.localScale;
-
-                // 3D场景层共同资信息
-                if (item.productcategory == ProductCategoryEnum.HardDecoration)   // 硬装产品不保存3D场景信息
-                {
-                    productModelInfo.modelParentLocalScaleOffset = GalbevelMath.ConvertArrayToVector3(item2.scale);
-                    productModelInfo.modelParentLocalPositionOffset = GalbevelMath.ConvertArrayToVector3(item2.position);
-                    productModelInfo.modelParentLocalRotationOffset = GalbevelMath.ConvertArrayToQuaternion(item2.rotation);
-                }
-
-                // 3D产品层专有信息
-                if (item.productcategory != ProductCategoryEnum.HardDecoration)   // 硬装产品不保存3D场景信息
-                {
-                    productModelInfo.hasDesignAsset = false;
-                    productModelInfo.modelLocalPositionOffset = GalbevelMath.ConvertArrayToVector3(item2.position);
-                    productModelInfo.modelLocalRotationOffset = GalbevelMath.ConvertArrayToQuaternion(item2.rotation);
-                    productModelInfo.modelLocalScaleOffset = GalbevelMath.ConvertArrayToVector3(item2.scale);
-                }
                 #endregion
             }
         }
@@ -335,14 +311,13 @@ public class SysSceneManager : MonoBehaviour
     /// 得到3D实例
     /// </summary>
     /// <param name="name"></param>
-    /// <param name="productObj"></param>
-    IEnumerator GetInstanceProduct_WithName(string name, GameObject productObj)
+    /// <param name="productObj">取得实例后回调</param>
+    IEnumerator GetInstanceProduct_WithName(string name, Action<GameObject> productObj)
     {
         var downInfor = DBManager.instance.Select_DownFile_WithModeName(name + ".assetBundle");
         if (ReferenceEquals(downInfor, null))
         {
             Debug.LogError("数据库未找到对应的模型->> " + name);
-            productObj = null;
             yield break;
         }
 
@@ -364,7 +339,7 @@ public class SysSceneManager : MonoBehaviour
         }
         else
         {
-            productObj = (GameObject.Instantiate(request.asset as GameObject));
+            productObj(GameObject.Instantiate(request.asset as GameObject));
 
             bundle.Unload(false);
             www.Dispose();

@@ -18,6 +18,10 @@ public class UI3DViewManager:MonoBehaviour {
     }
 
     private void InitUIListBtn() {
+        //收藏按钮状态，效果图与全景图按钮在有图时显示
+        m_pCollection.isOn = UserConfig.selectHouseDetailsData.if_collect == "1";
+        m_pEffect.SetActive(UserConfig.selectHouseDetailsData.house_img_effect != null && UserConfig.selectHouseDetailsData.house_img_effect.Count > 0);
+        m_pPanorama.SetActive(UserConfig.selectHouseDetailsData.house_img_panorama != null && UserConfig.selectHouseDetailsData.house_img_panorama.Count > 0);
     }
 
     /// <summary>

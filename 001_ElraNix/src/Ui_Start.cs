@@ -91,6 +91,7 @@ public class Ui_Start : MonoBehaviour
             Invoke("Feedback_Btnback", 0.5f);
         });
         submit_btn.onClick.AddListener(SubmitFuction);
+        url = StaticFunctionList.getFeedbackURL();
         // This must be set before ShowSelectIndex, which loops up to it.
         goBg_Length = goBg.Length;
         ShowSelectIndex();

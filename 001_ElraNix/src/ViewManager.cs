@@ -81,6 +81,7 @@ public class ViewManager : MonoBehaviour {
     public void Click_Back_Button() {
         // 去首页
         SysSceneManager.GoToStartScene();
+        Recover();
     }
 
     public void Click_Panorama_Button() {

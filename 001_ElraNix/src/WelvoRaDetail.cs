@@ -34,20 +34,21 @@ public class WelvoRaDetail : MonoBehaviour
 
     void OnEnable()
     {
-        // Lists are replaced on every enable, but box objects already under content are not
-        // destroyed, so they pile up across visits.
+        // Lists are replaced on every enable, and the boxes of the previous visit go with them.
+        foreach (Transform box in content) Destroy(box.gameObject);
         singleBoxList = new List<GameObject>();
         oneFlag = false;
         product_List = new List<ProductPara>();
         clearThisInterface();
-        // Passes null as url; the static url field and the parameter name are not used.
-        StartCoroutine(LoadProductPara(null));
+        // url is the opened suite's product list, set by the suite cell before it opens this page.
+        StartCoroutine(LoadProductPara(url));
+    }
+    void Awake()
+    {
+        instance = this;
     }
     void Start()
     {
-        // instance is set in Start, so it is unset before this object first starts; OnEnable runs
-        // before Start.
-        instance = this;
         addFavorityBtn.onClick.AddListener(() => {
             // The cached product is added once and then cleared, so a second tap passes null.
             StaticFunctionList.addProductPara(cacheProductPara);

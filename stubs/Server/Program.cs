@@ -387,10 +387,10 @@ namespace StubServer
 
         IResult Feedback(P p)
         {
-            string msg = G(p, "msg");
+            string msg = G(p, "msg", "Suggestion");   // Ui_Start posts Email_Address and Suggestion
             if (msg == "") return Results.Json(new { code = "1", message = "msg required" }, Out, statusCode: 400);
             feedback.Add(msg);
-            Console.WriteLine($"[feedback #{feedback.Count}] type={G(p, "type")} contact={G(p, "contact")} device={G(p, "userCode")}: {msg}");
+            Console.WriteLine($"[feedback #{feedback.Count}] type={G(p, "type")} contact={G(p, "contact", "Email_Address")} device={G(p, "userCode")}: {msg}");
             return J(new { code = "0", message = "ok", data = new { id = feedback.Count.ToString() } });
         }
 

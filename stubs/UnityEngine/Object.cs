@@ -16,7 +16,9 @@ namespace UnityEngine
         internal bool m_destroyed;
         string m_name = "";
         public virtual string name { get { return m_name; } set { m_name = value; } }
-        public HideFlags hideFlags { get; set; }
+        HideFlags m_hideFlags;
+        /// <summary>An object with DontSave is not destroyed when a new scene loads, as in Unity.</summary>
+        public HideFlags hideFlags { get { return m_hideFlags; } set { m_hideFlags = value; if ((value & HideFlags.DontSave) == HideFlags.DontSave) DontDestroyOnLoad(this); } }
 
         public int GetInstanceID() { return m_id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }

@@ -111,9 +111,29 @@ namespace UnityEngine
                     }
                 case "wait":
                     {
-                        float end = Time.realtimeSinceStartup + float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
-                        while (Time.realtimeSinceStartup < end && !Application.isQuitting) Engine.Frame();
+                        // the person waits: the phone's own threads (a download queue) get that time too
+                        float start = Time.realtimeSinceStartup, end = start + float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+                        var clock = System.Diagnostics.Stopwatch.StartNew();
+                        while (Time.realtimeSinceStartup < end && !Application.isQuitting)
+                        {
+                            Engine.Frame();
+                            int ahead = (int)((Time.realtimeSinceStartup - start - clock.Elapsed.TotalSeconds) * 1000);
+                            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+                        }
                         return;
+                    }
+                case "press":
+                    {
+                        // a long press: pointer down, held for SECONDS, then up (and the click a release makes)
+                        var (path, seconds) = SplitPath(rest);
+                        var go = Find(path);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = go };
+                        foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+                        float end = Time.realtimeSinceStartup + float.Parse(seconds, System.Globalization.CultureInfo.InvariantCulture);
+                        while (Time.realtimeSinceStartup < end && !Application.isQuitting) Engine.Frame();
+                        foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+                        foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+                        break;
                     }
                 case "scene": SceneManager.LoadScene(rest); break;
                 case "dump": Console.Write(Dump(rest == "" ? null : Find(rest))); return;

@@ -88,6 +88,8 @@ namespace UnityEngine
                 if (WebRequests.IsFile(url)) m_bytes = File.ReadAllBytes(WebRequests.FilePath(url));
                 else
                 {
+                    // the phone with no connection (ELRANIX_NETWORK=none) gets no answer
+                    if (Application.internetReachability == NetworkReachability.NotReachable) throw new HttpRequestException("no connection");
                     var req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, url);
                     if (post != null)
                     {

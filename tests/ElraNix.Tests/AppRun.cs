@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
@@ -9,10 +10,9 @@ namespace ElraNix.Tests
     /// <summary>Runs the app as run.sh does: the server replacement behind http_proxy, a fresh data folder, typed commands.</summary>
     public static class AppRun
     {
-        static readonly string Root = FindRoot();
+        public static readonly string Root = FindRoot();
         static readonly string Config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
-        static Process s_server;
-        static int s_port;
+        static readonly Dictionary<string, int> s_ports = new Dictionary<string, int>();
 
         static string FindRoot()
         {
@@ -23,38 +23,40 @@ namespace ElraNix.Tests
 
         public static string ServerLog { get; private set; } = "";
 
-        static int Server()
+        /// <summary>The server replacement for a data file (its own data.json when null), started once.</summary>
+        static int Server(string serverData)
         {
             lock (Root)
             {
-                if (s_server != null) return s_port;
+                if (s_ports.TryGetValue(serverData ?? "", out var port)) return port;
                 var l = new TcpListener(System.Net.IPAddress.Loopback, 0);
                 l.Start();
-                s_port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+                port = s_ports[serverData ?? ""] = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
                 l.Stop();
-                var psi = new ProcessStartInfo("dotnet", $"{Path.Combine(Root, "stubs/Server/bin", Config, "net10.0/Server.dll")} --urls http://127.0.0.1:{s_port}")
+                var psi = new ProcessStartInfo("dotnet", $"{Path.Combine(Root, "stubs/Server/bin", Config, "net10.0/Server.dll")} --urls http://127.0.0.1:{port}")
                 { RedirectStandardOutput = true, RedirectStandardError = true };
-                s_server = Process.Start(psi);
-                s_server.OutputDataReceived += (s, e) => { lock (Root) ServerLog += e.Data + "\n"; };
-                s_server.BeginOutputReadLine();
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => s_server.Kill();
+                if (serverData != null) psi.Environment["SERVER_DATA"] = serverData;
+                var server = Process.Start(psi);
+                server.OutputDataReceived += (s, e) => { lock (Root) ServerLog += e.Data + "\n"; };
+                server.BeginOutputReadLine();
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
                 for (int i = 0; i < 100; i++)
                 {
-                    try { new TcpClient("127.0.0.1", s_port).Dispose(); break; } catch (SocketException) { Thread.Sleep(100); }
+                    try { new TcpClient("127.0.0.1", port).Dispose(); break; } catch (SocketException) { Thread.Sleep(100); }
                 }
-                return s_port;
+                return port;
             }
         }
 
         /// <summary>Runs the app with the commands given, one a line; returns what it printed.</summary>
-        public static string Run(string commands, string data = null, string scene = null, string network = null)
+        public static string Run(string commands, string data = null, string scene = null, string network = null, string serverData = null)
         {
             data ??= Directory.CreateTempSubdirectory("elranix").FullName;
             var script = Path.Combine(data, "commands.txt");
             File.WriteAllText(script, commands);
             var psi = new ProcessStartInfo("dotnet", $"{Path.Combine(Root, "bin", Config, "net10.0/ElraNix.dll")} --script {script}" + (scene == null ? "" : " --scene " + scene))
             { RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = data };
-            psi.Environment["http_proxy"] = "http://127.0.0.1:" + Server();
+            psi.Environment["http_proxy"] = "http://127.0.0.1:" + Server(serverData);
             psi.Environment["no_proxy"] = "";
             psi.Environment["ELRANIX_DATA"] = data;
             if (network != null) psi.Environment["ELRANIX_NETWORK"] = network;

@@ -127,6 +127,8 @@ namespace BestHTTP
             connect.CancelAfter(ConnectTimeout);
             try
             {
+                // the phone with no connection (ELRANIX_NETWORK=none) gets no answer
+                if (Application.internetReachability == NetworkReachability.NotReachable) throw new HttpRequestException("no connection");
                 var message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), Uri);
                 if (m_fields.Count > 0) message.Content = new FormUrlEncodedContent(m_fields);
                 if (m_rangeFrom.HasValue) message.Headers.Range = new RangeHeaderValue(m_rangeFrom.Value, null);

@@ -1,6 +1,7 @@
 // Stand-in for EasyTouch (static gesture events and the ETC joystick input); not EasyTouch's code. The host player
 // raises the gestures: swipe, tap, doubletap and drag commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -127,7 +128,9 @@ public static class EasyTouch
             var pos = start + delta * ((float)i / Steps);
             data.delta = delta / Steps;
             data.position = pos;
-            On_TouchDown?.Invoke(At(target, pos));
+            var step = At(target, pos);
+            step.deltaPosition = delta / Steps;
+            On_TouchDown?.Invoke(step);
             if (!ui) On_Drag?.Invoke(Picked(target, pos));
             if (handler != null) foreach (var h in handler.GetComponents<IDragHandler>()) h.OnDrag(data);
         }
@@ -163,8 +166,15 @@ public static class EasyTouch
     static GameObject Find(string path) { return PlayerCommands.Resolve(path) ?? throw new ArgumentException("no object " + path); }
 }
 
-/// <summary>The on-screen joysticks: nobody touches them, so every axis reads 0.</summary>
+/// <summary>The on-screen joysticks: each axis reads what the player set with `joystick AXIS VALUE` (0 until then).</summary>
 public class ETCInput : MonoBehaviour
 {
-    public static float GetAxisSpeed(string axisName) { return 0f; }
+    static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+    public static float GetAxisSpeed(string axisName) { return s_axes.TryGetValue(axisName, out var value) ? value : 0f; }
+
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void RegisterCommand()
+    {
+        PlayerCommands.Handlers["joystick"] = a => { s_axes[a[0]] = float.Parse(a[1], CultureInfo.InvariantCulture); return true; };
+    }
 }

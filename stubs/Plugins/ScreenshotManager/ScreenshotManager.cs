@@ -1,5 +1,6 @@
 // Stand-in for the Screenshot Manager plug-in (saves a screen capture to the phone's photo album): plain, nothing is drawn
-// so nothing is captured; the save is logged and the finished event raised; not the plug-in's code.
+// so the capture is a blank picture, saved as persistentDataPath/FILENAME.png; the save is logged and the finished
+// event raised; not the plug-in's code.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -14,6 +15,7 @@ public static class ScreenshotManager
         bool hidden = canvasToHide != null && canvasToHide.enabled;
         if (hidden) canvasToHide.enabled = false;
         yield return new WaitForEndOfFrame();
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, fileName + ".png"), new Texture2D(8, 8).EncodeToPNG());
         Debug.Log("ScreenshotManager saved " + fileName + " to album " + albumName);
         if (hidden && canvasToHide) canvasToHide.enabled = true;
         if (callback) ScreenshotFinishedSaving?.Invoke();

@@ -1,5 +1,5 @@
-// Stand-in for ShareSDK (sharing to WeChat, QQ and Weibo): logs each share and reports success through the callback on
-// the next frame, as the service's answer comes back; not ShareSDK's code.
+// Stand-in for ShareSDK (sharing to WeChat, QQ and Weibo): logs each share and reports success (failure with no
+// connection) through the callback on the next frame, as the service's answer comes back; not ShareSDK's code.
 using System.Collections;
 using UnityEngine;
 
@@ -26,7 +26,10 @@ namespace cn.sharesdk.unity3d
             answer = () =>
             {
                 Engine.FrameStarted -= answer;
-                resultHandler?.Invoke(ResponseState.Success, type, content, null, true);
+                // with no connection (ELRANIX_NETWORK=none) the share fails, as the service does
+                if (Application.internetReachability == NetworkReachability.NotReachable)
+                    resultHandler?.Invoke(ResponseState.Fail, type, null, new Hashtable { { "error_code", -1 }, { "error_msg", "网络连接失败" } }, true);
+                else resultHandler?.Invoke(ResponseState.Success, type, content, null, true);
             };
             Engine.FrameStarted += answer;
         }

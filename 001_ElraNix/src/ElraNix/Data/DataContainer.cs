@@ -63,8 +63,8 @@ namespace ElraNix.Data
         }
     }
     /// <summary>
-    /// Owns two iBoxDB stores, a public one for cached property data and download records and a
-    /// per-user one for browse history, and survives scene loads.
+    /// Owns two iBoxDB stores, a public one for cached property data, download records and the
+    /// shop's favourites and a per-user one for browse history, and survives scene loads.
     /// </summary>
     public class DBManager : MonoBehaviour
     {
@@ -109,6 +109,9 @@ namespace ElraNix.Data
                 server_public.GetConfig().EnsureTable<DB_Table_HouseData>("HouseDataTable", new string[] { "id" });
                 server_public.GetConfig().EnsureTable<DB_Table_DownFileInfo>("DownFileTable", new string[] { "url(200)" });
                 server_public.GetConfig().EnsureTable<DB_Table_ProductInfo>("ProductInfoTable", new string[] { "id" });
+                //收藏的家具与壁画
+                server_public.GetConfig().EnsureTable<ProductPara>("FavoriteProductTable", new string[] { "product_id" });
+                server_public.GetConfig().EnsureTable<PicturePara>("FavoritePictureTable", new string[] { "pictureId" });
                 server_public.MinConfig();
                 // Grows the database file in the smallest step, keeping files small on device
                 // storage.
@@ -711,7 +714,7 @@ namespace ElraNix.Data
         public List<PicturePara> getPictureParaList()
         {
 
-            List<PicturePara> list = null;
+            List<PicturePara> list = new List<PicturePara>(db_public.Select<PicturePara>("from FavoritePictureTable order by add_favorite_time desc"));
 
             return list;
         }
@@ -723,29 +726,51 @@ namespace ElraNix.Data
         /// <returns></returns>
         public bool DelInfo(PicturePara _picture_para)
         {
-            bool ok = false;
+            bool ok = DelPictureInfo(_picture_para.pictureId);
             return ok;
         }
 
         public bool DelPictureInfo(string _pictureId)
         {
-            bool ok = false;
+            bool ok = db_public.Delete("FavoritePictureTable", _pictureId);
             return ok;
         }
 
         public bool savePictureInfo(PicturePara _picture_para)
         {
-            bool isSucess = false;
-
+            // 收藏时间用于排序；收藏数先加一，服务器的回复再更新它
+            _picture_para.add_favorite_time = DateTime.Now;
+            _picture_para.favorite++;
+            bool isSucess = db_public.Insert("FavoritePictureTable", _picture_para);
+            if (isSucess)
+            {
+                if (ProductInfoParse.instance != null)
+                {
+                    ProductInfoParse.instance.addPictureFavoriteState(true, _picture_para);
+                }
+                reloadFavoriteUI();
+            }
 
             return isSucess;
         }
 
         public bool updatePictureInfo(PicturePara _picture_para)
         {
-            bool isSucess = false;
+            bool isSucess = db_public.Update("FavoritePictureTable", _picture_para.pictureId, _picture_para);
 
             return isSucess;
+        }
+
+        /// <summary>
+        /// 收藏夹已打开过时，下次显示时重新读取数据库
+        /// </summary>
+        private void reloadFavoriteUI()
+        {
+            if (MultipleCellTypesDemo.Instance != null)
+            {
+                MultipleCellTypesDemo.Instance.refreshData();
+                MultipleCellTypesDemo.Instance._need_reload_all_data = true;
+            }
         }
 
 
@@ -784,7 +809,7 @@ namespace ElraNix.Data
         /// <returns></returns>
         public List<ProductPara> getProductParaList()
         {
-            List<ProductPara> list = null;
+            List<ProductPara> list = new List<ProductPara>(db_public.Select<ProductPara>("from FavoriteProductTable order by add_favorite_time desc"));
             return list;
         }
 
@@ -800,6 +825,10 @@ namespace ElraNix.Data
         public ProductPara getProductPara(string _product_id)
         {
             ProductPara list = null;
+            foreach (var row in db_public.Select<ProductPara>("from FavoriteProductTable where product_id == ?", _product_id))
+            {
+                list = row;
+            }
             return list;
         }
 
@@ -810,19 +839,23 @@ namespace ElraNix.Data
         /// <returns></returns>
         public bool DelInfo(ProductPara _product_para)
         {
-            bool ok = false;
+            bool ok = DelInfo(_product_para.product_id);
+            if (ok && ProductInfoParse.instance != null)
+            {
+                ProductInfoParse.instance.addFavoriteState(false, _product_para);
+            }
             return ok;
         }
 
         public bool delProductDataByProductID(string _product_id)
         {
-            bool ok = false;
+            bool ok = DelInfo(_product_id);
             return ok;
         }
 
         public bool DelInfo(string _product_id)
         {
-            bool ok = false;
+            bool ok = db_public.Delete("FavoriteProductTable", _product_id);
             return ok;
         }
         /// <summary>
@@ -832,7 +865,7 @@ namespace ElraNix.Data
         /// <returns></returns>
         public bool HavePictureInfo(string _picture_id)
         {
-            bool ok = false;
+            bool ok = db_public.SelectCount("from FavoritePictureTable where pictureId == ?", _picture_id) != 0;
             return ok;
         }
         /// <summary>
@@ -842,7 +875,7 @@ namespace ElraNix.Data
         /// <returns></returns>
         public bool HaveProductInfo(string _product_id)
         {
-            bool ok = false;
+            bool ok = db_public.SelectCount("from FavoriteProductTable where product_id == ?", _product_id) != 0;
             return ok;
         }
         /// <summary>
@@ -852,14 +885,34 @@ namespace ElraNix.Data
         /// <returns></returns>
         public bool saveProductInfo(ProductPara _product_para)
         {
-            bool isSucess = false;
+            // 收藏时间用于排序；收藏数先加一，服务器的回复再更新它
+            _product_para.add_favorite_time = DateTime.Now;
+            _product_para.likeNum++;
+            bool isSucess = db_public.Insert("FavoriteProductTable", _product_para);
+            if (isSucess)
+            {
+                if (ProductInfoParse.instance != null)
+                {
+                    ProductInfoParse.instance.addFavoriteState(true, _product_para);
+                }
+                reloadFavoriteUI();
+            }
             return isSucess;
         }
 
 
+        /// <summary>
+        /// 更新已收藏的家具，保留其收藏时间
+        /// </summary>
         public bool updateProductInfo(ProductPara _product_para)
         {
-            bool isSucess = false;
+            ProductPara saved = getProductPara(_product_para.product_id);
+            if (saved == null)
+            {
+                return false;
+            }
+            _product_para.add_favorite_time = saved.add_favorite_time;
+            bool isSucess = db_public.Update("FavoriteProductTable", _product_para.product_id, _product_para);
             return isSucess;
         }
 
@@ -870,7 +923,10 @@ namespace ElraNix.Data
 
         public static void updateProductPara(ProductPara _product_para)
         {
-
+            if (instance != null)
+            {
+                instance.updateProductInfo(_product_para);
+            }
         }
         /// <summary>
         /// 比较时间大小

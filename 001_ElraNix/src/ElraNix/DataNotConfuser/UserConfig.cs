@@ -18,8 +18,6 @@ namespace ElraNix.DataNotConfuser
         /// </summary>
 		public static ElraNix.Data.HouseDetailsData2 selectHouseDetailsData;
         public static Vector3 firstPersonPostion;
-        //3D场景的环境数据（单品的摆放）
-        public static ElraNix.Data.EnvData envData;
         static ViewMode s_loadViewMode = ViewMode.No;
         /// <summary>
         /// Setting any mode other than No also copies it into curViewMode; setting No clears only

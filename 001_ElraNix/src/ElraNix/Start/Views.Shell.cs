@@ -14,17 +14,20 @@ namespace ElraNix.Start
             SceneManager.RegisterScene("Panorama360", Panorama360Scene);
         }
 
-        /// <summary>The AR scene: the model manager with the scene's furniture objects, and the loader of the kept product list.</summary>
+        /// <summary>The AR scene: the AR root (models and their managers) with its landscape screen, and the loader of the kept product list.</summary>
         static void MergeApp2Scene()
         {
-            var ar = Node("ARManager", null, typeof(ModelManager5), typeof(UsefulFurnitureManager), typeof(VuforiaLoadThread));
-            Set(ar.GetComponent<UsefulFurnitureManager>(), "m_pMeasurePlane", Node("m_pMeasurePlane", ar.transform, typeof(ResizeRectangle2)));
+            RegisterAR();
+            Node("ARManager", null, typeof(VuforiaLoadThread));
+            ARScreen(Canvas("Canvas").transform, PelteVio.GalbevelUIManager.Instance.DataObj);
         }
 
         /// <summary>The VR scene: LoadVR loads the house it was given.</summary>
         static void InitVRScene()
         {
-            Node("LoadVR", null, typeof(LoadVR));
+            var load = Node("LoadVR", null, typeof(LoadVR));
+            // kept (DontDestroyOnLoad) when the room's scene loads, so that it can go 3D
+            Set(load.AddComponent<SDontDestroyManager>(), "m_obj_list", new System.Collections.Generic.List<GameObject> { load });
         }
 
         /// <summary>The panorama scene: the control with the sphere whose material takes the picture.</summary>

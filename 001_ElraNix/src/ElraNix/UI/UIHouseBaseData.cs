@@ -77,7 +77,8 @@ namespace ElraNix.UI
             if (m_vHouseDetailesData.cover == null)
                 Debug.LogError("this null");
             DBManager.instance.UpdateHouseData(new DB_Table_HouseData { id = m_vHouseDetailesData.house_mes.house_id, jsondata = LitJson.JsonMapper.ToJson(m_vHouseDetailesData) });
-            DownHouse.DownHouseData(m_vHouseDetailesData, false, false, true);
+            DBManager.instance.Update_BrowseHouseDataTime(m_vHouseDetailesData.house_mes.house_id);//记录浏览历史
+            DownHouse.DownHouseData(m_vHouseDetailesData, false, true, false);
             UserConfig.loadViewMode = ViewMode.Panorama;
             SysLoad.instance.Load();
         }
@@ -86,7 +87,8 @@ namespace ElraNix.UI
         [SerializeField]
         void Click_VR_Button()
         {
-            // Same sequence as the panorama button, except the mode is set to D3.
+            // Same sequence as the panorama button, except that it downloads the scene and models and
+            // sets the mode to D3.
             if (m_vHouseDetailesData == null)
             {
                 Debug.LogError("Error->> UIHouseBaseData: 详情数据null");
@@ -97,6 +99,7 @@ namespace ElraNix.UI
             if (m_vHouseDetailesData.cover == null)
                 Debug.LogError("this null");
             DBManager.instance.UpdateHouseData(new DB_Table_HouseData { id = m_vHouseDetailesData.house_mes.house_id, jsondata = LitJson.JsonMapper.ToJson(m_vHouseDetailesData) });
+            DBManager.instance.Update_BrowseHouseDataTime(m_vHouseDetailesData.house_mes.house_id);//记录浏览历史
             DownHouse.DownHouseData(m_vHouseDetailesData, false, false, true);
             UserConfig.loadViewMode = ViewMode.D3;
             SysLoad.instance.Load();

@@ -119,6 +119,7 @@ namespace ElraNix.UI
                         // The details are saved to the local table first, so plans already cached
                         // locally are not downloaded again.
                         DBManager.instance.UpdateHouseData(new DB_Table_HouseData() { id = houseDetailsJson.data.house_mes.house_id, jsondata = JsonMapper.ToJson(houseDetailsJson.data) });//更新本地有的不去下载
+                        DBManager.instance.Update_BrowseHouseDataTime(houseDetailsJson.data.house_mes.house_id);//记录浏览历史
                         DownHouse.DownHouseData(houseDetailsJson.data, false, false, true);//处理后跳转 自动进入VR
                         // The view mode is set after the download starts, and the download handler
                         // uses it to open the 3D view when it finishes.

@@ -236,16 +236,39 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 
 
         /// <summary>
-        /// Yields one frame and sets no flags or data.
+        /// Reads the saved products from the local database, newest first, into the cache; shows
+        /// them if products are still wanted when the load ends.
         /// </summary>
         private IEnumerator loadProductDataThreadByTime()
         {     
+			loading_data_byproduct = true;
 			yield return null;
+			product_data_by_time = new SmallList<Data> ();
+			foreach (ProductPara para in ElraNix.Data.DBManager.instance.getProductParaList ()) {
+				product_data_by_time.Add (new ProductData (para));
+			}
+			load_data_byproduct = true;
+			loading_data_byproduct = false;
+			if (display_when_finish_load_data_byproduct) {
+				_data = product_data_by_time;
+				scroller.ReloadData ();
+			}
         }
 
         private IEnumerator loadPictureDataThreadByTime()
         {
+			loading_data_bypicture = true;
 			yield return null;
+			picture_data_by_time = new SmallList<Data> ();
+			foreach (PicturePara para in ElraNix.Data.DBManager.instance.getPictureParaList ()) {
+				picture_data_by_time.Add (new PictureData (para));
+			}
+			load_data_bypicture = true;
+			loading_data_bypicture = false;
+			if (display_when_finish_load_data_bypicture) {
+				_data = picture_data_by_time;
+				scroller.ReloadData ();
+			}
 
         }
 
@@ -464,11 +487,9 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 						display_when_finish_load_data_bypicture = false;
 					}
 
-					// Refreshes while the list still holds the removed items. It is cleared only
-					// afterwards.
-					scroller.refreshActiveCellViewsAfterChangeData (SelectedCellManager.resetSelectedProductDataNumber, SelectedCellManager.selected_product_data_list);
-
+					// The list is cleared first, so the counter redraws without the removed items.
 					SelectedCellManager.selected_product_data_list.Clear ();
+					scroller.refreshActiveCellViewsAfterChangeData (SelectedCellManager.resetSelectedProductDataNumber, SelectedCellManager.selected_product_data_list);
 				}
 			}
 			// Not an else branch, but the product branch never changes the state, so only one
@@ -495,8 +516,8 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 						display_when_finish_load_data_bypicture = false;
 					}
 
-					scroller.refreshActiveCellViewsAfterChangeData (SelectedCellManager.resetSelectedPictureDataNumber, SelectedCellManager.selected_picture_data_list);
 					SelectedCellManager.selected_picture_data_list.Clear ();
+					scroller.refreshActiveCellViewsAfterChangeData (SelectedCellManager.resetSelectedPictureDataNumber, SelectedCellManager.selected_picture_data_list);
 				}
 			}
 		}

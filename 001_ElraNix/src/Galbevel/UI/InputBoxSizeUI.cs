@@ -47,6 +47,7 @@ namespace Galbevel.UI
 
 			m_pNumberKeyPadObj.SetActive (false);
 			m_pCloseButton.onClick.AddListener (Close);
+			m_pConfirmButton.onClick.AddListener (ConfirmInputSize);
 		}
 
 		/// <summary>
