@@ -239,15 +239,17 @@ public class ARContent : MonoBehaviour
 
         Debug.Log("creatmural loadProductImage!!!99999 currentTime is " + currentTime);
 
-        if (www1.error != null)
+        if (www1.error != null && !isDownloadError)
         {
+            ARInterface.DisplayNoticesForSeconds("加载出现错误！",1.0f);
+            isDownloadError = true;
             Debug.Log("99999999999creatmural loadProductImage!!! #########  www.error:" + www1.error);
         }
 
         Debug.Log("creatmural loadProductImage!!!99999 isDownloadError is " + isDownloadError);
 
-        // A failure that arrives later, after the early check, is only logged. The texture is
-        // still applied in that case.
+        // A failure that arrives later, after the early check, shows the same notice and leaves
+        // the texture unset.
         if (!isDownloadError && www1.isDone)
         {
             Texture2D tempT2 = www1.texture;

@@ -128,18 +128,7 @@ public class JsonParse : MonoBehaviour
                         pictureData.isOutOfStock = false;
                     }
 
-                    // When a "frameList" is present, both "frameWidth" and "frameHeight" must be
-                    // present too. float.Parse throws on null and reads the decimal separator of
-                    // the current culture.
-                    if (StaticFunctionList.getJsonData(store[j], "frameList") != null)
-                    {
-                        JsonData pictureFrame = store[j]["frameList"];
-                        pictureData.pictureFrameCode = getJsonData(pictureFrame, "pictureFrameCode");
-                        pictureData.pictureFrameUrl = getJsonData(pictureFrame, "pictureFrameUrl");
-                        pictureData.frameWidth = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameWidth"));
-                        pictureData.frameHeight = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameHeight"));
-
-                    }
+                    readPictureFrame(pictureData, store[j]);
 
                     _picture_List.Add(new PictureData(pictureData));
                 }
@@ -153,6 +142,25 @@ public class JsonParse : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
+
+    /// <summary>
+    /// Reads the frame of a picture item into its parameters.
+    /// </summary>
+    static void readPictureFrame(PicturePara pictureData, JsonData item)
+    {
+        // When a "frameList" is present, both "frameWidth" and "frameHeight" must be
+        // present too. float.Parse throws on null and reads the decimal separator of
+        // the current culture.
+        if (StaticFunctionList.getJsonData(item, "frameList") != null)
+        {
+            JsonData pictureFrame = item["frameList"];
+            pictureData.pictureFrameCode = getJsonData(pictureFrame, "pictureFrameCode");
+            pictureData.pictureFrameUrl = getJsonData(pictureFrame, "pictureFrameUrl");
+            pictureData.frameWidth = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameWidth"));
+            pictureData.frameHeight = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameHeight"));
+
+        }
+    }
 
     /// <summary>
     /// Fetches products from the address and appends a ProductData for each element of "data".
@@ -415,6 +423,7 @@ public class JsonParse : MonoBehaviour
                             {
                                 pictureData.hasPictureFrame = false;
                             }
+                            readPictureFrame(pictureData, data[i]);
 
                             if (StaticFunctionList.getBoolJsonData(data[i], "isdelete"))
                             {//isOut checked
@@ -609,6 +618,7 @@ public class JsonParse : MonoBehaviour
                             {
                                 pictureData.hasPictureFrame = false;
                             }
+                            readPictureFrame(pictureData, data[i]);
 
                             if (StaticFunctionList.getBoolJsonData(data[i], "isdelete"))
                             {//isOut checked

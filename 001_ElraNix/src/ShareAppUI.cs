@@ -127,7 +127,7 @@ public class ShareAppUI : MonoBehaviour {
         {
             // Reads error_msg directly from the error table.
             string str = error["error_msg"].ToString();
-            ARInterface.DisplayNoticesForSeconds(str, 1.0f);
+            GalbevelUIManager.Instance.LoadUI("WrongCodeNotices", transform).GetComponent<WrongCodeNotices>().Show(str, 1.0f);
             print("fail! error code = " + error["error_code"] + "; error msg = " + error["error_msg"]);
 
         }else if (state == ResponseState.Cancel)

@@ -33,7 +33,7 @@ namespace StubServer
     // Wip = the 3D view exists but is not complete.
     public class Product
     {
-        public string Code, Name, Seller, Area, Cat, Material, Marque, Style, Model, Status, Desc;
+        public string Code, Label, Name, Seller, Area, Cat, Material, Marque, Style, Model, Status, Desc;   // Label: the 10-character code printed on the tag
         public int[] Size = { 0, 0, 0 };   // length, width, height (cm)
         public int Fav;
         public bool Wip;

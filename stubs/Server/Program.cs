@@ -276,7 +276,8 @@ namespace StubServer
 
         IResult ProductDetails(P p)
         {
-            var x = d.Products.FirstOrDefault(x => x.Code.Equals(G(p, "code", "pid"), StringComparison.OrdinalIgnoreCase));
+            string c = G(p, "code", "pid");
+            var x = d.Products.FirstOrDefault(x => x.Code.Equals(c, StringComparison.OrdinalIgnoreCase) || x.Label == c);
             return Detail(x?.Status, x == null ? null : ProductJson(x));
         }
 

@@ -135,6 +135,18 @@ namespace UnityEngine
                         foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
                         break;
                     }
+                case "touch":
+                    {
+                        // one finger moved across the screen by DX DY for a frame: the touch and the Mouse X/Y axes
+                        var d = rest.Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        Input.SetTouches(new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(d[0], d[1]), tapCount = 1 } });
+                        Input.SetAxes(d[0], d[1]);
+                        Engine.Frame();
+                        Input.SetTouches(new Touch[0]);
+                        Input.SetAxes(0, 0);
+                        break;
+                    }
+                case "network": Environment.SetEnvironmentVariable("ELRANIX_NETWORK", rest); break; // the phone's connection changes: wifi, mobile or none
                 case "scene": SceneManager.LoadScene(rest); break;
                 case "dump": Console.Write(Dump(rest == "" ? null : Find(rest))); return;
                 case "quit": Application.Quit(); return;
@@ -195,6 +207,9 @@ namespace UnityEngine
             if (toggle != null) sb.Append(toggle.isOn ? " [x]" : " [ ]");
             var image = go.GetComponent<Image>();
             if (image != null && image.sprite != null) sb.Append(" <").Append(image.sprite.name).Append('>');
+            // a drawn object that is turned shows its angles
+            var e = go.transform.localRotation.eulerAngles;
+            if (go.GetComponent<MeshRenderer>() != null && e != Vector3.zero) sb.Append(FormattableString.Invariant($" (turned {e.x:0.#},{e.y:0.#},{e.z:0.#})"));
             sb.Append('\n');
             if (input != null) return;
             foreach (Transform child in go.transform) Dump(child.gameObject, depth + 1, sb);

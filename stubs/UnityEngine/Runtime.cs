@@ -206,7 +206,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return s_held.Contains(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { return 0f; }
+        static float s_mouseX, s_mouseY;
+        public static float GetAxis(string axisName) { return axisName == "Mouse X" ? s_mouseX : axisName == "Mouse Y" ? s_mouseY : 0f; }
+        public static void SetAxes(float mouseX, float mouseY) { s_mouseX = mouseX; s_mouseY = mouseY; }
         /// <summary>The player presses a key: down this frame, up the next.</summary>
         public static void PressKey(KeyCode key) { s_down.Add(key); s_held.Add(key); }
         public static void SetTouches(IEnumerable<Touch> touches) { s_touches.Clear(); s_touches.AddRange(touches); }

@@ -90,7 +90,8 @@ namespace ElraNix.Tests
         [Fact]
         public void ATapSelectsAPlacedModelAndATapElsewhereLetsItGo()
         {
-            var output = Run(View("北欧布艺三人沙发") + "track ImageTarget found\nclick FurnitureIcon0\ntap sofa_01(Clone)(Clone)\ndump controlRotateUi\npress leftBtn 0.5\ndrag sofa_01(Clone)(Clone) 200 100\ntap ImageTarget\ndump Horizontal_Mesaure_UI\ntap sofa_01(Clone)(Clone)\ndump Horizontal_Mesaure_UI\n");
+            var output = Run(View("北欧布艺三人沙发") + "track ImageTarget found\nclick FurnitureIcon0\ntap sofa_01(Clone)(Clone)\ndump controlRotateUi\npress leftBtn 0.5\ndrag sofa_01(Clone)(Clone) 200 100\ntap ImageTarget\ndump Horizontal_Mesaure_UI\ntap sofa_01(Clone)(Clone)\ndump Horizontal_Mesaure_UI\n"
+                + "dump ModelList\ndrop sofa_01(Clone)(Clone) recycle_btn_ui\nwait 1\ndump ModelList\n");
             var dumps = Dumps(output);
             Assert.Contains("  leftBtn\n", dumps[0]);
             Assert.Contains("  rightBtn\n", dumps[0]);
@@ -98,6 +99,8 @@ namespace ElraNix.Tests
             Assert.DoesNotContain("measure_btn", dumps[1]);
             Assert.Contains("  controlRotateUi\n", dumps[2]);
             Assert.Contains("  measure_btn\n", dumps[2]);
+            Assert.Contains("sofa_01(Clone)(Clone)", dumps[3]);
+            Assert.DoesNotContain("sofa_01", dumps[4]); // dropped on the delete button
         }
 
         [Fact]
@@ -107,6 +110,10 @@ namespace ElraNix.Tests
             Assert.Contains("icon url is :http://assets.shop-storage.example/upload/picture/PIC03.jpg\n", output);
             Assert.Contains("load success", output);
             Assert.Contains("    wallFrame(Clone)(Clone)\n      frame_go\n      mural_go\n", Dumps(output)[0]);
+            Assert.Contains("icon url is :http://assets.shop-storage.example/upload/frame/F02.png\n", output);   // the frame from the list's frameList
+
+            var failed = Run($"click {List}[Picture] 莫奈睡莲/product_icon_image_Btn\nnetwork none\nclick {Menu}Search_Picture_detail_UI/seeBtn\nwait 0.5\ndump WrongCodeNotices\n");
+            Assert.Contains("m_pText \"加载出现错误！\"", failed);
         }
 
         [Fact]
@@ -156,9 +163,9 @@ namespace ElraNix.Tests
         [Fact]
         public void BackLeavesArForTheStartScene()
         {
-            var output = Run(View("北欧布艺三人沙发") + "click back_btn\nwait 1\n");
+            var output = Run(View("北欧布艺三人沙发") + "key escape\nwait 1\n");   // the back key, as back_btn
             Assert.Contains("### GoBack!!!", output);
-            Assert.Contains("### ###   unity SuperTool  _init", output);
+            Assert.Contains("escapeOperation in escapeButtonManagement!!!\nModelInfo5.showMeasureResult\n### GoBack!!!", output);
             Assert.Contains("### ###   unity SuperTool  _init", output);
         }
     }

@@ -92,8 +92,9 @@ namespace ElraNix.Tests
             Assert.Contains("  [Product] 小户型沙发床\n", output);
             Assert.DoesNotContain("客厅_itemlist", output.Substring(output.LastIndexOf("> dump")));   // the row closes again
 
-            var none = Run($"click goto_areaclassifyUI_btn\nwait 1\nclick {tree}/CommonSubClassifyUI(Clone)\nclick {tree}/客厅_itemlist/Classify1\nwait 1\ndump {M}/wrong_code_image\n",
-                Data(d => d["products"].AsArray().Clear()));
+            var none = Run($"click goto_areaclassifyUI_btn\nwait 1\nclick {tree}/CommonSubClassifyUI(Clone)\nnetwork none\nclick {tree}/客厅_itemlist/Classify0\nwait 0.5\ndump {Note}\n"
+                + $"click {results}/back_Btn\nwait 1\nnetwork wifi\nclick {tree}/客厅_itemlist/Classify1\nwait 1\ndump {M}/wrong_code_image\n", Data(d => d["products"].AsArray().Clear()));
+            Assert.Contains("Wrong_code_newsText \"网络连接错误！\"", none);
             Assert.Contains("> dump " + M + "/wrong_code_image\nwrong_code_image\n", none);
         }
 
@@ -143,18 +144,11 @@ namespace ElraNix.Tests
         [Fact]
         public void CodeEntryChecksTheLengthAndOpensOrTellsOfflineAndUnknownCodes()
         {
-            var data = Data(d =>
-            {
-                var products = d["products"].AsArray();
-                var online = products[0].DeepClone(); online["code"] = "P000000001"; online["name"] = "识别码沙发";
-                var offline = products[0].DeepClone(); offline["code"] = "P000000002"; offline["status"] = "offline";
-                products.Add(online); products.Add(offline);
-            });
-            var output = Run($"type code_input P001\nclick code_ok_Btn\ndump {M}/Main_menu_UI/Wrong_code_newsText\nwait 1\ntype code_input P000000001\nclick code_ok_Btn\nwait 1\ndump {M}/Product_Detail_UI\n"
-                + $"click {M}/Product_Detail_UI/back_Btn\nwait 1\ntype code_input P000000002\nclick code_ok_Btn\ndump {Note}\nwait 2\ntype code_input P000000009\nclick code_ok_Btn\ndump {Note}\n", data);
+            var output = Run($"type code_input P001\nclick code_ok_Btn\ndump {M}/Main_menu_UI/Wrong_code_newsText\nwait 1\ntype code_input 6901000001\nclick code_ok_Btn\nwait 1\ndump {M}/Product_Detail_UI\n"
+                + $"click {M}/Product_Detail_UI/back_Btn\nwait 1\ntype code_input 6901000005\nclick code_ok_Btn\ndump {Note}\nwait 2\ntype code_input 6901000009\nclick code_ok_Btn\ndump {Note}\n");
             Assert.Contains("Wrong_code_newsText \"请输入正确的识别码\"", output);
             Assert.Contains("Product_Detail_UI\n", output);
-            Assert.Contains("product_Name \"识别码沙发\"", output);
+            Assert.Contains("product_Name \"北欧布艺三人沙发\"", output);
             Assert.Contains("Wrong_code_newsText \"商品已经下架，请联系商家处理！\"", output);
             Assert.Contains("Wrong_code_newsText \"产品信息错误 ！\"", output);
         }

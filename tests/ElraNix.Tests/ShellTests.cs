@@ -35,6 +35,9 @@ namespace ElraNix.Tests
             Assert.Contains("Error: ### OnReceiveMsgFromDCloud: LitJson.JsonException", output);
             Assert.Contains("\nDCloud\n", output);
             Assert.Contains("\nARManager\n", output);
+            var back = AppRun.Run(Ar(1) + "wait 2\nclick back_btn\nwait 1\nquit\n").Split("### GoBack!!!");
+            Assert.Contains("[Screen.orientation] LandscapeLeft", back[0]); // the AR screen turns, and back again
+            Assert.Contains("[Screen.orientation] Portrait", back[1]);
         }
 
         [Fact]

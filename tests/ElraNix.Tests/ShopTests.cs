@@ -98,9 +98,9 @@ namespace ElraNix.Tests
         [Fact]
         public void BackKeyClosesTheTopThenAsksToQuit()
         {
-            var output = Run($"click goto_feedbackUI_btn\nkey escape\nwait 1\ndump {Menu}\nkey escape\ndump EscapeButtonManagement\nclick Cancel\nkey escape\nclick SureEscape\n");
+            var output = Run($"click goto_feedbackUI_btn\nkey escape\nwait 1\ndump {Menu}\nkey escape\ndump masksureEscapeUI\nclick Cancel\nkey escape\nclick SureEscape\n");
             Assert.DoesNotContain("contactWay_Field", output.Split("> dump ")[1]);
-            Assert.Contains("masksureEscapeUI\n    Cancel\n    SureEscape\n", output);
+            Assert.Contains("masksureEscapeUI\n  Cancel\n  SureEscape\n", output);
             Assert.Contains("> click SureEscape\n[Application.Quit]", output);
         }
 
@@ -156,6 +156,13 @@ namespace ElraNix.Tests
             Assert.Contains("ShareSDK share to WeChatMoments: image=", output);
             Assert.Equal(3, output.Split("share result :").Length - 1);
             Assert.Equal(3, output.Split("! no object ShareAppUI").Length);
+        }
+
+        [Fact]
+        public void FailedShareShowsItsMessageInThePanel()
+        {
+            var output = Run("click MainUIbtn\nclick m_pShareAppBtn\nclick m_pWeixinShareBtn\ndump ShareAppUI\n", network: "none");
+            Assert.Contains("  WrongCodeNotices\n    m_pText \"网络连接失败\"", output);
         }
 
         [Fact]

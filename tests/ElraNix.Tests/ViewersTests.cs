@@ -123,10 +123,11 @@ namespace ElraNix.Tests
         public void Panorama360ShowsThePictureOrItsMessageAndBackGoesToStart()
         {
             const string Pano = Send + "http://share1.example/share/index.php?pic_url=";
-            var output = AppRun.Run(Pano + "http://vroom.example/Uploads/panorama/1002_1.jpg\nwait 1\ndump Panorama_Control\nclick Panorama_Control/btn_back\nwait 1\n"
+            var output = AppRun.Run(Pano + "http://vroom.example/Uploads/panorama/1002_1.jpg\nwait 1\ndump Panorama_Control\ntouch 0 200\ntouch 10 0\ndump Sphere\nclick Panorama_Control/btn_back\nwait 1\n"
                 + Pano + "\nwait 1\ndump Panorama_Control\nclick Panorama_Control/btn_back\nwait 1\n" + Pano + "http://vroom.example/Uploads/panorama/gone.txt\nwait 1\ndump Panorama_Control\nquit\n");
             Assert.Contains("Panorama_Control\n  btn_back\n  text \"\"", Dump(output, "Panorama_Control"));
             Assert.Contains("[Android] com.ralvovik.tool.SuperTool.ShowDCloudView()", output.Split("> click Panorama_Control/btn_back")[1]);
+            Assert.Contains("> dump Sphere\nSphere (turned 90,355,0)\n", output); // a finger's drag turns it, pitch held at 90
             Assert.Contains("  obj_img\n  text \"全景图地址为空！\"", Dump(output, "Panorama_Control", 2));
             Assert.Contains("  obj_img\n  text \"全景图下载出错！\"", Dump(output, "Panorama_Control", 3));
         }

@@ -111,7 +111,7 @@ public static class EasyTouch
 
     /// <summary>A finger drag starting on the target: EasyTouch drags a 3D object (a UI element gets a swipe), and the
     /// UI's drag handlers (the target or its nearest parent that takes drags) get begin/drag/end as the event system sends them.</summary>
-    public static void RaiseDrag(GameObject target, float dx, float dy)
+    public static void RaiseDrag(GameObject target, float dx, float dy, GameObject onto = null)
     {
         var start = Centre;
         var delta = new Vector2(dx, dy);
@@ -135,6 +135,8 @@ public static class EasyTouch
             if (handler != null) foreach (var h in handler.GetComponents<IDragHandler>()) h.OnDrag(data);
         }
         var end = start + delta;
+        // a drop onto a UI element: the finger enters it before it lifts, and leaves it after
+        if (onto != null) foreach (var h in onto.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         if (handler != null) foreach (var h in handler.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
         if (!ui) On_DragEnd?.Invoke(Picked(target, end));
         else
@@ -144,6 +146,7 @@ public static class EasyTouch
             On_SwipeEnd?.Invoke(swipe);
         }
         On_TouchUp?.Invoke(At(target, end));
+        if (onto != null) foreach (var h in onto.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
     }
 
     static Gesture Picked(GameObject target, Vector2 position) { var g = At(target, position); g.pickedObject = target; return g; }
@@ -161,6 +164,7 @@ public static class EasyTouch
             RaiseDrag(Find(string.Join(" ", a.Take(a.Length - 2))), float.Parse(a[a.Length - 2], CultureInfo.InvariantCulture), float.Parse(a[a.Length - 1], CultureInfo.InvariantCulture));
             return true;
         };
+        PlayerCommands.Handlers["drop"] = a => { RaiseDrag(Find(a[0]), 0, 0, Find(a[1])); return true; };
     }
 
     static GameObject Find(string path) { return PlayerCommands.Resolve(path) ?? throw new ArgumentException("no object " + path); }

@@ -73,6 +73,14 @@ namespace ElraNix.Start
             control.left_Btn_EventTrigger = Press(control.leftBtn, control.LeftPressRotateModel, control.LeftUpRotateModel);
             control.right_Btn_EventTrigger = Press(control.rightBtn, control.RightPressRotateModel, control.RightUpRotateModel);
             control.controlRotateUi.SetActive(false);
+
+            // the delete button, shown while a model is dragged: a model dropped on it is removed
+            var recycle = Node("recycle_btn_ui", ui.transform, typeof(RectTransform), typeof(Image));
+            recycle.AddComponent<DG.Tweening.DOTweenAnimation>().id = "localmove";
+            recycle.AddComponent<DG.Tweening.DOTweenAnimation>().id = "deletescale";
+            recycle.AddComponent<OnHover>().objs = new List<GameObject> { recycle };
+            ui.gameObject.AddComponent<UIManagement>().ui_list = new List<GameObject> { recycle };
+            recycle.SetActive(false);
             return ui;
         }
 

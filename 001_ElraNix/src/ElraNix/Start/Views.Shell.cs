@@ -19,7 +19,8 @@ namespace ElraNix.Start
         {
             RegisterAR();
             Node("ARManager", null, typeof(VuforiaLoadThread));
-            ARScreen(Canvas("Canvas").transform, PelteVio.GalbevelUIManager.Instance.DataObj);
+            // the screen that turns: landscape after it opens, portrait again when it goes
+            ARScreen(Canvas("Canvas").transform, PelteVio.GalbevelUIManager.Instance.DataObj).gameObject.AddComponent<GalbevelScreenOrientation>();
         }
 
         /// <summary>The VR scene: LoadVR loads the house it was given.</summary>

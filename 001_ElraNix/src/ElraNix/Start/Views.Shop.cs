@@ -84,8 +84,9 @@ namespace ElraNix.Start
             Field<Button>(loading, "ReFreshBtn", error.transform);
             Field<Button>(loading, "MainUIbtn", error.transform);
 
-            var escape = Add<EscapeButtonManagement>("EscapeButtonManagement", vertical.transform);
-            var ask = Part(escape, "masksureEscapeUI", escape.transform);
+            // the back key is read beside the canvases, so that it works in landscape too
+            var escape = Add<EscapeButtonManagement>("EscapeButtonManagement", vertical.transform.parent);
+            var ask = Part(escape, "masksureEscapeUI", vertical.transform);
             Field<Button>(escape, "Cancel", ask.transform);
             Field<Button>(escape, "SureEscape", ask.transform);
         }
