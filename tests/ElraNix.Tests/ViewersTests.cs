@@ -176,5 +176,26 @@ namespace ElraNix.Tests
             Assert.Equal(80f, Pitch(-50, 40)); // down no more than 80
             Assert.Equal(50f, Pitch(100, 1));
         }
+
+        [Fact]
+        public void GyroControlTurnsThePanoramaWithThePhone()
+        {
+            // the scene's control is by hand; a scene set to the gyroscope follows the phone's attitude, turned half round z
+            var control = new UnityEngine.GameObject("Panorama_Control").AddComponent<Panorama_Control>();
+            control.type = Operation.Gyro;
+            control.btn_back = new UnityEngine.GameObject("btn_back", typeof(UnityEngine.UI.Button));
+            control.obj_img = new UnityEngine.GameObject("obj_img");
+            control.text = new UnityEngine.GameObject("text").AddComponent<UnityEngine.UI.Text>();
+            control.obj_rote = new UnityEngine.GameObject("Sphere");
+            Panorama_Img.img_url = "";
+            void Call(string name) => typeof(Panorama_Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(control, null);
+            Call("Start");
+            UnityEngine.Input.gyro.attitude = UnityEngine.Quaternion.Euler(10, 20, 0);
+            Call("Update");
+            Call("OnDestroy");
+            var turned = control.obj_rote.transform.eulerAngles;
+            Assert.Equal(new[] { 10f, 20f, 180f }, new[] { turned.x, turned.y, turned.z }.Select(v => (float)System.Math.Round(v, 2)));
+            Assert.False(UnityEngine.Input.gyro.enabled);
+        }
     }
 }
