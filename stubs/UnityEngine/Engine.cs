@@ -74,7 +74,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float time, float repeat)> s_invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float time)> s_invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float time)> s_destroys = new List<(Object, float)>();
         static readonly List<Task> s_requests = new List<Task>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
@@ -286,7 +286,7 @@ namespace UnityEngine
         }
 
         // ---- invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) { s_invokes.Add((owner, method, Time.time + time, repeat)); }
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) { s_invokes.Add((owner, method, Time.time + time)); }
         internal static void CancelInvoke(MonoBehaviour owner, string method) { s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
         internal static bool IsInvoking(MonoBehaviour owner, string method) { return s_invokes.Any(i => i.owner == (object)owner && i.method == method); }
         static void RunInvokes()
@@ -296,7 +296,6 @@ namespace UnityEngine
                 if (inv.owner.m_destroyed) { s_invokes.Remove(inv); continue; }
                 if (Time.time < inv.time) continue;
                 s_invokes.Remove(inv);
-                if (inv.repeat >= 0) s_invokes.Add((inv.owner, inv.method, inv.time + Math.Max(inv.repeat, FrameStep), inv.repeat));
                 Call(inv.owner, inv.method);
             }
         }

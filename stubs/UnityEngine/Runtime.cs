@@ -11,12 +11,7 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1f;
         public static float time { get { return Engine.GameTime; } }
-        public static float timeSinceLevelLoad { get { return Engine.GameTime - SceneManagement.SceneManager.s_loadedAt; } }
         public static float deltaTime { get { return Engine.FrameStep * timeScale; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = Engine.FrameStep;
-        public static float unscaledTime { get { return Engine.RealTime; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
         public static float realtimeSinceStartup { get { return Engine.RealTime; } }
         public static int frameCount { get { return Engine.FrameCount; } }
     }
@@ -29,13 +24,10 @@ namespace UnityEngine
         public static bool developerConsoleVisible { get; set; }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, e.StackTrace); }
         public static void LogException(Exception e, Object context) { LogException(e); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -55,7 +47,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, Unknown = 42 }
 
     public static class Application
     {
@@ -82,14 +73,9 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Folder("streaming"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0.0";
         public static string productName { get; set; } = "";
         public static string identifier { get; set; } = "";
-        public static string companyName { get; set; } = "";
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>The connection (setting ELRANIX_NETWORK: wifi, mobile or none).</summary>
         public static NetworkReachability internetReachability
@@ -136,14 +122,10 @@ namespace UnityEngine
         static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        internal static void Reload() { s_values = null; }
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
@@ -160,13 +142,8 @@ namespace UnityEngine
         static bool Landscape { get { return s_orientation == ScreenOrientation.LandscapeLeft || s_orientation == ScreenOrientation.LandscapeRight; } }
         public static int width { get { return Landscape ? 1920 : 1080; } }
         public static int height { get { return Landscape ? 1080 : 1920; } }
-        public static float dpi { get { return 440f; } }
         public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
@@ -184,8 +161,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public float updateInterval { get; set; }
         public Quaternion attitude { get; set; } = Quaternion.identity;
-        public Vector3 rotationRate { get; set; }
-        public Vector3 gravity { get; set; }
     }
 
     /// <summary>Input as the host player gives it: keys pressed by typed commands, touches of the gestures.</summary>
@@ -195,17 +170,12 @@ namespace UnityEngine
         static readonly List<Touch> s_touches = new List<Touch>();
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static Vector3 mousePosition { get; set; }
-        public static Vector3 acceleration { get; set; }
-        public static bool multiTouchEnabled { get; set; }
         public static int touchCount { get { return s_touches.Count; } }
         public static Touch[] touches { get { return s_touches.ToArray(); } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return s_held.Contains(KeyCode.Mouse0 + button); }
         static float s_mouseX, s_mouseY;
         public static float GetAxis(string axisName) { return axisName == "Mouse X" ? s_mouseX : axisName == "Mouse Y" ? s_mouseY : 0f; }
         public static void SetAxes(float mouseX, float mouseY) { s_mouseX = mouseX; s_mouseY = mouseY; }

@@ -16,9 +16,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         public int handle { get { return m_handle; } }
         public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
-        public int buildIndex { get { return SceneManager.s_order.IndexOf(name); } }
         public bool isLoaded { get { var h = m_handle; return SceneManager.s_loaded.Any(s => s.m_handle == h); } }
-        public bool IsValid() { return m_handle != 0; }
         public GameObject[] GetRootGameObjects()
         {
             var me = this;
@@ -49,10 +47,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>The app's start registers the view that builds each scene.</summary>
         public static void RegisterScene(string name, Action build) { s_views[name] = build; if (!s_order.Contains(name)) s_order.Add(name); }
 
-        public static int sceneCount { get { return s_loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_order.Count; } }
-        public static Scene GetActiveScene() { return s_active; }
-        public static Scene GetSceneAt(int index) { return s_loaded[index]; }
         public static Scene GetSceneByName(string name) { return s_loaded.FirstOrDefault(s => s.name == name); }
         public static bool SetActiveScene(Scene scene)
         {
@@ -146,7 +140,6 @@ namespace UnityEngine.Events
     {
         protected internal readonly List<Delegate> m_calls = new List<Delegate>();
         public void RemoveAllListeners() { m_calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
         protected void Raise(params object[] args)
         {
             foreach (var d in m_calls.ToList())

@@ -20,7 +20,6 @@ namespace ElraNix.Start
             Resources.RegisterPrefab("Prefabs/Welcome_UI", WelcomeUI);
             Resources.RegisterPrefab("Prefabs/UserGuideUI", UserGuideUI);
             Resources.RegisterPrefab("Prefabs/update_dialog_UI", UpdateDialogUI);
-            Resources.RegisterPrefab("Prefabs/MainMenuScrollerView", MainMenuScrollerView);
             Resources.RegisterPrefab("Prefabs/ShareAppUI", () => Node("ShareAppUI", null, typeof(RectTransform), typeof(ShareAppUI)));
             Resources.RegisterPrefab("Prefabs/Message", () => Node("Message", null, typeof(RectTransform), typeof(SimpleMessage)));
         }
@@ -104,11 +103,6 @@ namespace ElraNix.Start
         }
 
         /// <summary>The list under Main_menu_UI: the catalogue's banners and suites come here.</summary>
-        static GameObject MainMenuScrollerView()
-        {
-            return Node("MainMenuScrollerView", null, typeof(RectTransform));
-        }
-
         static void Feedback(MainUI main)
         {
             var feedback = Part(main, "Feedback_UI", main.transform).AddComponent<FeedbackSubmit>();
