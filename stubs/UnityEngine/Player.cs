@@ -17,20 +17,45 @@ namespace UnityEngine
     {
         public static readonly Dictionary<string, Func<string[], bool>> Handlers = new Dictionary<string, Func<string[], bool>>();
 
-        /// <summary>A hierarchy path from a root ("Canvas/Panel/Button") or an object's unique name.</summary>
+        /// <summary>A hierarchy path from a root ("Canvas/Panel/Button") or an object's unique name; NAME#N in either
+        /// names the Nth (from 1) of same-named siblings, or of the active objects so named.</summary>
         public static GameObject Resolve(string path)
         {
             var live = Engine.LiveObjects().Where(g => !g.m_isPrefab || g.transform.parent != null).Where(g => !IsPrefabChild(g)).ToList();
-            foreach (var root in live.Where(g => g.transform.parent == null))
-            {
-                var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
-                if (root.name != parts[0]) continue;
-                var t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (t != null) return t.gameObject;
-            }
-            var named = live.Where(g => g.name == path).ToList();
+            var found = Walk(live.Where(g => g.transform.parent == null).Select(g => g.transform), path.TrimStart('/').Split('/'), 0);
+            if (found != null) return found;
+            var (only, nth) = Nth(path);
+            var named = live.Where(g => g.name == only).ToList();
             var active = named.Where(g => g.activeInHierarchy).ToList();
+            if (nth > 0) return InHierarchyOrder(live).Where(g => g.name == only && g.activeInHierarchy).ElementAtOrDefault(nth - 1);
             return active.Count == 1 ? active[0] : named.Count == 1 ? named[0] : null;
+        }
+        static GameObject Walk(IEnumerable<Transform> level, string[] parts, int i)
+        {
+            var (name, n) = Nth(parts[i]);
+            var same = level.Where(t => t.gameObject.name == name).ToList();
+            if (n > 0) same = same.Skip(n - 1).Take(1).ToList();
+            foreach (var t in same)
+            {
+                var found = i == parts.Length - 1 ? t.gameObject : Walk(t.m_children, parts, i + 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+        static (string, int) Nth(string part)
+        {
+            int i = part.LastIndexOf('#');
+            return i > 0 && int.TryParse(part.Substring(i + 1), out var n) ? (part.Substring(0, i), n) : (part, 0);
+        }
+        static IEnumerable<GameObject> InHierarchyOrder(List<GameObject> live)
+        {
+            var stack = new Stack<Transform>(live.Where(g => g.transform.parent == null).Select(g => g.transform).Reverse());
+            while (stack.Count > 0)
+            {
+                var t = stack.Pop();
+                yield return t.gameObject;
+                for (int i = t.m_children.Count - 1; i >= 0; i--) stack.Push(t.m_children[i]);
+            }
         }
         static bool IsPrefabChild(GameObject g) { return g.transform.root.gameObject.m_isPrefab; }
     }
