@@ -43,8 +43,8 @@ namespace RalneRia
         /// </summary>
         public static void StartLocal()
         {
-            // Unlike StartHost and StartClient, this does not create the component that calls
-            // Update each frame.
+            _CheckRalneRiaRemoteConsoleGameObject();
+
             consoleNetworkType = SConsoleNetworkType.LOCAL;
 
             // Any earlier _consoleNetwork reference is overwritten here without End being called.
@@ -367,8 +367,11 @@ namespace RalneRia
 
                     // deltaTime is scaled by timeScale, so dividing undoes the scaling. Example: a
                     // real 1/60 s frame at timeScale 0.5 gives deltaTime 1/120, and 0.5 / (1/120)
-                    // = 60.
-                    _accumulateTimeS += Time.timeScale / Time.deltaTime;
+                    // = 60. A paused frame (timeScale 0) has no rate to add.
+                    if (0.0f < Time.timeScale)
+                    {
+                        _accumulateTimeS += Time.timeScale / Time.deltaTime;
+                    }
                     // Neither total is reset, so framePerSecond is the average over every Update
                     // since the first one.
                     _frameCount++;

@@ -1,0 +1,10 @@
+// The remote console's viewer: hosts as the editor side (RalneRia's SConsoleNetwork) and prints
+// each log the app sends. Run: dotnet run console-viewer.cs [PORT]   (default 27889)
+#:project ElraNix.csproj
+using RalneRia;
+
+var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
+viewer.delegateOnReceiveLog = log => Console.WriteLine(log.logType + ": " + log.logContent);
+viewer.StartHost(args.Length > 0 ? int.Parse(args[0]) : 27889, 10, false);
+Console.WriteLine("viewer: listening on 127.0.0.1:" + viewer.GetSocketPort());
+while (true) { viewer.Update(); Thread.Sleep(50); }
