@@ -16,7 +16,6 @@ namespace ElraNix.Tests
             for (int i = 0; i < 300 && !done(); i++)
             {
                 Engine.Frame();
-                SRemoteConsole.Update();
                 viewer.Update();
                 System.Threading.Thread.Sleep(5);
             }
@@ -82,18 +81,51 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void StartSceneSendsTheAppsLogsToTheConsoleTheSettingNames()
+        {
+            var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
+            var logs = new List<string>();
+            viewer.delegateOnReceiveLog = l => logs.Add(l.logContent);
+            viewer.StartHost(27960, 10, true);
+            Environment.SetEnvironmentVariable("ELRANIX_CONSOLE", "127.0.0.1:" + viewer.GetSocketPort());
+            try
+            {
+                // two runs one after another, each from its first frame (DCloud's first Start)
+                for (int run = 1; run <= 2; run++)
+                {
+                    AppRun.Run("wait 1\nquit\n");
+                    Pump(viewer, () => logs.FindAll(l => l == "#### Unity:  DCloud.HideUnityView!!!").Count == run);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ELRANIX_CONSOLE", null);
+                viewer.End();
+            }
+        }
+
+        [Fact]
         public void LocalModePassesThePacketsInProcess()
         {
+            // local mode makes its own per-frame component, as host and client do
+            var frames = GameObject.Find("RalneRiaRemoteConsole");
+            if (frames) Object.DestroyImmediate(frames);
             SRemoteConsole.StartLocal();
             SRemoteConsole.RegisterUnityDebugLogCallback();
             var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
             var logs = new List<LogData>();
             SystemInfoData system = null;
+            ProfileInfoData profile = null;
             viewer.delegateOnReceiveLog = logs.Add;
             viewer.delegateOnReceiveSystemInfo = s => system = s;
+            viewer.delegateOnReceiveProfileInfo = p => profile = p;
             viewer.StartLocal();
+            // a paused frame (time scale 0, as at the first start) leaves the frame rate a number
+            Time.timeScale = 0;
+            Engine.Frame();
+            Time.timeScale = 1;
             Debug.Log("local hello");
-            Pump(viewer, () => logs.Exists(l => l.logContent == "local hello") && system != null);
+            Pump(viewer, () => logs.Exists(l => l.logContent == "local hello") && system != null && profile?.framePerSecond > 0);
             Assert.Equal(SystemInfo.deviceModel, system.deviceModel);
             SRemoteConsole.ShoutDown();
             viewer.End();
