@@ -39,11 +39,12 @@ namespace StubServer
     {
         readonly Store d;
         readonly object gate = new();
+        HttpContext current;                                                  // the request being answered (under gate)
         readonly Dictionary<string, Func<P, IResult>> routes = new();
         static readonly string[] ShopHosts = { "api.shop-service.example", "test-api.shop-service.example", "api.store.example", "api.example" };
         const string Img = "http://assets.shop-storage.example/upload/";
         static readonly JsonSerializerOptions Out = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-        static readonly byte[] Png = MakePng(8, 8, 0xC8, 0xC8, 0xC8);
+        static readonly byte[] Png = MakePng(16, 16, 0xC8, 0xC8, 0xC8);
 
         // In-memory state.
         readonly Dictionary<string, string> tokens = new();                 // login token -> user id
@@ -90,7 +91,10 @@ namespace StubServer
                 foreach (var f in await req.ReadFormAsync()) p[f.Key] = f.Value.ToString();
             string site = ShopHosts.Contains(host) ? "shop" : host == "vroom.example" ? "vroom" : "files";
             lock (gate)
+            {
+                current = ctx;
                 return routes.TryGetValue(site + ":" + path.ToLowerInvariant(), out var h) ? h(p) : Files(path);
+            }
         }
 
         // "//app1/x", "/./upload/x", "/Master/x/" all become one form.
@@ -425,6 +429,7 @@ namespace StubServer
             if (u.Password != pw) return Code("1002", "wrong password");
             string token = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16));
             tokens[token] = u.Id;
+            current.Response.Cookies.Append("session", token);             // the client's session: calls that send no token
             return J(new
             {
                 code = "1001", message = "login ok",
@@ -563,11 +568,12 @@ namespace StubServer
             return n > 0 ? Code("1001", "removed") : Code("1002", "not collected");
         }
 
-        // house_detail (token) and qrcode/code_house (none): 1000 missing house_id, 1001 HouseDetailsJson, 1002 unknown house.
+        // house_detail (token) and qrcode/code_house (none; the login's session cookie names the user): 1000 missing house_id, 1001 HouseDetailsJson, 1002 unknown house.
         IResult HouseDetail(P p, bool auth)
         {
             User u = null;
             if (auth) { (u, var err) = Auth(p); if (err != null) return err; }
+            else if (current.Request.Cookies.TryGetValue("session", out var s) && tokens.TryGetValue(s, out var uid)) u = d.Users.First(x => x.Id == uid);
             string id = G(p, "house_id", "id");
             if (id == "") return Code("1000", "house_id required");
             var h = HouseOf(id);

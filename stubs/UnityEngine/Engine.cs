@@ -451,10 +451,19 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly && f.GetValue(src) is Events.UnityEventBase) { CopyValue(f.GetValue(src), f.GetValue(dst), map); continue; }
                     if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsNotSerialized) continue;
-                    if (!allFields && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    if (!allFields && (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || !Serialized(f.FieldType))) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), f.GetValue(dst), map));
                 }
         }
+
+        /// <summary>Whether Unity saves a field of this type with its object (a dictionary, or a list of what it can't save, it does not).</summary>
+        static bool Serialized(Type t)
+        {
+            if (t.IsArray) return Element(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Element(t.GetGenericArguments()[0]);
+            return !typeof(IEnumerable).IsAssignableFrom(t) || t == typeof(string) || typeof(Object).IsAssignableFrom(t);
+        }
+        static bool Element(Type t) { return t.IsValueType || t.IsSerializable && Serialized(t) || typeof(Object).IsAssignableFrom(t); }
 
         static object CopyValue(object v, object fresh, Dictionary<Object, Object> map)
         {

@@ -22,7 +22,8 @@ namespace UnityEngine
         public static GameObject Resolve(string path)
         {
             var live = Engine.LiveObjects().Where(g => !g.m_isPrefab || g.transform.parent != null).Where(g => !IsPrefabChild(g)).ToList();
-            var found = Walk(live.Where(g => g.transform.parent == null).Select(g => g.transform), path.TrimStart('/').Split('/'), 0);
+            var parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            var found = parts.Length == 0 ? null : Walk(live.Where(g => g.transform.parent == null).Select(g => g.transform), parts, 0);
             if (found != null) return found;
             var (only, nth) = Nth(path);
             var named = live.Where(g => g.name == only).ToList();
@@ -232,9 +233,10 @@ namespace UnityEngine
             if (toggle != null) sb.Append(toggle.isOn ? " [x]" : " [ ]");
             var image = go.GetComponent<Image>();
             if (image != null && image.sprite != null) sb.Append(" <").Append(image.sprite.name).Append('>');
-            // a drawn object that is turned shows its angles
-            var e = go.transform.localRotation.eulerAngles;
-            if (go.GetComponent<MeshRenderer>() != null && e != Vector3.zero) sb.Append(FormattableString.Invariant($" (turned {e.x:0.#},{e.y:0.#},{e.z:0.#})"));
+            // a 3D object away from its origin shows where it stands, and how it is turned
+            Vector3 p = go.transform.localPosition, e = go.transform.localRotation.eulerAngles;
+            if (!(go.transform is RectTransform) && p != Vector3.zero) sb.Append(FormattableString.Invariant($" (at {p.x:0.##},{p.y:0.##},{p.z:0.##})"));
+            if (!(go.transform is RectTransform) && e != Vector3.zero) sb.Append(FormattableString.Invariant($" (turned {e.x:0.#},{e.y:0.#},{e.z:0.#})"));
             sb.Append('\n');
             if (input != null) return;
             foreach (Transform child in go.transform) Dump(child.gameObject, depth + 1, sb);

@@ -161,8 +161,16 @@ namespace UnityEngine
     }
     public class CharacterController : Collider
     {
-        /// <summary>Nothing collides: the motion is added to the position.</summary>
-        public void Move(Vector3 motion) { transform.position += motion; }
+        float m_floor = float.NaN, m_left = float.NaN;
+        /// <summary>No colliders: the motion is added to the position, and the floor is the height at which the character was placed.</summary>
+        public void Move(Vector3 motion)
+        {
+            var p = transform.position;
+            if (p.y != m_left) m_floor = p.y;
+            p += motion;
+            p.y = m_left = Mathf.Max(p.y, m_floor);
+            transform.position = p;
+        }
     }
 
     public class Animation : Behaviour

@@ -38,7 +38,7 @@ namespace ElraNix.Tests
             Assert.Contains("  VerticalCanvas\n", dumps[1]);
             Assert.DoesNotContain("Horizontal_Mesaure_UI", dumps[1]);
             Assert.Contains("createModelInfo: P003\n", output);
-            Assert.Contains("  ARCamera\n", dumps[2]);
+            Assert.Contains("  ARCamera (at ", dumps[2]);
         }
 
         [Fact]
@@ -71,7 +71,7 @@ namespace ElraNix.Tests
             Assert.Equal(3, output.Split("finsih download bundle with bundle name desklamp_26 ").Length - 1);
             Assert.Contains("m_pText \"数据同步错误，尝试重新载入\"", dumps[0]);
             Assert.Contains("createModelInfo: P024\n", output);
-            Assert.Contains("    Cube(Clone)(Clone)\n", dumps[1]);
+            Assert.Contains("    Cube(Clone)(Clone)", dumps[1]);
             Assert.Contains("size_text \"长1400×宽700 (mm)\"", dumps[2]);
         }
 
@@ -122,7 +122,7 @@ namespace ElraNix.Tests
             var output = Run(Measure + Size("120", "80", "0") + "dump WrongCodeNotices\n" + Size("120", "80", "50") + "dump ModelList\nclick measure_btn\ndump measure_info_interface\ndrag btn2 300 200\ndump measure_info_interface\n");
             var dumps = Dumps(output);
             Assert.Contains("m_pText \"请输入1-999的数字\"", dumps[0]);
-            Assert.Contains("      Cube\n", dumps[1]);
+            Assert.Contains("      Cube (at ", dumps[1]);
             Assert.Contains("size_text \"长1200×宽800 (mm)\"", dumps[2]);
             Assert.DoesNotContain("长1200×宽800", dumps[3]);
             Assert.Contains("size_text \"长", dumps[3]);

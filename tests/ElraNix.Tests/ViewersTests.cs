@@ -59,7 +59,7 @@ namespace ElraNix.Tests
         public void TheHouseSceneOpensInLandscapeWithItsProductsPlacedAndABundleWithoutSceneShowsItsMessage()
         {
             var output = Run(Open3D + "dump Root\ndump ViewManager\n");
-            Assert.Contains("Root\n  P001\n    sofa_01\n  P012\n    table_12\n  P020\n    dining_20", Dump(output, "Root"));
+            Assert.Contains("Root\n  P001\n    sofa_01 (at -1.5,0,2)\n  P012\n    table_12 (at 0,0,2)\n  P020\n    dining_20 (at 1.5,0,2)", Dump(output, "Root"));
             Assert.Contains("[Screen.orientation] LandscapeLeft", output);
             Assert.Contains("  m_pComm\n    Click_Back_Button\n    Click_Effect_Button\n    Click_Panorama_Button\n    Click_VR_Button\n    m_pCollection", Dump(output, "ViewManager"));
 

@@ -90,6 +90,7 @@ namespace EnhancedUI.EnhancedScroller
                 var v = Delegate.GetCellView(this, i, i);
                 v.transform.SetParent(Container, false);
                 v.transform.SetAsLastSibling();
+                v.gameObject.SetActive(true); // a recycled view wakes only now that the delegate has given it its data
                 v.dataIndex = v.cellIndex = i;
                 v.active = true;
                 m_cells.Add(v);
@@ -122,7 +123,7 @@ namespace EnhancedUI.EnhancedScroller
             return GetCellView(cellPrefab, cellPrefab?.cellIdentifier);
         }
 
-        /// <summary>A recycled view of this prefab whose cellIdentifier is the given id, else a new instance carrying that id.</summary>
+        /// <summary>A recycled view (still inactive) of this prefab whose cellIdentifier is the given id, else a new instance carrying that id.</summary>
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab, string cellIdentifier)
         {
             m_recycled.RemoveAll(c => !c);
@@ -134,7 +135,6 @@ namespace EnhancedUI.EnhancedScroller
                 v.m_prefab = cellPrefab;
                 v.cellIdentifier = cellIdentifier;
             }
-            v.gameObject.SetActive(true);
             return v;
         }
 

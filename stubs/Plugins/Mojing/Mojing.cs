@@ -3,9 +3,18 @@ using UnityEngine;
 
 public class Mojing : MonoBehaviour
 {
-    public static Mojing SDK;
+    static Mojing s_sdk;
+    /// <summary>The rig; asked for once it is destroyed, the SDK makes a new one, kept across scenes.</summary>
+    public static Mojing SDK
+    {
+        get
+        {
+            if (!s_sdk) DontDestroyOnLoad(new GameObject("MojingSDK", typeof(Mojing), typeof(Camera)));
+            return s_sdk;
+        }
+    }
 
-    void Awake() { SDK = this; }
+    void Awake() { s_sdk = this; }
 
     /// <summary>The rig's camera: a camera under this object, else the main camera.</summary>
     public Camera getMainCamera() { return GetComponentInChildren<Camera>() ?? Camera.main; }
