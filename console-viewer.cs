@@ -1,5 +1,5 @@
 // The remote console's viewer: hosts as the editor side (RalneRia's SConsoleNetwork) and prints
-// each log the app sends. Run: dotnet run console-viewer.cs [PORT]   (default 27889)
+// each log the app sends. Run: dotnet run --file console-viewer.cs [PORT]   (default 27889)
 #:project ElraNix.csproj
 using RalneRia;
 
