@@ -86,7 +86,8 @@ namespace ElraNix.Tests
             var output = Run($"click goto_areaclassifyUI_btn\nwait 1\nclick {tree}/CommonSubClassifyUI(Clone)\ndump {tree}\nclick {tree}/客厅_itemlist/Classify3\nwait 1\ndump {results}\n"
                 + $"click {results}/back_Btn\nwait 1\nclick {tree}/客厅_itemlist/Classify0\nwait 1\ndrag {results} 0 3000\nwait 1\ndrag {results} 0 3000\nwait 1\ndump {results}/Container\nclick {results}/back_Btn\nwait 1\n"
                 + $"click {tree}/CommonSubClassifyUI(Clone)\ndump {tree}\n");
-            Assert.Contains("mText \"客厅\"\n  客厅_itemlist\n    Classify0\n      buttontext \"沙发\"\n    Classify1\n      buttontext \"茶几\"\n    Classify2\n      buttontext \"电视柜\"\n    Classify3\n      buttontext \"装饰画\"\n  CommonSubClassifyUI(Clone)\n    mImage <imageloaderror>\n    mText \"卧室\"", output);
+            Assert.Contains("mText \"客厅\"\n  客厅_itemlist\n    Classify0\n      buttontext \"沙发\"\n    Classify1\n      buttontext \"茶几\"\n    Classify2\n      buttontext \"电视柜\"\n    Classify3\n      buttontext \"装饰画\"\n  CommonSubClassifyUI(Clone)\n    mImage <", output);
+            Assert.Contains("GET api.shop-service.example/upload/area/2.png", AppRun.ServerLog);   // the icons load
             Assert.Contains("class_word \"装饰画\"\n  _content\n  Container\n    [Picture] 山水横幅\n", output);   // pictures show as pictures
             Assert.Contains("searcharea?place=%e5%ae%a2%e5%8e%85&type=%e6%b2%99%e5%8f%91&from=11&to=13", output);
             Assert.Contains("  [Product] 小户型沙发床\n", output);
@@ -101,12 +102,13 @@ namespace ElraNix.Tests
         [Fact]
         public void SearchNeedsAKeywordAndEachTabSearchesPagesAndClearsTheOther()
         {
-            var output = Run($"click goto_searchUI_btn\nwait 1\nclick {S}/search_Btn\ndump {Note}\n" + Search("沙发") + $"drag {Products} 0 3000\nwait 1\ndump {Products}/Container\n"
+            var output = Run($"click goto_searchUI_btn\nwait 1\nclick {S}/productBtn\nclick {S}/search_Btn\ndump {Note}\n" + Search("沙发") + $"drag {Products} 0 3000\nwait 1\ndump {Products}/Container\n"
                 + $"click {S}/storeBtn\ndump {S}\n" + Search("家居") + $"dump {S}/storeSearchUi/Container\nclick {S}/productBtn\ndump {S}\n");
             Assert.Contains("Wrong_code_newsText \"请输入搜索关键词！\"", output);
+            Assert.DoesNotContain("NullReferenceException", output);   // the product tab first
             Assert.Contains("search?type=product&keyword=%e6%b2%99%e5%8f%91&from=11&to=20", output);
             Assert.Contains("  [Product] 小户型沙发床\n", output);
-            Assert.Contains("Search_UI\n  input_Field [input: \"\"]\n  storeSearchUi\n    _content\n  back_Btn", output);
+            Assert.Contains("Search_UI\n  storeSearchUi\n    _content\n  input_Field [input: \"\"]\n  back_Btn", output);
             Assert.Contains("storeName \"木言家居\"", output);
             Assert.Contains("Search_UI\n  input_Field [input: \"\"]\n  productSearchUi\n    ScrollView_Search\n    _content\n    Container\n  back_Btn", output);
         }
@@ -115,12 +117,13 @@ namespace ElraNix.Tests
         public void ResultRowsTellOfflineAndUnderReviewAndOpenOnlineItems()
         {
             var output = Run($"click goto_searchUI_btn\nwait 1\n" + Search("复古") + $"click {Products}/Container/[Product] 复古绒面沙发/product_icon_image_Btn\ndump {Note}\nwait 1\n"
-                + Search("胡桃木") + $"click {Products}/Container/[Product] 胡桃木茶几/product_icon_image_Btn\ndump {Note}\nwait 1\n"
+                + Search("胡桃木") + $"dump {Products}/Container\nclick {Products}/Container/[Product] 胡桃木茶几/product_icon_image_Btn\ndump {Note}\nwait 1\n"
                 + Search("黑白") + $"click {Products}/Container/[Picture] 黑白摄影/product_icon_image_Btn\ndump {Note}\nwait 1\n"
                 + Search("夜景") + $"click {Products}/Container/[Picture] 城市夜景/product_icon_image_Btn\ndump {Note}\nwait 1\n"
                 + Search("北欧布艺") + $"click {Products}/Container/[Product] 北欧布艺三人沙发/product_icon_image_Btn\nwait 1\ndump {M}/Search_Product_detail_UI\n");
             Assert.Equal(3, output.Split("Wrong_code_newsText \"该商品已下架 !\"").Length);
             Assert.Equal(3, output.Split("Wrong_code_newsText \"商品在审核中 !\"").Length);
+            Assert.Contains("[Product] 胡桃木茶几\n    seSelectBtn <NoSelectedSp>\n    productName_text", output);   // no out-of-stock badge
             Assert.Contains("product_Name \"北欧布艺三人沙发\"", output);
         }
 

@@ -41,11 +41,12 @@ namespace ElraNix.Start
             return scroller;
         }
 
-        /// <summary>A product or picture row: its select button shows its state in its image.</summary>
+        /// <summary>A product or picture row: its select button shows its state in its image; the out-of-stock badge starts hidden.</summary>
         static GameObject ResultCell<T>() where T : Component
         {
             var cell = Node(typeof(T).Name, null, typeof(RectTransform)).AddComponent<T>();
             Field<Button>(cell, "seSelectBtn", cell.transform).gameObject.AddComponent<Image>();
+            Part(cell, "outofStore_img", cell.transform).SetActive(false);
             return cell.gameObject;
         }
 
@@ -105,14 +106,15 @@ namespace ElraNix.Start
             ResultLists(results);
             results.cellSize = 260;
 
-            var search = Part(main, "Search_UI", main.transform).AddComponent<SearchManger>();
+            // the store list before SearchManger, so that its Start runs before Init hides it
+            var stores = Node("storeSearchUi", Part(main, "Search_UI", main.transform).transform, typeof(RectTransform)).AddComponent<StoreSearchControl>();
+            var search = main.Search_UI.AddComponent<SearchManger>();
             Set(search, "input_Field", Typed(search, "key_word", "input_Field", search.transform));
             var products = Node("productSearchUi", search.transform, typeof(RectTransform)).AddComponent<ProductSearchControl>();
             Set(search, "productSearchUi", products);
             Scroller(products, 1080, 1600);
             ResultLists(products);
             products.cellSize = 260;
-            var stores = Node("storeSearchUi", search.transform, typeof(RectTransform)).AddComponent<StoreSearchControl>();
             Set(search, "storeSearchUi", stores);
             Scroller(stores, 1080, 1600);
             Set(stores, "cellPrefab", CellPrefab("CellStoreSearch"));

@@ -32,7 +32,7 @@ public class ImageLoader:MonoBehaviour{
 	void Disable(){
 	}
 	public virtual void loadImage(string _url){
-		_url = m_sCurrentUrl;
+		m_sCurrentUrl = _url;
 		if(image != null){
 			image.sprite = null;
 		}
