@@ -108,7 +108,7 @@ namespace ElraNix.Tests
             Assert.DoesNotContain("NullReferenceException", output);   // the product tab first
             Assert.Contains("search?type=product&keyword=%e6%b2%99%e5%8f%91&from=11&to=20", output);
             Assert.Contains("  [Product] 小户型沙发床\n", output);
-            Assert.Contains("Search_UI\n  storeSearchUi\n    _content\n  input_Field [input: \"\"]\n  back_Btn", output);
+            Assert.Contains("Search_UI\n  storeSearchUi\n    _content\n    Container\n  input_Field [input: \"\"]\n  back_Btn", output);
             Assert.Contains("storeName \"木言家居\"", output);
             Assert.Contains("Search_UI\n  input_Field [input: \"\"]\n  productSearchUi\n    ScrollView_Search\n    _content\n    Container\n  back_Btn", output);
         }
@@ -116,8 +116,8 @@ namespace ElraNix.Tests
         [Fact]
         public void ResultRowsTellOfflineAndUnderReviewAndOpenOnlineItems()
         {
-            var output = Run($"click goto_searchUI_btn\nwait 1\n" + Search("复古") + $"click {Products}/Container/[Product] 复古绒面沙发/product_icon_image_Btn\ndump {Note}\nwait 1\n"
-                + Search("胡桃木") + $"dump {Products}/Container\nclick {Products}/Container/[Product] 胡桃木茶几/product_icon_image_Btn\ndump {Note}\nwait 1\n"
+            var output = Run($"click goto_searchUI_btn\nwait 1\n" + Search("胡桃木") + $"dump {Products}/Container\nclick {Products}/Container/[Product] 胡桃木茶几/product_icon_image_Btn\ndump {Note}\nwait 1\n"
+                + Search("复古") + $"click {Products}/Container/[Product] 复古绒面沙发/product_icon_image_Btn\ndump {Note}\nwait 1\n"
                 + Search("黑白") + $"click {Products}/Container/[Picture] 黑白摄影/product_icon_image_Btn\ndump {Note}\nwait 1\n"
                 + Search("夜景") + $"click {Products}/Container/[Picture] 城市夜景/product_icon_image_Btn\ndump {Note}\nwait 1\n"
                 + Search("北欧布艺") + $"click {Products}/Container/[Product] 北欧布艺三人沙发/product_icon_image_Btn\nwait 1\ndump {M}/Search_Product_detail_UI\n");

@@ -91,11 +91,12 @@ namespace ElraNix.Tests
         public void ViewingInArChecksTheChoiceThenOpensTheArViewWithIt()
         {
             string[] six = { "[Product] 北欧布艺三人沙发", "[Product] 原木双人沙发", "[Product] 真皮转角沙发", "[Product] 单人休闲沙发", "[Product] 复古绒面沙发", "[Product] 模块组合沙发" };
-            var output = Run(Keep("沙发", six) + Keep("山水", "[Picture] 山水横幅") + Open + View + "click select_all_btn\n" + View + "click select_all_btn\n"
+            var output = Run(Keep("沙发", six) + Keep("山水", "[Picture] 山水横幅") + $"click {M}/Search_UI/productSearchUi/Container/[Picture] 山水横幅/seSelectBtn\nclick {M}/Search_UI/back_Btn\nwait 1\n"
+                + Open + View + "click select_all_btn\n" + View + "click select_all_btn\n"
                 + Choose("[Product] 复古绒面沙发") + View + Choose("[Product] 复古绒面沙发") + "click byPictureBtn\nwait 1\n" + Choose("[Picture] 山水横幅") + "click byProductBtn\nwait 1\n"
                 + Choose("[Product] 真皮转角沙发") + View + "click byPictureBtn\nwait 1\nclick byProductBtn\nwait 1\n" + Choose("[Product] 北欧布艺三人沙发", "[Product] 真皮转角沙发") + "click viewARFurnitureBtn\nwait 2\n");
             var dumps = Dumps(output);
-            Assert.Contains("\"请选择需要查看的商品！\"", dumps[1]);
+            Assert.Contains("\"请选择需要查看的商品！\"", dumps[1]);   // a picture ticked in search and left there does not count
             Assert.Contains("\"请不要一次选择超过5件!\"", dumps[2]);
             Assert.Contains("\"下架商品不能瞄一瞄!\"", dumps[3]);
             Assert.Contains("\"请不要同时选择家具和壁画！\"", dumps[4]);

@@ -74,8 +74,8 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                         ShowComboBox();
                     }
                 }else{
-                    // With no picks left, HideComboBox runs. It also clears the product list and
-                    // writes "0".
+                    // With no picks left, HideComboBox runs. It also clears both lists and writes
+                    // "0".
                     HideComboBox();
                 }
             };
@@ -345,6 +345,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
             // Resets the flag so the next ShowComboBox plays forward again.
             isShow = true;
             selected_product_data_list.Clear();
+            selected_picture_data_list.Clear();
             selectNum.text = "0";
         }
 
