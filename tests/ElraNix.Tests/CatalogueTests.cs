@@ -7,7 +7,7 @@ namespace ElraNix.Tests
     public class CatalogueTests
     {
         const string M = "ui_root/VerticalCanvas/MainUI", List = M + "/Main_menu_UI/MainMenuScrollerView", Banner = List + "/Container/ScrHotBannerBg(Clone)";
-        const string S = M + "/Search_UI", Products = S + "/productSearchUi", Note = M + "/Wrong_code_newsText";
+        const string S = M + "/Search_UI", Products = S + "/productSearchUi", Note = M + "/Wrong_code_news/Wrong_code_newsText";
 
         /// <summary>The shop from scene Loading, past the welcome pages (seen for this version).</summary>
         static string Run(string commands, string serverData = null)
@@ -147,13 +147,14 @@ namespace ElraNix.Tests
         [Fact]
         public void CodeEntryChecksTheLengthAndOpensOrTellsOfflineAndUnknownCodes()
         {
-            var output = Run($"type code_input P001\nclick code_ok_Btn\ndump {M}/Main_menu_UI/Wrong_code_newsText\nwait 1\ntype code_input 6901000001\nclick code_ok_Btn\nwait 1\ndump {M}/Product_Detail_UI\n"
-                + $"click {M}/Product_Detail_UI/back_Btn\nwait 1\ntype code_input 6901000005\nclick code_ok_Btn\ndump {Note}\nwait 2\ntype code_input 6901000009\nclick code_ok_Btn\ndump {Note}\n");
+            var output = Run($"type code_input P001\nclick code_ok_Btn\ndump {M}/Main_menu_UI/Wrong_code_news\nwait 1\ntype code_input 6901000001\nclick code_ok_Btn\nwait 1\ndump {M}/Product_Detail_UI\n"
+                + $"click {M}/Product_Detail_UI/back_Btn\nwait 1\ntype code_input 6901000005\nclick code_ok_Btn\ndump {Note}\nwait 2\ntype code_input 6901000009\nclick code_ok_Btn\ndump {Note}\nwait 2\ndump {M}\n");
             Assert.Contains("Wrong_code_newsText \"请输入正确的识别码\"", output);
             Assert.Contains("Product_Detail_UI\n", output);
             Assert.Contains("product_Name \"北欧布艺三人沙发\"", output);
             Assert.Contains("Wrong_code_newsText \"商品已经下架，请联系商家处理！\"", output);
             Assert.Contains("Wrong_code_newsText \"产品信息错误 ！\"", output);
+            Assert.DoesNotContain("产品信息错误", output.Substring(output.LastIndexOf("> dump")));   // the text hides with its notice
         }
 
         [Fact]

@@ -5,7 +5,7 @@ namespace ElraNix.Tests
 {
     public class FavouritesTests
     {
-        const string M = "ui_root/VerticalCanvas/MainUI", Note = M + "/Wrong_code_newsText", Rows = M + "/Forder_UI/mScrollerMenu/Container/";
+        const string M = "ui_root/VerticalCanvas/MainUI", Note = M + "/Wrong_code_news/Wrong_code_newsText", Rows = M + "/Forder_UI/mScrollerMenu/Container/";
         const string Open = "click goto_mainmenuUI_btn\nwait 1\nclick goto_forderUI_btn\nwait 1\n", View = "click viewARFurnitureBtn\ndump " + Note + "\nwait 1\n";
 
         /// <summary>A data folder where the welcome pages were seen for this version, so the shop opens at its menu.</summary>

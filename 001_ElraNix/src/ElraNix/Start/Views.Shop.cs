@@ -77,6 +77,7 @@ namespace ElraNix.Start
             AR(main);
             Catalogue(main);
             Favourites(main);
+            Field<Text>(main, "Wrong_code_newsText", Part(main, "Wrong_code_news", main.transform).transform);   // the notice's text hides with it
 
             var loading = Add<Loading>("Loading", vertical.transform);
             var error = Part(loading, "NetErrorUI", loading.transform);
@@ -96,6 +97,7 @@ namespace ElraNix.Start
             var menu = Part(main, "Main_menu_UI", main.transform);
             var menuUI = menu.AddComponent<MainMenuUI>();
             Set(menuUI, "main_menu_ui", menu);
+            Field<Text>(menuUI, "Wrong_code_newsText", Part(menuUI, "Wrong_code_news", menu.transform).transform);
             var config = Add<ConfigDropDownList>("ConfigDropDownList", main.transform);
             config.gameObject.AddComponent<Button>();
             Part(config, "obj", config.transform).AddComponent<DG.Tweening.DOTweenAnimation>();
