@@ -119,10 +119,10 @@ namespace ElraNix.Tests
         [Fact]
         public void MeasuringTakesSizesFrom1To999ShowsTheBoxAndItsSizeAndResizesByACorner()
         {
-            var output = Run(Measure + Size("120", "80", "0") + "dump WrongCodeNotices\n" + Size("120", "80", "50") + "dump ModelList\nclick measure_btn\ndump measure_info_interface\ndrag btn2 300 200\ndump measure_info_interface\n");
+            var output = Run(Measure + Size("120", "80", "0") + "dump WrongCodeNotices\n" + Size("120", "80", "") + Size("120", "80", "50") + "dump ModelList\nclick measure_btn\ndump measure_info_interface\ndrag btn2 300 200\ndump measure_info_interface\n");
             var dumps = Dumps(output);
             Assert.Contains("m_pText \"请输入1-999的数字\"", dumps[0]);
-            Assert.Contains("      Cube\n", dumps[1]);
+            Assert.Contains("      Cube\n", dumps[1]);   // also after an empty field cleared the sizes
             Assert.Contains("size_text \"长1200×宽800 (mm)\"", dumps[2]);
             Assert.DoesNotContain("长1200×宽800", dumps[3]);
             Assert.Contains("size_text \"长", dumps[3]);
@@ -167,6 +167,7 @@ namespace ElraNix.Tests
             Assert.Contains("### GoBack!!!", output);
             Assert.Contains("escapeOperation in escapeButtonManagement!!!\nModelInfo5.showMeasureResult\n### GoBack!!!", output);
             Assert.Contains("### ###   unity SuperTool  _init", output);
+            Assert.Contains("[Screen.orientation] Portrait", output.Substring(output.IndexOf("### GoBack!!!")));   // start opens in portrait
         }
     }
 }

@@ -32,7 +32,9 @@ namespace ElraNix.Start
             RegisterAR();
             var manager = main.GetComponent<UIManager>();
             var ar = PelteVio.GalbevelUIManager.Instance.DataObj;
+            // as the shell's AR screen: portrait again when it goes (back to scene start)
             var landscape = ARScreen(manager.m_pHorizontalCanvas.transform, ar);
+            landscape.gameObject.AddComponent<GalbevelScreenOrientation>();
             manager.m_pHorizontalCanvas.SetActive(true);
             ar.SetActive(false);
             var arui = Add<ARUI>("ARUI", manager.m_pVerticalCanvas.transform.parent);
@@ -135,7 +137,7 @@ namespace ElraNix.Start
                 var field = Add<InputField>(button, box.transform);
                 var shown = Field<Text>(box, text, field.transform);
                 // a listener on the Text itself, so the prefab's copies write into their own Text
-                field.onValueChanged.AddListener((UnityAction<string>)System.Delegate.CreateDelegate(typeof(UnityAction<string>), shown, typeof(Text).GetProperty("text").GetSetMethod()));
+                field.onEndEdit.AddListener((UnityAction<string>)System.Delegate.CreateDelegate(typeof(UnityAction<string>), shown, typeof(Text).GetProperty("text").GetSetMethod()));
                 Set(box, button, field.gameObject.AddComponent<Button>());
             }
             return box.gameObject;
