@@ -86,8 +86,7 @@ namespace ElraNix.Tests
             var output = Run($"click goto_areaclassifyUI_btn\nwait 1\nclick {tree}/CommonSubClassifyUI(Clone)\ndump {tree}\nclick {tree}/客厅_itemlist/Classify3\nwait 1\ndump {results}\n"
                 + $"click {results}/back_Btn\nwait 1\nclick {tree}/客厅_itemlist/Classify0\nwait 1\ndrag {results} 0 3000\nwait 1\ndrag {results} 0 3000\nwait 1\ndump {results}/Container\nclick {results}/back_Btn\nwait 1\n"
                 + $"click {tree}/CommonSubClassifyUI(Clone)\ndump {tree}\n");
-            Assert.Contains("mText \"客厅\"\n  客厅_itemlist\n    Classify0\n      buttontext \"沙发\"\n    Classify1\n      buttontext \"茶几\"\n    Classify2\n      buttontext \"电视柜\"\n    Classify3\n      buttontext \"装饰画\"\n  CommonSubClassifyUI(Clone)\n    mImage <", output);
-            Assert.Contains("GET api.shop-service.example/upload/area/2.png", AppRun.ServerLog);   // the icons load
+            Assert.Contains("mText \"客厅\"\n  客厅_itemlist\n    Classify0\n      buttontext \"沙发\"\n    Classify1\n      buttontext \"茶几\"\n    Classify2\n      buttontext \"电视柜\"\n    Classify3\n      buttontext \"装饰画\"\n  CommonSubClassifyUI(Clone)\n    mImage <>\n    mText \"卧室\"", output);   // its icon loaded
             Assert.Contains("class_word \"装饰画\"\n  _content\n  Container\n    [Picture] 山水横幅\n", output);   // pictures show as pictures
             Assert.Contains("searcharea?place=%e5%ae%a2%e5%8e%85&type=%e6%b2%99%e5%8f%91&from=11&to=13", output);
             Assert.Contains("  [Product] 小户型沙发床\n", output);

@@ -56,7 +56,7 @@ namespace ElraNix.Tests
         {
             var data = Seen();
             Run(Keep("北欧布艺", "[Product] 北欧布艺三人沙发") + Keep("茶几", "[Product] 白橡木茶几") + Keep("山水", "[Picture] 山水横幅"), data);
-            var output = Run(Open + $"dump {Rows.TrimEnd('/')}\nclick byPictureBtn\nwait 1\ndump {Rows.TrimEnd('/')}\n", data);
+            var output = Run(Open + $"dump {Rows}\nclick byPictureBtn\nwait 1\ndump {Rows}\n", data);
             var dumps = Dumps(output);
             Assert.Matches("\\[Product\\] 白橡木茶几\n(.*\n)*  \\[Product\\] 北欧布艺三人沙发\n", dumps[1]);
             Assert.DoesNotContain("[Picture]", dumps[1]);
@@ -71,7 +71,7 @@ namespace ElraNix.Tests
             var output = Run(Keep("沙发", "[Product] 原木双人沙发", "[Product] 懒人沙发", "[Product] 单人休闲沙发") + Open + $"click delete_btn\ndump {Note}\nwait 1\n"
                 + "click select_all_btn\ndump select_product_num_text\nclick select_all_btn\ndump select_product_num_text\n"
                 + Choose("[Product] 懒人沙发", "[Product] 原木双人沙发") + "click delete_btn\ndump ensureDeleteUi\nclick cancleBtn\nclick delete_btn\nclick oKBtn\nwait 1\n"
-                + $"dump {Rows.TrimEnd('/')}\ndump select_product_num_text\n", data);
+                + $"dump {Rows}\ndump select_product_num_text\n", data);
             var dumps = Dumps(output);
             Assert.Contains("\"请选择需要删除的商品!\"", dumps[1]);
             Assert.Contains("select_product_num_text \"3\"", dumps[2]);
@@ -82,7 +82,7 @@ namespace ElraNix.Tests
             Assert.DoesNotContain("原木双人沙发", dumps[5]);
             Assert.Contains("select_product_num_text \"0\"", dumps[6]);
             Assert.Contains("master/addfavorite?code=P008&favorite=0&userCode=", AppRun.ServerLog);
-            var again = Run(Open + $"dump {Rows.TrimEnd('/')}\n", data);
+            var again = Run(Open + $"dump {Rows}\n", data);
             Assert.Contains("[Product] 单人休闲沙发", again);
             Assert.DoesNotContain("原木双人沙发", again);
         }
@@ -123,8 +123,8 @@ namespace ElraNix.Tests
         [Fact]
         public void AListOpenedBeforeShowsWhatIsKeptLaterAndADeletedItemMayBeKeptAgain()
         {
-            var output = Run(Open + $"dump {Rows.TrimEnd('/')}\n" + Keep("懒人", "[Product] 懒人沙发") + Open + $"dump {Rows.TrimEnd('/')}\n" + Choose("[Product] 懒人沙发") + "click delete_btn\nclick oKBtn\nwait 1\n"
-                + Search("懒人") + $"click {M}/Search_UI/productSearchUi/Container/[Product] 懒人沙发/seSelectBtn\nclick ui_root/VerticalCanvas/SelectedCellManager/addFavoriteBtn\ndump {Note}\nwait 1\n" + Open + $"dump {Rows.TrimEnd('/')}\n");
+            var output = Run(Open + $"dump {Rows}\n" + Keep("懒人", "[Product] 懒人沙发") + Open + $"dump {Rows}\n" + Choose("[Product] 懒人沙发") + "click delete_btn\nclick oKBtn\nwait 1\n"
+                + Search("懒人") + $"click {M}/Search_UI/productSearchUi/Container/[Product] 懒人沙发/seSelectBtn\nclick ui_root/VerticalCanvas/SelectedCellManager/addFavoriteBtn\ndump {Note}\nwait 1\n" + Open + $"dump {Rows}\n");
             var dumps = Dumps(output);
             Assert.DoesNotContain("[Product]", dumps[1]);
             Assert.Contains("[Product] 懒人沙发", dumps[2]);
