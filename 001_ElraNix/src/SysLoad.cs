@@ -68,6 +68,8 @@ public class SysLoad : MonoBehaviour
             Debug.LogError("error: 注销LoadScene失败-" + e);
         }
         LoadOK += LoadScene;
+        UILoadingDialog.instance.Close.OnClose -= UnLoad;
+        UILoadingDialog.instance.Close.OnClose += UnLoad;
     }
 
     public void UnLoad()

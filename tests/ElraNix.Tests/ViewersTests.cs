@@ -56,6 +56,17 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void ATapOnTheLoadingDialogStopsTheDownloadAndTheHouseDoesNotOpen()
+        {
+            var data = Directory.CreateTempSubdirectory("elranix").FullName;
+            var output = Run(Login + Resume + Hot + "dump Loading_Canvas(Clone)\nclick Loading_Canvas(Clone)\nwait 6\ndump\n", data);
+            Assert.DoesNotContain("CancelDownload", Dump(output, "Loading_Canvas(Clone)")); // the button is LoadVR's
+            Assert.Contains("UIMainSwitch", Dump(output, ""));
+            Assert.DoesNotContain("PreSceneManager", Dump(output, ""));
+            Assert.Contains(Downloads(data), r => (int)r["downState"] != 1);
+        }
+
+        [Fact]
         public void TheHouseSceneOpensInLandscapeWithItsProductsPlacedAndABundleWithoutSceneShowsItsMessage()
         {
             var output = Run(Open3D + "dump Root\ndump ViewManager\n");

@@ -29,6 +29,9 @@ namespace ElraNix.Start
             var load = Node("LoadVR", null, typeof(LoadVR));
             // kept (DontDestroyOnLoad) when the room's scene loads, so that it can go 3D
             Set(load.AddComponent<SDontDestroyManager>(), "m_obj_list", new System.Collections.Generic.List<GameObject> { load });
+            // its load is cancelled by LoadVR: the loading dialog's cancel button, or a tap on the dialog
+            UILoadingDialog.instance.cancelDownload_btn.SetActive(true);
+            UILoadingDialog.instance.Close.OnClose += UILoadingDialog.instance.CancelDownload;
         }
 
         /// <summary>The panorama scene: the control with the sphere whose material takes the picture.</summary>

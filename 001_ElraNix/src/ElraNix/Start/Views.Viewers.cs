@@ -41,6 +41,8 @@ namespace ElraNix.Start
             var dialog = Dialog<UILoadingDialog>("Loading_Canvas", "CancelDownload");
             Set(dialog.GetComponent<UILoadingDialog>(), "m_pCloseCom", dialog.AddComponent<UCCloseSelf>());
             Set(dialog.GetComponent<UILoadingDialog>(), "cancelDownload_btn", dialog.transform.Find("CancelDownload").gameObject);
+            // the cancel button is LoadVR's (scene InitVR shows it); a load from the lists is cancelled by a tap on the dialog
+            dialog.transform.Find("CancelDownload").gameObject.SetActive(false);
             return dialog;
         }
 
