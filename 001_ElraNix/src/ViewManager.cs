@@ -85,15 +85,15 @@ public class ViewManager : MonoBehaviour {
     }
 
     public void Click_Panorama_Button() {
-        // The three flags choose what to download: panorama here, effect view below.
-        DownHouse.DownHouseData(UserConfig.selectHouseDetailsData, false, true, false);
+        // The three flags choose what to download: both kinds of pictures, as scene Effect switches between them.
+        DownHouse.DownHouseData(UserConfig.selectHouseDetailsData, true, true, false);
         SysLoad.instance.Load();
 
         UserConfig.loadViewMode = ViewMode.Panorama;
     }
 
     public void Click_Effect_Button() {
-        DownHouse.DownHouseData(UserConfig.selectHouseDetailsData, true, false, false);
+        DownHouse.DownHouseData(UserConfig.selectHouseDetailsData, true, true, false);
         SysLoad.instance.Load();
 
         UserConfig.loadViewMode = ViewMode.Effect;

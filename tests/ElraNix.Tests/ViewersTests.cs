@@ -81,9 +81,10 @@ namespace ElraNix.Tests
         [Fact]
         public void EffectPicturesAndPanoramaOpenSceneEffectAndBackGoesToStart()
         {
-            var output = Run(Open3D + $"click {View}Click_Effect_Button\nwait 3\ndump Canvas\n"
+            const string ToPanorama = "click Canvas/UIEffect/Click_Panorama_Button\nwait 1\ndump Canvas/UIPanorama\n", ToEffect = "click Canvas/UIPanorama/Click_Effect_Button\nwait 1\ndump Canvas/UIEffect\n";
+            var output = Run(Open3D + $"click {View}Click_Effect_Button\nwait 3\ndump Canvas\n{ToPanorama}{ToEffect}"
                 + "click Canvas/UIEffect/m_pEffectListParent/UIEffectList_Button(Clone)/Click_SetEffectMain\nclick Canvas/UIEffect/Click_Back_Button\nwait 1\ndump\n"
-                + Hot + $"wait 4\nclick {View}Click_Panorama_Button\nwait 3\ndump Canvas\ndrag Canvas/UIPanorama 200 -100\nclick Canvas/UIPanorama/Click_Back_Button\nwait 1\n");
+                + Hot + $"wait 4\nclick {View}Click_Panorama_Button\nwait 3\ndump Canvas\ndrag Canvas/UIPanorama 200 -100\n{ToEffect}click Canvas/UIEffect/Click_Back_Button\nwait 1\n");
             var effect = Dump(output, "Canvas");
             Assert.Contains("  UIEffect\n", effect);
             Assert.Contains("    m_pMainImage <>\n", effect);
@@ -94,6 +95,9 @@ namespace ElraNix.Tests
             Assert.Contains("  UIPanorama\n", panorama);
             Assert.Equal(2, panorama.Split("UIPanoramaList_Button(Clone)\n        Click_SetPanoramaMain_Button\n        m_pImage <>").Length - 1);
             Assert.DoesNotContain("Error", output.Split("> click Canvas/UIEffect/m_pEffectListParent")[1].Split("> click Canvas/UIEffect/Click_Back_Button")[0]);
+            // a switch shows the other kind's pictures, from either button of the 3D view
+            Assert.Equal(2, Dump(output, "Canvas/UIPanorama").Split("m_pImage <>").Length - 1);
+            Assert.Equal(3, Dump(output, "Canvas/UIEffect", 2).Split(" <>").Length - 1);
         }
 
         [Fact]

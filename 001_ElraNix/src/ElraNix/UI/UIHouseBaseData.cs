@@ -78,7 +78,7 @@ namespace ElraNix.UI
                 Debug.LogError("this null");
             DBManager.instance.UpdateHouseData(new DB_Table_HouseData { id = m_vHouseDetailesData.house_mes.house_id, jsondata = LitJson.JsonMapper.ToJson(m_vHouseDetailesData) });
             DBManager.instance.Update_BrowseHouseDataTime(m_vHouseDetailesData.house_mes.house_id);//记录浏览历史
-            DownHouse.DownHouseData(m_vHouseDetailesData, false, true, false);
+            DownHouse.DownHouseData(m_vHouseDetailesData, true, true, false);
             UserConfig.loadViewMode = ViewMode.Panorama;
             SysLoad.instance.Load();
         }

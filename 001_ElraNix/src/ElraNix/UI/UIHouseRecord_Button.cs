@@ -92,7 +92,7 @@ namespace ElraNix.UI
          */
         public void Click_Panorama_Button()
         {
-            DownHouse.DownHouseData(m_pHouseDetailsData, false, true, false);//先处理下载
+            DownHouse.DownHouseData(m_pHouseDetailsData, true, true, false);//先处理下载
             UserConfig.selectHouseDetailsData = m_pHouseDetailsData;
             SysLoad.instance.Load();
             UserConfig.loadViewMode = ViewMode.Panorama;//处理后跳转 自动进入全景
