@@ -50,8 +50,18 @@ namespace ElraNix.Tests
             var output = Run(Resume + $"click {Hot}\nwait 0.5\ndump Loading_Canvas(Clone)\nwait 3\n", data);
             Assert.Contains("> dump Loading_Canvas(Clone)\nLoading_Canvas(Clone)\n", output);
             Assert.Contains(Files(data), f => f.EndsWith("house_1001.assetBundle"));
-            output = Run($"click Click_More\nclick Click_History\ndump {H}\n", data);
-            Assert.Equal(new[] { "A1户型" }, Rows(Dump(output, H)));
+            var browse = Path.Combine(data, "persistent/Cache/DB/db1.HouseBrowseTable.json");
+            var rows = JsonNode.Parse(File.ReadAllText(browse));
+            rows[0]["browseTime"] = 20180101120000;
+            File.WriteAllText(browse, rows.ToJsonString());
+            // reopened from its row (panorama, then a switch to the effect pictures): under today, its favourite left as it was
+            const string History = "click Click_More\nclick Click_History\nwait 1\ndump " + H + "\n";
+            output = Run(Resume + History + $"click {Row}Click_Panorama_Button\nwait 4\nclick Canvas/UIPanorama/Click_Effect_Button\nclick Canvas/UIEffect/Click_Back_Button\nwait 1\n" + History, data);
+            var dumps = output.Split("> dump " + H + "\n");
+            Assert.Equal(new[] { "A1户型" }, Rows(dumps[1]));
+            Assert.Contains("m_pDate \"2018年01月01日\"", dumps[1]);
+            Assert.Contains($"m_pDate \"{DateTime.Now:yyyy年MM月dd日}\"", dumps[2]);
+            Assert.DoesNotContain("collection/collect_", output);
         }
 
         [Fact]

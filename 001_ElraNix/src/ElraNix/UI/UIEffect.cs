@@ -71,9 +71,10 @@ namespace ElraNix.UI {
         }
 
         public void ChangedCollection() {            
-            // Unlike UI3DViewManager, there is no early return when the state is unchanged, so
-            // every call sends a request. The two listed type names map to type 1 and everything
-            // else to 3.
+            // As in UI3DViewManager, a toggle that matches the stored state sends no request. The
+            // two listed type names map to type 1 and everything else to 3.
+            if(m_pCollection.isOn == (UserConfig.selectHouseDetailsData.if_collect == "1"))
+                return;
             int houseType = 3; ;
             if(UserConfig.selectHouseDetailsData.house_mes.type_name =="白板房" ||UserConfig.selectHouseDetailsData.house_mes.type_name =="毛坯房") {
                 houseType = 1;

@@ -92,6 +92,7 @@ namespace ElraNix.UI
          */
         public void Click_Panorama_Button()
         {
+            DBManager.instance.Update_BrowseHouseDataTime(m_pHouseDetailsData.house_mes.house_id);//记录浏览历史
             DownHouse.DownHouseData(m_pHouseDetailsData, true, true, false);//先处理下载
             UserConfig.selectHouseDetailsData = m_pHouseDetailsData;
             SysLoad.instance.Load();
@@ -103,6 +104,7 @@ namespace ElraNix.UI
          */
         public void Click_VR_Button()
         {
+            DBManager.instance.Update_BrowseHouseDataTime(m_pHouseDetailsData.house_mes.house_id);//记录浏览历史
             DownHouse.DownHouseData(m_pHouseDetailsData, false, false,true);//先处理下载
             UserConfig.selectHouseDetailsData = m_pHouseDetailsData;
             SysLoad.instance.Load();

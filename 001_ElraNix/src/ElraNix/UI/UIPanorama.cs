@@ -66,6 +66,8 @@ namespace ElraNix.UI
 
         public void ChangedCollection()
         {
+            if (m_pCollection.isOn == (UserConfig.selectHouseDetailsData.if_collect == "1"))
+                return;
             ///1:毛坯房;3:家装
             int type = 3;
             // Both of these type names count as type 1, and every other name counts as type 3 when
