@@ -92,7 +92,8 @@ namespace ElraNix.UI
          */
         public void Click_Panorama_Button()
         {
-            DownHouse.DownHouseData(m_pHouseDetailsData, false, true, false);//先处理下载
+            DBManager.instance.Update_BrowseHouseDataTime(m_pHouseDetailsData.house_mes.house_id);//记录浏览历史
+            DownHouse.DownHouseData(m_pHouseDetailsData, true, true, false);//先处理下载
             UserConfig.selectHouseDetailsData = m_pHouseDetailsData;
             SysLoad.instance.Load();
             UserConfig.loadViewMode = ViewMode.Panorama;//处理后跳转 自动进入全景
@@ -103,6 +104,7 @@ namespace ElraNix.UI
          */
         public void Click_VR_Button()
         {
+            DBManager.instance.Update_BrowseHouseDataTime(m_pHouseDetailsData.house_mes.house_id);//记录浏览历史
             DownHouse.DownHouseData(m_pHouseDetailsData, false, false,true);//先处理下载
             UserConfig.selectHouseDetailsData = m_pHouseDetailsData;
             SysLoad.instance.Load();
