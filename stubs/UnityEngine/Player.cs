@@ -26,9 +26,9 @@ namespace UnityEngine
             var found = parts.Length == 0 ? null : Walk(live.Where(g => g.transform.parent == null).Select(g => g.transform), parts, 0);
             if (found != null) return found;
             var (only, nth) = Nth(path);
-            var named = live.Where(g => g.name == only).ToList();
-            var active = named.Where(g => g.activeInHierarchy).ToList();
             if (nth > 0) return InHierarchyOrder(live).Where(g => g.name == only && g.activeInHierarchy).ElementAtOrDefault(nth - 1);
+            var named = live.Where(g => g.name == path).ToList();
+            var active = named.Where(g => g.activeInHierarchy).ToList();
             return active.Count == 1 ? active[0] : named.Count == 1 ? named[0] : null;
         }
         static GameObject Walk(IEnumerable<Transform> level, string[] parts, int i)
@@ -235,8 +235,11 @@ namespace UnityEngine
             if (image != null && image.sprite != null) sb.Append(" <").Append(image.sprite.name).Append('>');
             // a 3D object away from its origin shows where it stands, and how it is turned
             Vector3 p = go.transform.localPosition, e = go.transform.localRotation.eulerAngles;
-            if (!(go.transform is RectTransform) && p != Vector3.zero) sb.Append(FormattableString.Invariant($" (at {p.x:0.##},{p.y:0.##},{p.z:0.##})"));
-            if (!(go.transform is RectTransform) && e != Vector3.zero) sb.Append(FormattableString.Invariant($" (turned {e.x:0.#},{e.y:0.#},{e.z:0.#})"));
+            if (!(go.transform is RectTransform))
+            {
+                if (p != Vector3.zero) sb.Append(FormattableString.Invariant($" (at {p.x:0.##},{p.y:0.##},{p.z:0.##})"));
+                if (e != Vector3.zero) sb.Append(FormattableString.Invariant($" (turned {e.x:0.#},{e.y:0.#},{e.z:0.#})"));
+            }
             sb.Append('\n');
             if (input != null) return;
             foreach (Transform child in go.transform) Dump(child.gameObject, depth + 1, sb);
