@@ -523,6 +523,7 @@ namespace RalneRia {
                         _canStep = false;
                         break;
                     }
+                    Thread.Sleep (1);
                 }
             }
 
