@@ -131,7 +131,7 @@ public class UILogin : UIInterface
         loginRequest.Send();
         yield return StartCoroutine(loginRequest);
 
-        string data = loginRequest.Response.DataAsText;
+        string data = loginRequest.Response != null ? loginRequest.Response.DataAsText : null;
 
         if (data != null)
         {
@@ -169,6 +169,10 @@ public class UILogin : UIInterface
             {
                 Debug.LogError("Exception: " + e.ToString());
             }
+        }
+        else
+        {
+            UIMessageShowDialog.instance.Show("网络连接错误！");
         }
 
         yield return null;

@@ -116,7 +116,7 @@ public class UIRegistered : MonoBehaviour
 		yield return StartCoroutine(_req);
 
 
-		string _data = _req.Response.DataAsText;
+		string _data = _req.Response != null ? _req.Response.DataAsText : null;
 
 		if (_data != null)
 		{
@@ -177,6 +177,10 @@ public class UIRegistered : MonoBehaviour
 				Debug.LogError("throw exception: " + e);
 			}
 		}
+		else
+		{
+			UIMessageShowDialog.instance.Show("操作失败");
+		}
 	}
 
     IEnumerator IERegistered()
@@ -194,7 +198,7 @@ public class UIRegistered : MonoBehaviour
         yield return StartCoroutine(_req);
 
 
-        string _data = _req.Response.DataAsText;
+        string _data = _req.Response != null ? _req.Response.DataAsText : null;
 
         if (_data != null)
         {
@@ -254,6 +258,10 @@ public class UIRegistered : MonoBehaviour
                 Debug.LogError("throw exception: " + e);
             }
         }
+        else
+        {
+            UIMessageShowDialog.instance.Show("注册失败");
+        }
 
     }
 
@@ -266,7 +274,7 @@ public class UIRegistered : MonoBehaviour
         yield return StartCoroutine(loginRequest);
 
 
-        string data = loginRequest.Response.DataAsText;
+        string data = loginRequest.Response != null ? loginRequest.Response.DataAsText : null;
 
         if (data != null)
         {
@@ -296,6 +304,10 @@ public class UIRegistered : MonoBehaviour
                 Debug.LogError("Exception: " + e.ToString());
             }
         }
+        else
+        {
+            UIMessageShowDialog.instance.Show("网络连接错误！");
+        }
 
         yield return null;
     }
@@ -317,7 +329,7 @@ public class UIRegistered : MonoBehaviour
         yield return StartCoroutine(_req);
 
 
-        string _data = _req.Response.DataAsText;
+        string _data = _req.Response != null ? _req.Response.DataAsText : null;
         if (_data != null)
         {
             try
@@ -358,6 +370,10 @@ public class UIRegistered : MonoBehaviour
             {
                 Debug.LogError("throw exception: " + e);
             }
+        }
+        else
+        {
+            UIMessageShowDialog.instance.Show("发送失败");
         }
 
         yield return null;

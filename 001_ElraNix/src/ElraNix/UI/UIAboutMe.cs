@@ -88,7 +88,7 @@ namespace ElraNix.UI {
                 asyncRequest.AddField("user_id", DataNotConfuser.UserConfig.userData.data.user_id);
                 asyncRequest.Send();
                 yield return StartCoroutine(asyncRequest);
-                asyncString = asyncRequest.Response.DataAsText;
+                asyncString = asyncRequest.Response != null ? asyncRequest.Response.DataAsText : null;
 
 
                 if (asyncString != null) {

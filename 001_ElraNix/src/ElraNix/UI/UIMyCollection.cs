@@ -99,7 +99,7 @@ namespace ElraNix.UI
             _request.Send();
             yield return StartCoroutine(_request);
 
-            _sText = _request.Response.DataAsText;
+            _sText = _request.Response != null ? _request.Response.DataAsText : null;
             // A missing body is treated as an empty list.
             if (_sText == null)
             {
@@ -159,7 +159,7 @@ namespace ElraNix.UI
             _request.Send();
             yield return StartCoroutine(_request);
 
-            _sText = _request.Response.DataAsText;
+            _sText = _request.Response != null ? _request.Response.DataAsText : null;
             if (_sText != null)
             {
                 //解析数据

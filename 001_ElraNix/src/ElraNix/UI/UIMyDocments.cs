@@ -132,7 +132,7 @@ namespace ElraNix.UI
             // A 1001 reply is parsed a second time as HouseListData, and the list is rebuilt from
             // that result. Codes 1000 and 1002 clear the list. Codes 1007 to 1009 ask the user to
             // log in again and leave the old items in place.
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debug.Log("LoadDataThread: " + GetLoadUrl() + " , Result: " + result);
 
             if (result != null)
@@ -205,7 +205,7 @@ namespace ElraNix.UI
             request.Send();
             yield return StartCoroutine(request);
 
-            string result = request.Response.DataAsText;
+            string result = request.Response != null ? request.Response.DataAsText : null;
 
             if (result != null)
             {
