@@ -32,8 +32,9 @@ namespace ElraNix.Tests
         public void LoginKeepsTheUserAndShowsEachRefusal()
         {
             var data = System.IO.Directory.CreateTempSubdirectory("elranix").FullName;
-            var output = AppRun.Run(Login("13800138000", "wrong") + $"dump {L}m_pUserPassWorldPrompt\nclick {L}ClosePrompt\n" + Login("13900000999", "x") + $"dump {L}m_pUserNamePrompt\n"
+            var output = AppRun.Run("network none\n" + Login("13800138000", "test1234") + Msg + "network wifi\n" + Login("13800138000", "wrong") + $"dump {L}m_pUserPassWorldPrompt\nclick {L}ClosePrompt\n" + Login("13900000999", "x") + $"dump {L}m_pUserNamePrompt\n"
                 + $"click {L}m_pAutoLoginToggle\n" + Login("13800138000", "test1234") + "dump Canvas/UIMainSwitch/Main\nquit\n", data, "ReLogin");
+            Assert.Contains("m_pShowMsg \"网络连接错误！\"", output); // no connection: the user is told
             Assert.Contains("m_pUserPassWorldPrompt \"密码错误\"", output);
             Assert.Contains("m_pUserNamePrompt \"用户不存在\"", output);
             Assert.Contains("A1户型", output); // the house list, asked for with the token kept
@@ -58,11 +59,12 @@ namespace ElraNix.Tests
         public void SendCodeShowsTheServersAnswer()
         {
             var output = Run($"click {L}Click_Registered_Button\ntype {R}m_pMobileIphone 13800138000\nclick {R}Click_SendCode\n{Msg}type {R}m_pMobileIphone 13700000001\nclick {R}Click_SendCode\n{Msg}click {R}Click_SendCode\n{Msg}"
-                + $"click {L}Click_ForgotPassword_Button\ntype {R}m_pMobileIphone 13700000002\nclick {R}Click_SendCode\n{Msg}");
+                + $"click {L}Click_ForgotPassword_Button\ntype {R}m_pMobileIphone 13700000002\nclick {R}Click_SendCode\n{Msg}network none\nclick {R}Click_SendCode\n{Msg}");
             Assert.Contains("手机号已经被注册！", output);
             Assert.Contains("发送成功，请注意查收！", output);
             Assert.Contains("请60秒后重试！", output);
             Assert.Contains("手机号不存在！", output);
+            Assert.Contains("m_pShowMsg \"发送失败\"", output); // no connection
             Assert.Matches(@"\[SMS\] to 13700000001: verification code \d{6} \(register", AppRun.ServerLog);
         }
 
@@ -73,10 +75,11 @@ namespace ElraNix.Tests
             Run($"click {L}Click_Registered_Button\ntype {R}m_pMobileIphone {phone}\nclick {R}Click_SendCode\n");
             var code = Code(phone);
             var output = Run($"click {L}Click_Registered_Button\nclick {R}Click_Registered\n{Msg}{Fill(phone, code == "000000" ? "111111" : "000000", "pw1", "pw1")}click {R}Click_Registered\n{Msg}"
-                + $"{Fill(phone, code, "pw1", "pw2")}click {R}Click_Registered\n{Msg}{Fill(phone, code, "pw1", "pw1")}click {R}Click_Registered\ndump {R}m_pRegisteredOK_Plane\nclick Click_RegisteredClose\nwait 1\ndump Canvas/UIMainSwitch/Main/Click_More\n");
+                + $"{Fill(phone, code, "pw1", "pw2")}click {R}Click_Registered\n{Msg}network none\n{Fill(phone, code, "pw1", "pw1")}click {R}Click_Registered\n{Msg}network wifi\n{Fill(phone, code, "pw1", "pw1")}click {R}Click_Registered\ndump {R}m_pRegisteredOK_Plane\nclick Click_RegisteredClose\nwait 1\ndump Canvas/UIMainSwitch/Main/Click_More\n");
             Assert.Contains("参数不能为空", output);
             Assert.Contains("验证码错误", output);
             Assert.Contains("两次输入密码不一致", output);
+            Assert.Contains("m_pShowMsg \"注册失败\"", output); // no connection
             Assert.Contains("m_pRegisteredText \"恭喜您已成功注册账号\"", output);
             Assert.Contains("> dump Canvas/UIMainSwitch/Main/Click_More\nClick_More\n", output);
         }
@@ -86,9 +89,10 @@ namespace ElraNix.Tests
         {
             const string phone = "13700000021";
             var code = NewUser(phone, "old111");
-            var output = Run($"click {L}Click_ForgotPassword_Button\n{Fill(phone, code, "new222", "new333")}click {R}Click_Registered\n{Msg}{Fill(phone, code, "new222", "new222")}click {R}Click_Registered\ndump {R}m_pRegisteredOK_Plane\n"
+            var output = Run($"click {L}Click_ForgotPassword_Button\n{Fill(phone, code, "new222", "new333")}click {R}Click_Registered\n{Msg}network none\nclick {R}Click_Registered\n{Msg}network wifi\n{Fill(phone, code, "new222", "new222")}click {R}Click_Registered\ndump {R}m_pRegisteredOK_Plane\n"
                 + $"click {R}Click_BackButton\n" + Login(phone, "old111") + $"dump {L}m_pUserPassWorldPrompt\n" + Login(phone, "new222") + "dump Canvas/UIMainSwitch/Main/Click_More\n");
             Assert.Contains("两次输入密码不一致", output);
+            Assert.Contains("m_pShowMsg \"操作失败\"", output); // no connection
             Assert.Contains("m_pRegisteredText \"修改密码成功\"", output);
             Assert.Contains("m_pUserPassWorldPrompt \"密码错误\"", output);
             Assert.Contains("> dump Canvas/UIMainSwitch/Main/Click_More\nClick_More\n", output);

@@ -69,7 +69,9 @@ namespace ElraNix.Tests
         {
             const string C = M + "MyCollection/";
             var output = Run($"click Click_More\nclick Click_MyColl\nwait 1\ndump {C}m_pViewGrid\nclick {C}Click_House\nwait 1\ndump {C}m_pViewGrid\n"
-                + $"click {C}Click_ExHouse\nwait 1\nclick {C}m_pViewGrid/UIHouseBaseData(Clone)/Click_Delete_Button\nwait 1\ndump {C}m_pViewGrid\n", serverData: Own);
+                + $"click {C}Click_ExHouse\nwait 1\nnetwork none\nclick {C}m_pViewGrid/UIHouseBaseData(Clone)/Click_Delete_Button\nwait 1\ndump Delete_Canvas(Clone)\nnetwork wifi\n"
+                + $"click {C}m_pViewGrid/UIHouseBaseData(Clone)/Click_Delete_Button\nwait 1\ndump {C}m_pViewGrid\n", serverData: Own);
+            Assert.Contains("> dump Delete_Canvas(Clone)\n> ", output); // a failed removal hides its dialog
             var grids = output.Split("> dump " + C + "m_pViewGrid\n").Skip(1).Select(Rows).ToArray();
             Assert.Equal(new[] { "A1户型", "B2户型" }, grids[0]);
             Assert.Equal(new[] { "D3户型" }, grids[1]);
@@ -80,9 +82,10 @@ namespace ElraNix.Tests
         public void DocumentsListBothTabsAndDeleteThroughTheTabsDelete()
         {
             const string D = M + "MyDocument/", Delete = D + "m_pViewGrid/UIHouseBaseData(Clone)/Click_Delete_Button\nwait 1\n";
-            var output = Run($"click Click_More\nclick Click_MyDoc\nwait 1\ndump {D}m_pViewGrid\nclick {Delete}dump {D}m_pViewGrid\n"
+            var output = Run($"click Click_More\nclick Click_MyDoc\nwait 1\ndump {D}m_pViewGrid\nnetwork none\nclick {Delete}dump Delete_Canvas(Clone)\nnetwork wifi\nclick {Delete}dump {D}m_pViewGrid\n"
                 + $"click {D}Click_Design\nwait 1\ndump {D}m_pViewGrid\nclick {Delete}dump {D}m_pViewGrid\n", serverData: Own);
             var grids = output.Split("> dump " + D + "m_pViewGrid\n").Skip(1).Select(Rows).ToArray();
+            Assert.Contains("> dump Delete_Canvas(Clone)\n> ", output); // a failed delete hides its dialog
             Assert.Equal(new[] { "A1户型", "C1户型", "F2户型" }, grids[0]);
             Assert.Equal(new[] { "C1户型", "F2户型" }, grids[1]);
             Assert.Equal(new[] { "我的设计-小书房", "B2户型" }, grids[2]);
@@ -139,8 +142,9 @@ namespace ElraNix.Tests
             output = Run(Open, serverData: ServerData(newer("")));
             Assert.Contains("Error: 下载地址错误", output);
             Assert.DoesNotContain("OpenURL", output);
-            output = Run(Open); // the newest already: nothing to update
-            Assert.Equal("AboutMe\n  Click_Back", Dump(output, A));
+            output = Run("network none\n" + Open + $"network wifi\nclick {A}/Click_Back\n" + Open); // no connection, then the newest already: nothing to update
+            Assert.All(output.Split("> dump " + A + "\n").Skip(1), d => Assert.Equal("AboutMe\n  Click_Back", d.Split("\n> ")[0]));
+            Assert.Equal(3, output.Split("> dump " + A + "\n").Length);
         }
 
         [Fact]
