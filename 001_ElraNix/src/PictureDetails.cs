@@ -14,8 +14,8 @@ public class PictureDetails : BaseDetail
 {
     public static PictureDetails instance;
     /// <summary>
-    /// Static and shared by all instances, so it lives across scene reloads; a second Awake with
-    /// the same type2 throws on Add.
+    /// Static and shared by all instances, so it lives across scene reloads; a later Awake with
+    /// the same type2 takes the entry over.
     /// </summary>
     public static Dictionary<PictureDetailsType, PictureDetails> PictureDetailsDict;
     public enum PictureDetailsType
@@ -37,9 +37,9 @@ public class PictureDetails : BaseDetail
         {
             PictureDetailsDict = new Dictionary<PictureDetailsType, PictureDetails>();
         }
-        // Dictionary.Add throws if two components use the same type2, so each type must appear on
-        // exactly one enabled object.
-        PictureDetailsDict.Add(type2, this);
+        // The last component to wake with a type2 holds its entry, so a reloaded scene replaces
+        // the screens of the one before.
+        PictureDetailsDict[type2] = this;
     }
     private void OnEnable()
     {
@@ -131,9 +131,8 @@ public class PictureDetails : BaseDetail
         store_mobile_text.text = CallPhoneFunction.instance.getMobilePhone(_para.store_mobile, store_mobile_btn);
         likeNum.text = _para.favorite.ToString();
         Seller.text = _para.seller;
-        // This overload fills product_Type from style, while the one-argument Init uses
-        // picture_type.
-        product_Type.text = _para.style;
+        product_Type.text = _para.picture_type;
+        style_text.text = _para.style;
         product_Material.text = _para.picture_material;
         product_Size.text = "宽" + _para.pictureWidth.ToString() + "×高" + _para.pictureHeight.ToString() + " (mm)";
         product_Description.text = _para.description;

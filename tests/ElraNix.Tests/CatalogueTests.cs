@@ -132,7 +132,8 @@ namespace ElraNix.Tests
             var data = Data(d => { d["products"][0]["size"] = new JsonArray(90, 210, 85); d["missing"].AsArray().Add("PIC01_s.jpg"); });
             var output = Run($"click goto_searchUI_btn\nwait 1\n" + Search("北欧布艺") + $"click {Products}/Container/[Product] 北欧布艺三人沙发/product_icon_image_Btn\nwait 1\n"
                 + $"dump {M}/Search_Product_detail_UI\nkey escape\nwait 1\ndump {M}/Search_Product_detail_UI\n" + Search("山水")
-                + $"dump {Products}/Container/[Picture] 山水横幅/product_icon_image\nclick {Products}/Container/[Picture] 山水横幅/product_icon_image_Btn\nwait 1\ndump {M}/Search_Picture_detail_UI\nclick {M}/Search_Picture_detail_UI/picturemask\ndump {M}/Search_Picture_detail_UI\n", data);
+                + $"dump {Products}/Container/[Picture] 山水横幅/product_icon_image\nclick {Products}/Container/[Picture] 山水横幅/product_icon_image_Btn\nwait 1\ndump {M}/Search_Picture_detail_UI\nclick {M}/Search_Picture_detail_UI/picturemask\ndump {M}/Search_Picture_detail_UI\n"
+                + "scene Loading\nwait 1\nclick goto_searchUI_btn\nwait 1\n" + Search("山水") + $"click {Products}/Container/[Picture] 山水横幅/product_icon_image_Btn\nwait 1\ndump {M}/Search_Picture_detail_UI\n", data);
             Assert.Contains("Search_Product_detail_UI\n  DetailBackbtn\n  productmask\n  icon_Image <>\n  product_Name \"北欧布艺三人沙发\"\n  storeAddres \"杭州市西湖区文三路101号\"\n  Seller \"木言家居\"\n"
                 + "  product_Type \"MY-SF01\"\n  product_Material \"布艺\"\n  product_Size \"长210×宽90×高85 (mm)\"\n  product_Description \"可拆洗棉麻面料\"\n  store_phone_text \"0571-88000101\"\n  store_mobile_text \"139-0000-0101\"\n  likeNum \"36\"\n", output);
             Assert.Contains("Search_Product_detail_UI\n  DetailBackbtn\n  icon_Image", output);   // the back key slid it out: no mask
@@ -141,6 +142,10 @@ namespace ElraNix.Tests
             Assert.Contains("product_Size \"宽120×高60 (mm)\"", output);
             Assert.Contains("\nproduct_icon_image <shibai>\n", output);   // the row's picture failed: the fallback
             Assert.Contains("Search_Picture_detail_UI\n  DetailBackbtn\n  style_text", output);
+            Assert.Contains("style_text \"中式\"", output);   // the style in its own text, the shape as the type
+            Assert.Contains("product_Type \"横版\"", output);
+            Assert.DoesNotContain("Key: pictureSearch", output);   // the shop opened again: its picture screens register anew
+            Assert.Contains("product_Type \"横版\"", output.Substring(output.LastIndexOf("> dump")));
         }
 
         [Fact]
