@@ -184,7 +184,7 @@ public class JsonParse : MonoBehaviour
                 {
                     ProductPara single_productPara = new ProductPara();
 
-                    single_Product.Keys.Contains("productId");
+                    single_Product[i].Keys.Contains("productId");
                     single_productPara.product_name = StaticFunctionList.getJsonData(single_Product[i], "productName");
                     single_productPara.product_id = StaticFunctionList.getJsonData(single_Product[i], "productCode");
                     single_productPara.icon_name = StaticFunctionList.getJsonData(single_Product[i], "productImageName");

@@ -59,8 +59,8 @@ public partial class ProductInfoParse : MonoBehaviour
             string NewsStr = "请扫描正确的二维码!";
             if(MainUI.instance != null)
             {
-                MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText,
-                                            NewsStr);
+                StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText,
+                                                           NewsStr));
             }
             // Nothing was requested, so the state returns to NotStart and a later scan is not
             // blocked.

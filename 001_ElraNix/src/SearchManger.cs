@@ -111,7 +111,10 @@ public class SearchManger : MonoBehaviour
         {
             currentStatus = status.product;
             DisplayStatus("product");
-            StoreSearchControl.instance.Reset();
+            if (StoreSearchControl.instance != null)
+            {
+                StoreSearchControl.instance.Reset();
+            }
             if (MainUI.instance.wrong_code_image.activeSelf)
             {
                 MainUI.instance.wrong_code_image.SetActive(false);

@@ -56,7 +56,7 @@ public class ShareAppUI : MonoBehaviour {
         // WeChat, Moments and Favorite share one app_id table.
         ShareSDK.setPlatformConfig(cn.sharesdk.unity3d.PlatformType.WeChat, weixin);
         ShareSDK.setPlatformConfig(cn.sharesdk.unity3d.PlatformType.WeChatMoments, weixin);
-        ShareSDK.setPlatformConfig(cn.sharesdk.unity3d.PlatformType.WeChatFavorite, weixin);
+        ShareSDK.setPlatformConfig(cn.sharesdk.unity3d.PlatformType.WeChatFavorites, weixin);
 
         Hashtable QQ = new Hashtable();
         QQ.Add("app_id", "YOUR_QQ_APP_ID");

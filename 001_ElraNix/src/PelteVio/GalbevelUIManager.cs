@@ -375,7 +375,7 @@ namespace PelteVio
                     GameObject go = UIDict[item];
                     if (go != null)
                     {
-                        Resources.UnloadAsset(go);
+                        DestoryUI(go);
                     }
                     UIDict.Remove(item);
                 }
@@ -474,7 +474,12 @@ namespace PelteVio
                     }
                     yield return new WaitForEndOfFrame();
                 }
+                // The scene's objects stay once it is in; the bundle is unloaded so that a later
+                // load of the same bundle can load it again.
+                yield return async;
+                assetBundle.Unload(false);
             }
+            www.Dispose();
 
         }
     }
