@@ -40,9 +40,9 @@ public class ProductDetails : BaseDetail
             productDetailsDict = new Dictionary<ProductDetailsType, ProductDetails>();
         }
 
-        // Dictionary.Add throws on a repeated type, so each ProductDetailsType must be used by
-        // only one object.
-        productDetailsDict.Add(type, this);
+        // The last object to wake with a type holds its entry, so a reloaded scene replaces the
+        // screens of the one before.
+        productDetailsDict[type] = this;
 
     }
     private void OnEnable()

@@ -144,7 +144,7 @@ namespace ElraNix.Tests
             Assert.Contains("Search_Picture_detail_UI\n  DetailBackbtn\n  style_text", output);
             Assert.Contains("style_text \"中式\"", output);   // the style in its own text, the shape as the type
             Assert.Contains("product_Type \"横版\"", output);
-            Assert.DoesNotContain("Key: pictureSearch", output);   // the shop opened again: its picture screens register anew
+            Assert.DoesNotContain("same key has already been added", output);   // the shop opened again: its detail screens register anew
             Assert.Contains("product_Type \"横版\"", output.Substring(output.LastIndexOf("> dump")));
         }
 

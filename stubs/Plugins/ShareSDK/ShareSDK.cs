@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
-    public enum PlatformType { SinaWeibo = 1, WeChat = 22, WeChatMoments = 23, QQ = 24, WeChatFavorites = 37, WeChatFavorite = WeChatFavorites }
+    public enum PlatformType { SinaWeibo = 1, WeChat = 22, WeChatMoments = 23, QQ = 24, WeChatFavorites = 37 }
     public enum ResponseState { Begin, Success, Fail, Cancel }
     public enum ContentType { Text = 0, Image = 1, News = 2 }
     public delegate void ShareResultEvent(ResponseState state, PlatformType type, Hashtable shareInfo, Hashtable error, bool end);
