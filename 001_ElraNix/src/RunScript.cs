@@ -106,7 +106,12 @@ public class RunScript : MonoBehaviour
                 }
                 yield return new WaitForEndOfFrame();
             }
+            // The scene's objects stay once it is in; the bundle is unloaded so that a later load
+            // of the same bundle can load it again.
+            yield return async;
+            assetBundle.Unload(false);
         }
+        www.Dispose();
 
     }
 }
