@@ -19,7 +19,8 @@ public class CallPhoneFunction : MonoBehaviour
 
 	/// <summary>
 	/// Shows a landline with a dash after the first three digits unless it already has one. For
-	/// example, "0101234567" becomes "010-1234567". A null number hides the call button.
+	/// example, "0101234567" becomes "010-1234567". A null number hides the call button; any other
+	/// number shows it again.
 	/// </summary>
 	public string getPhone(string _phone, Button btn)
 	{
@@ -30,8 +31,10 @@ public class CallPhoneFunction : MonoBehaviour
         }
         else
         {
-            // Each call adds another click listener, and the confirm path calls this method again.
-            // Repeated use stacks handlers on the same button.
+            // Each call replaces the button's click listener, so a reused button (and the confirm
+            // path, which calls this method again) keeps only the one for the current number.
+            btn.gameObject.SetActive(true);
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(delegate ()
             {
 
@@ -74,6 +77,7 @@ public class CallPhoneFunction : MonoBehaviour
 		MainUI.instance.MakeSureCallUI.SetActive(true);
 		callSureBtn.onClick.RemoveAllListeners();
 		callSureBtn.onClick.AddListener(CallPhone);
+		CallCancelBtn.onClick.RemoveAllListeners();
 		CallCancelBtn.onClick.AddListener(delegate ()
 		{
 			MainUI.instance.MakeSureCallUI.SetActive(false);
@@ -89,7 +93,8 @@ public class CallPhoneFunction : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Numbers shorter than 3 characters hide the button. isListen is not read.
+	/// Numbers shorter than 3 characters hide the button; longer ones show it again. isListen is not
+	/// read.
 	/// </summary>
 	public string getMobilePhone(string _mobilephone, Button btn , bool isListen =true)
 	{
@@ -100,6 +105,8 @@ public class CallPhoneFunction : MonoBehaviour
                 }
                 else
                 {
+                    btn.gameObject.SetActive(true);
+                    btn.onClick.RemoveAllListeners();
                     btn.onClick.AddListener(delegate ()
                     {
 
@@ -108,9 +115,10 @@ public class CallPhoneFunction : MonoBehaviour
                     });
 
                     // Dashes go after characters 3 and 7 of the raw number. For example,
-                    // "13812345678" becomes "138-1234-5678". Inputs of 3 to 6 characters make the
-                    // second Insert throw.
-                    return (_mobilephone.Insert(3, s_devide).Insert(8, s_devide));
+                    // "13812345678" becomes "138-1234-5678"; a number of 7 characters or fewer gets
+                    // only the first dash, so "13812" becomes "138-12".
+                    string _shown = _mobilephone.Insert(3, s_devide);
+                    return (_shown.Length > 8 ? _shown.Insert(8, s_devide) : _shown);
                 }
 
 
@@ -118,13 +126,14 @@ public class CallPhoneFunction : MonoBehaviour
 	}
 	void MakeSureMoblieCall(string _mobilephone, Button btn)
 	{		
-                // This reformats the number shown in the dialog, and it also adds another listener
-                // to btn.
+                // This reformats the number shown in the dialog, and it also replaces the listener
+                // on btn.
                 calltext.text = getMobilePhone(_mobilephone, btn);
                 MainUI.instance.MakeSureCallUI.SetActive(true);
                 callSureBtn.onClick.RemoveAllListeners();
                 callSureBtn.onClick.AddListener(CallMobilePhone);
 
+                CallCancelBtn.onClick.RemoveAllListeners();
                 CallCancelBtn.onClick.AddListener(delegate ()
                 {
                     MainUI.instance.MakeSureCallUI.SetActive(false);

@@ -71,14 +71,15 @@ public class Details : MonoBehaviour
 
     public void refreshProductInfo(string _store_phone, string _store_mobile)
     {
-        // An empty string hides the whole row, which is the button's parent. null is not equal to
-        // "", so it goes to the else branch.
+        // An empty string hides the whole row, which is the button's parent; any other value shows
+        // it again. null is not equal to "", so it goes to the else branch.
         if (_store_mobile == "")
         {
             store_mobile_btn.transform.parent.gameObject.SetActive(false);
         }
         else
         {
+            store_mobile_btn.transform.parent.gameObject.SetActive(true);
             store_mobile_text.text = _store_mobile;
             // Removing before adding keeps one listener per button across repeated refreshes.
             store_mobile_btn.onClick.RemoveListener(CallMobilePhone);
@@ -90,6 +91,7 @@ public class Details : MonoBehaviour
         }
         else
         {
+            store_phone_btn.transform.parent.gameObject.SetActive(true);
             store_phone_text.text = _store_phone;
             store_phone_btn.onClick.RemoveListener(CallPhone);
             store_phone_btn.onClick.AddListener(CallPhone);

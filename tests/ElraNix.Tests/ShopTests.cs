@@ -169,13 +169,18 @@ namespace ElraNix.Tests
         public void CallShowsTheNumberAndDialsItOnce()
         {
             const string Cell = "ui_root/VerticalCanvas/MainUI/Search_UI/storeSearchUi/Container/CellStoreSearch(Clone)/";
-            var noMobile = ServerData(json => json["sellers"][0]["mobile"] = null);
-            var output = Run($"click goto_searchUI_btn\nclick storeBtn\ntype input_Field 家居\nclick search_Btn\nwait 2\nclick {Cell}store_phone_btn\ndump MakeSureCallUI\nclick CallCancelBtn\n"
-                + $"click {Cell}store_phone_btn\nclick callSureBtn\ndump {Cell.TrimEnd('/')}\n", serverData: noMobile);
+            // 北岸家具 first, without a landline and with a short mobile number; its cell is then reused for 木言家居 and back
+            var noMobile = ServerData(json => { json["sellers"][0]["mobile"] = null; json["sellers"][1]["phone"] = null; json["sellers"][1]["mobile"] = "13900"; });
+            var output = Run($"click goto_searchUI_btn\nclick storeBtn\ntype input_Field 北岸\nclick search_Btn\nwait 2\ndump {Cell.TrimEnd('/')}\n"
+                + $"type input_Field 家居\nclick search_Btn\nwait 2\nclick {Cell}store_phone_btn\ndump MakeSureCallUI\nclick CallCancelBtn\n"
+                + $"click {Cell}store_phone_btn\nclick callSureBtn\ndump {Cell.TrimEnd('/')}\ntype input_Field 北岸\nclick search_Btn\nwait 2\ndump {Cell.TrimEnd('/')}\n", serverData: noMobile);
+            Assert.Contains("store_mobile \"139-00\"", output.Split("> dump ")[1]);
+            Assert.DoesNotContain("  store_phone_btn", output.Split("> dump ")[1]);
             Assert.Contains("calltext \"0571-88000101\"", output);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, @"\[Application.OpenURL\] tel://0571-88000101"));
-            Assert.Contains("store_phone_btn\n", output.Split("> dump ")[2]);
-            Assert.DoesNotContain("store_mobile_btn", output.Split("> dump ")[2]);
+            Assert.Contains("store_phone_btn\n", output.Split("> dump ")[3]);   // shown again for the reused cell
+            Assert.DoesNotContain("store_mobile_btn", output.Split("> dump ")[3]);
+            Assert.Contains("store_mobile_btn\n", output.Split("> dump ")[4]);
         }
 
         [Fact]
