@@ -17,12 +17,12 @@ public class HotBannerView : CellView,IPointerClickHandler
     public bool isDataLoaded = false;
 
     /// <summary>
-    /// isDataLoaded becomes true only after an image is set, so a recycled view keeps its first
-    /// banner and ignores later data.
+    /// isDataLoaded becomes true only after an image is set; a view keeps its banner for the same
+    /// data, and a recycled view given other data loads that banner.
     /// </summary>
     public override void SetData(Data data)
     {
-        if (!isDataLoaded)
+        if (!isDataLoaded || data != _data)
         {
             loadData(data);
         }
@@ -30,7 +30,7 @@ public class HotBannerView : CellView,IPointerClickHandler
 
     public void setData(Data data, string _index)
     {
-        if (!isDataLoaded)
+        if (!isDataLoaded || data != _data)
         {
             loadData(data);
         }

@@ -174,8 +174,9 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IEnhancedScrollerDeleg
                 scroller.enabled = true;
             scroller.ReloadData();
 
-            // A second AutoMove is started on every successful load; earlier ones are not stopped.
-            StartCoroutine(AutoMove(3));
+            // Every successful load restarts AutoMove; an earlier one is stopped first.
+            StopCoroutine("AutoMove");
+            StartCoroutine("AutoMove", 3f);
             loadingState = DownloadState.Downloaded;
 
         }
@@ -188,16 +189,16 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IEnhancedScrollerDeleg
             if (_data.Count > 1)
             {
                 // Auto-advance restarts on reactivation only when there is more than one entry.
-                StartCoroutine(AutoMove(3));
+                StartCoroutine("AutoMove", 3f);
             }
         }
     }
 
     void OnDisable()
     {
-        // Passing a new enumerator matches nothing; coroutines end anyway because Unity stops them
-        // when the object is disabled.
-        StopCoroutine(AutoMove(3));
+        // Stopped by name, so auto-advance also ends when only this component is disabled;
+        // OnEnable starts it again.
+        StopCoroutine("AutoMove");
     }
 
     public void OnBeginDrag(PointerEventData eventData)//开始拖曳
@@ -207,8 +208,8 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IEnhancedScrollerDeleg
         // scroller ends up.
         _index = scroller.StartDataIndex;
         scroller.GetCellViewIndexAtPosition(0.5f);
-        // Stops auto-advance and any running load, so the timer does not fight the drag.
-        StopAllCoroutines();
+        // Stops auto-advance, so the timer does not fight the drag; a running load goes on.
+        StopCoroutine("AutoMove");
     }
 
     public void OnEndDrag(PointerEventData eventData)//结束拖曳
@@ -228,7 +229,8 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IEnhancedScrollerDeleg
         }
         moveColorPoint(_index);
         // Auto-advance resumes after a longer 5-second pause.
-        StartCoroutine(AutoMove(5));
+        StopCoroutine("AutoMove");
+        StartCoroutine("AutoMove", 5f);
     }
 
     //接口
@@ -240,7 +242,8 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IEnhancedScrollerDeleg
         {
             if(_data.Count > 1)
             {
-                StartCoroutine(AutoMove(3));
+                StopCoroutine("AutoMove");
+                StartCoroutine("AutoMove", 3f);
             }
         }
 

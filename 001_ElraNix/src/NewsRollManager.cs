@@ -312,6 +312,8 @@ public class NewsRollManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         MovePoint(index);
 
         scrollRect.enabled = true;
+        //拖动结束后重新自动滚动
+        StartCoroutine("AutoRoll");
     }
 
 
@@ -359,7 +361,11 @@ public class NewsRollManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             default:
                 break;
         }
-     
+        //少于四张图时，最后一张之后回到第一张
+        if (index >= max_index)
+        {
+            index = 0;
+        }
     }
     private void MovePoint(int _index)
     {

@@ -31,7 +31,6 @@ public class NewsRoll : MonoBehaviour
     protected int fingerId = -1;                      //多点触碰   
 
     private bool isSlide;
-    private bool isDownLoadError;
 
 
     // Use this for initialization  
@@ -64,9 +63,9 @@ public class NewsRoll : MonoBehaviour
         else
         {
             yield return StartCoroutine(JsonParse.GetFurnitureSuitDataFromUrl(_data, www.text.Trim()));
-            // Exactly four pages are built, matching the four hard-coded page offsets and dot
-            // positions; fewer than four parsed items throws an index error.
-            for (int i = 0; i < 4; i++)
+            // At most four pages are built, matching the four hard-coded page offsets and dot
+            // positions; with fewer parsed items only those pages are filled.
+            for (int i = 0; i < 4 && i < _data.Count; i++)
             {
                 // Each image loads in its own coroutine, so the four pages fill in whatever order
                 // their downloads finish.
@@ -179,6 +178,7 @@ public class NewsRoll : MonoBehaviour
     IEnumerator loadProductImage(string url, Image _image)
     {
         float mDownTime = 0;
+        bool isDownLoadError = false;
         WWW iamge = new WWW(url);
 
         while (!iamge.isDone)
@@ -197,8 +197,8 @@ public class NewsRoll : MonoBehaviour
         {
             iamge.Dispose();
             _image.sprite = Resources.Load<Sprite>("shibai");
-            // isDownLoadError is a shared field and is never reset, so one failed image leaves
-            // later successful downloads undrawn.
+            // isDownLoadError belongs to this download alone, so a failed image does not keep the
+            // other pages' images from being drawn.
             isDownLoadError = true;
         }
         if (!isDownLoadError && iamge.isDone)
@@ -347,9 +347,10 @@ public class NewsRoll : MonoBehaviour
     {
         while (true)
         {
-            // Advances one page every 4 seconds, wrapping from page 3 back to 0.
+            // Advances one page every 4 seconds, wrapping from page 3 (or the last filled page)
+            // back to 0.
             yield return new WaitForSeconds(4);
-            RollTexture(currentPage);
+            RollTexture(currentPage + 1 < _data.Count ? currentPage : 3);
         }
     }
     /// <summary>  

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using Galbevel.Data;
 using Galbevel.UI;
@@ -204,12 +205,13 @@ namespace Galbevel.Manager
                 if(PlayerPrefs.HasKey("CurrentNoticeVersion"))
                 {
                     string currentVersion = PlayerPrefs.GetString("CurrentNoticeVersion");
-                    // float.Parse uses the current culture and throws on strings such as "1.2.3";
-                    // the exception is caught by the caller's catch block.
-                    float currentVersionNum = float.Parse(currentVersion);
+                    // float.Parse reads the point as the decimal point whatever the device's culture,
+                    // and throws on strings such as "1.2.3"; the exception is caught by the caller's
+                    // catch block.
+                    float currentVersionNum = float.Parse(currentVersion, CultureInfo.InvariantCulture);
 
                     //和应用的实际版本号比较
-                    float realCurrentVersionNum=float.Parse(StaticFunctionList.VersionCode);
+                    float realCurrentVersionNum=float.Parse(StaticFunctionList.VersionCode, CultureInfo.InvariantCulture);
 
                     // Raises a stale notice version to the installed one, e.g. a stored 1.1 with
                     // 1.3 installed becomes 1.3.
@@ -218,7 +220,7 @@ namespace Galbevel.Manager
                         PlayerPrefs.SetString("CurrentNoticeVersion",StaticFunctionList.VersionCode);
                         currentVersionNum=realCurrentVersionNum;
                     }
-                    float newVersionNum = float.Parse(_updateData.data.version_number);
+                    float newVersionNum = float.Parse(_updateData.data.version_number, CultureInfo.InvariantCulture);
                     // Notifies only if the server version is newer, e.g. 1.3 seen and 1.4 offered
                     // returns true.
                     if(currentVersionNum>=newVersionNum)
