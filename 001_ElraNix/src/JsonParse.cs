@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine.EventSystems;
 using UnityEngine;
@@ -149,15 +150,15 @@ public class JsonParse : MonoBehaviour
     static void readPictureFrame(PicturePara pictureData, JsonData item)
     {
         // When a "frameList" is present, both "frameWidth" and "frameHeight" must be
-        // present too. float.Parse throws on null and reads the decimal separator of
-        // the current culture.
+        // present too. float.Parse throws on null and reads the point as the decimal
+        // point whatever the device's culture.
         if (StaticFunctionList.getJsonData(item, "frameList") != null)
         {
             JsonData pictureFrame = item["frameList"];
             pictureData.pictureFrameCode = getJsonData(pictureFrame, "pictureFrameCode");
             pictureData.pictureFrameUrl = getJsonData(pictureFrame, "pictureFrameUrl");
-            pictureData.frameWidth = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameWidth"));
-            pictureData.frameHeight = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameHeight"));
+            pictureData.frameWidth = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameWidth"), CultureInfo.InvariantCulture);
+            pictureData.frameHeight = float.Parse(StaticFunctionList.getJsonData(pictureFrame, "frameHeight"), CultureInfo.InvariantCulture);
 
         }
     }

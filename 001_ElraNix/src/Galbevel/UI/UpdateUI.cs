@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -67,8 +68,8 @@ namespace Galbevel.UI
         {
             Debug.LogError("Version _current: " + _current + " ,_server: " + _server);
 
-            float m_fCurrent = float.Parse(_current);
-            float m_fServer = float.Parse(_server);
+            float m_fCurrent = float.Parse(_current, CultureInfo.InvariantCulture);
+            float m_fServer = float.Parse(_server, CultureInfo.InvariantCulture);
 
             Debug.LogError("m_fCurrent: " + m_fCurrent + ", m_fServer: "+m_fServer);
 
