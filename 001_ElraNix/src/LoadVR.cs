@@ -52,7 +52,7 @@ public class LoadVR : MonoBehaviour
     /// <summary>
     /// Posts the house id. Response code "1001" stores the house, saves it to the database, starts
     /// resource download and selects 3D mode. "1000", "1002" and any other code show an error or
-    /// log it, then unload the system environment.
+    /// log it, then unload the system environment; a failed request unloads it too.
     /// </summary>
     public static IEnumerator DownAndLoadHouseDataThread(string _id)
     {
@@ -67,7 +67,7 @@ public class LoadVR : MonoBehaviour
         req.Send();
         yield return req;
 
-        string result = req.Response.DataAsText;
+        string result = req.Response != null ? req.Response.DataAsText : null;
         Debug.Log("Result:" + result);
 
         if (result != null)
@@ -104,6 +104,7 @@ public class LoadVR : MonoBehaviour
                     catch (Exception e)
                     {
                         Debug.LogError("error:" + e);
+                        SysLoad.instance.UnLoad();
                     }
                 }
                 else if (pre.code.Equals("1002"))
@@ -123,6 +124,10 @@ public class LoadVR : MonoBehaviour
                 Debug.LogError(e.ToString());
                 SysLoad.instance.UnLoad();
             }
+        }
+        else
+        {
+            SysLoad.instance.UnLoad();
         }
     }
 

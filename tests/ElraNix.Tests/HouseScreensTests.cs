@@ -47,8 +47,10 @@ namespace ElraNix.Tests
         public void OpeningAHotHouseHandsItToTheDownloadAndKeepsItInTheHistory()
         {
             var data = Directory.CreateTempSubdirectory("elranix").FullName;
-            var output = Run(Resume + $"click {Hot}\nwait 0.5\ndump Loading_Canvas(Clone)\nwait 3\n", data);
-            Assert.Contains("> dump Loading_Canvas(Clone)\nLoading_Canvas(Clone)\n", output);
+            // a tap with no connection gets no reply: the loading dialog goes, and a tap back online opens the house
+            var output = Run(Resume + $"network none\nclick {Hot}\nwait 1\ndump Loading_Canvas(Clone)\nnetwork wifi\nclick {Hot}\nwait 0.5\ndump Loading_Canvas(Clone)\nwait 3\n", data);
+            Assert.DoesNotContain("m_pProgress", Dump(output, "Loading_Canvas(Clone)"));
+            Assert.StartsWith("Loading_Canvas(Clone)\n", output.Split("> dump Loading_Canvas(Clone)\n")[2]);
             Assert.Contains(Files(data), f => f.EndsWith("house_1001.assetBundle"));
             var browse = Path.Combine(data, "persistent/Cache/DB/db1.HouseBrowseTable.json");
             var rows = JsonNode.Parse(File.ReadAllText(browse));
@@ -148,13 +150,15 @@ namespace ElraNix.Tests
         {
             var data = Directory.CreateTempSubdirectory("elranix").FullName;
             var output = Run(Resume + $"click Click_ScanCode\nwait 0.5\ndump {MS}\n{Scan}http://house.example/saoma.html?house=1002\nwait 0.5\ndump m_pShowMsg\nwait 2\n"
-                + $"click {M}ScanCode/Click_Back\ndump {MS}\nclick Click_ScanCode\n{Scan}http://house.example/saoma.html?id=1002#house\nwait 0.5\ndump Loading_Canvas(Clone)\nwait 3\n", data);
+                + $"click {M}ScanCode/Click_Back\ndump {MS}\nclick Click_ScanCode\nnetwork none\n{Scan}http://house.example/saoma.html?id=1002#house\nwait 1\ndump Loading_Canvas(Clone)\nnetwork wifi\n"
+                + $"{Scan}http://house.example/saoma.html?id=1002#house\nwait 0.5\ndump Loading_Canvas(Clone)\nwait 3\n", data);
             var screens = output.Split("> dump " + MS + "\n").Skip(1).ToArray();
             Assert.StartsWith("UIMainSwitch\n  ScanCode\n", screens[0]);
             Assert.Contains("m_pShowMsg \"error: 参数错误\"", output);
             Assert.StartsWith("UIMainSwitch\n  Main\n", screens[1]);
             Assert.DoesNotContain("\n  ScanCode\n", screens[1].Split("\n> ")[0]);
-            Assert.Contains("> dump Loading_Canvas(Clone)\nLoading_Canvas(Clone)\n", output);
+            Assert.DoesNotContain("m_pProgress", Dump(output, "Loading_Canvas(Clone)")); // no connection: the loading dialog goes
+            Assert.StartsWith("Loading_Canvas(Clone)\n", output.Split("> dump Loading_Canvas(Clone)\n")[2]);
             Assert.Contains(Files(data), f => f.EndsWith("house_1002.assetBundle"));
         }
 

@@ -80,9 +80,8 @@ namespace ElraNix.UI
         IEnumerator DownAndLoadHouseDataThread(string _id)
         {
             Debug.Log("Inside DownAndLoadHouseDataThread!!!!");
-            // Every branch that ends the request should balance this Load with UnLoad. The success
-            // branch leaves the loader to the download-and-open path, and the unknown-code branch
-            // and the exception path never call UnLoad.
+            // Every branch that ends the request balances this Load with UnLoad, except the success
+            // branch, which leaves the loader to the download-and-open path.
             SysLoad.instance.Load();
             HTTPRequest request = new HTTPRequest(new Uri(UrlManager.GetHouseDetailsUrl()), HTTPMethods.Post);
             request.AddField("user_id", UserConfig.userData.data.user_id);
@@ -90,7 +89,7 @@ namespace ElraNix.UI
             request.AddField("house_id", _id);
             request.Send();
             yield return request;
-            string _result = request.Response.DataAsText;
+            string _result = request.Response != null ? request.Response.DataAsText : null;
             Debug.Log("URL: " + UrlManager.GetHouseDetailsUrl() + ", result: " + _result);
             if (_result != null)
             {
@@ -137,12 +136,18 @@ namespace ElraNix.UI
                     else
                     {
                         Debug.LogError("未知消息：" + pre.code);
+                        SysLoad.instance.UnLoad();
                     }
                 }
                 catch (Exception ex)
                 {
                     Debug.LogError(ex.ToString());
+                    SysLoad.instance.UnLoad();
                 }
+            }
+            else
+            {
+                SysLoad.instance.UnLoad();
             }
             yield return null;
         }
