@@ -172,6 +172,13 @@ public class AssetBundleLoader : SingletonBehaviour<AssetBundleLoader>
             yield return new WaitForEndOfFrame();
         }
         yield return www;
+        if (www.error != null)
+        {
+            Debug.LogError(www.error);
+            www.Dispose();
+            Destroy(slider);
+            yield break;
+        }
 
         AssetBundle bundle = www.assetBundle;
         string[] sceneList = bundle.GetAllScenePaths();

@@ -85,6 +85,7 @@ public class LoadingProcessBar : MonoBehaviour
         {
             if (disable_after_finish)
             {
+                display_progress_bar = false;
                 progress.enabled = false;
                 progress.gameObject.SetActive(false);
             }

@@ -169,6 +169,7 @@ public class SysLoad : MonoBehaviour
                 {
                     Debug.LogError("### error:没有3D场景");
                     ElraNix.DataNotConfuser.UserConfig.loadViewMode = ElraNix.DataNotConfuser.ViewMode.No;
+                    UnLoad();
                     break;
                 }
                 do

@@ -323,6 +323,7 @@ public class SysSceneManager : MonoBehaviour
 
         string url = "file://" + downInfor.localpath + "/" + downInfor.filename;
         WWW www = WWW.LoadFromCacheOrDownload(url, 0);
+        yield return www;
 
         if (!ReferenceEquals(www.error, null))
         {
@@ -333,6 +334,7 @@ public class SysSceneManager : MonoBehaviour
 
         var bundle = www.assetBundle;
         var request = bundle.LoadAssetAsync(name, typeof(GameObject));
+        yield return request;
         if (request.asset == null)
         {
             Debug.LogError("资源文件未找到响应模型-> " + name);

@@ -18,6 +18,8 @@ namespace ElraNix.DownLoard
 
 		public virtual void loadImage(string _url)
         {
+            // A load still running for the previous url is stopped, so it cannot overwrite this one.
+            StopAllCoroutines();
             if (image != null)
             {
                 // The old sprite is cleared first, so a reused view never shows the previous

@@ -171,10 +171,10 @@ namespace ElraNix.UI
                     return;
                 }
                 string _path = PathManager.GetImageFile(UrlManager.GetImageUrl(m_pHouseDetailsData.house_img_effect[0].effect_img_big));
-                // A cached image is used only when the path exists as a directory, which is
-                // checked with Directory.Exists. Otherwise a LoaderImage is added to fetch the
-                // image from the network.
-                if (_path != null && Directory.Exists(_path))
+                // A cached image is used only when the path exists as a file, which is checked
+                // with File.Exists. Otherwise a LoaderImage is added to fetch the image from the
+                // network.
+                if (_path != null && File.Exists(_path))
                 {
                     StartCoroutine(LoadImage(m_pHouse_Effect, _path));
                 }
@@ -187,7 +187,7 @@ namespace ElraNix.UI
             else //按常理经过DownHouse的应该走这里这个m_pHouseDetailsData.cover
             {
                 string _path = PathManager.GetImageFile(UrlManager.GetImageUrl(m_pHouseDetailsData.cover));
-                if (_path != null && Directory.Exists(_path))
+                if (_path != null && File.Exists(_path))
                 {
                     StartCoroutine(LoadImage(m_pHouse_Effect, _path));
                 }

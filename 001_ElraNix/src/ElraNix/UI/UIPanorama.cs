@@ -28,6 +28,7 @@ namespace ElraNix.UI
         [SerializeField] GameObject m_pEffect;
         [SerializeField] Camera m_pCamera;
         [SerializeField] MeshRenderer m_pSphereRenderer;
+        private Texture2D m_pTexture;
         private float m_fRotationX = 0.0f;
         private float m_fRotationY = 0.0f;
 
@@ -197,6 +198,10 @@ namespace ElraNix.UI
 
                 www.LoadImageIntoTexture(texture);
 
+                // The texture of the previous panorama is destroyed once it is replaced.
+                if (m_pTexture != null)
+                    Destroy(m_pTexture);
+                m_pTexture = texture;
                 m_pSphereRenderer.material.mainTexture = texture;
 
                 // A negative X scale mirrors the texture, because the sphere is seen from the
