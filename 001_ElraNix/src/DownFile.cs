@@ -60,21 +60,25 @@ public sealed class DownFile : MonoBehaviour
         {
             s_threadDown.Abort();
         }
-        m_szDown.Clear();
-        m_szHttpRequest.Clear();
-        m_szNeedDown.Clear();
+        lock (m_szNeedDown)
+        {
+            m_szDown.Clear();
+            m_szHttpRequest.Clear();
+            m_szNeedDown.Clear();
+        }
         s_threadDown = null;
     }
 
 	void DownThread(){
 		while (true) {
-            // A slot is counted as free only when a request leaves m_szDown. The Finished case
-            // removes it, but the Error, Aborted and timeout cases do not, so each of those keeps
-            // one of the five slots until Stop or OnDestroy clears the lists.
+            // A slot is counted as free only when a request leaves m_szDown, which every end state
+            // of the request does. The lists are shared with Down and the callbacks on the main
+            // thread, so they are only touched under the lock on m_szNeedDown.
+            lock (m_szNeedDown)
             if (m_szNeedDown.Count>0 && m_szDown.Count < 5)
             {
-                // The entry goes into m_szDown before StreamLargeFile runs, so a Down call made in
-                // the meantime sees the url as already taken and does not queue it twice.
+                // The entry goes into m_szDown before StreamLargeFile runs, so a later Down call
+                // sees the url as already taken and does not queue it twice.
                 DB_Table_DownFileInfo next = m_szNeedDown[0];
                 m_szDown.Add(next);
                 try
@@ -85,9 +89,8 @@ public sealed class DownFile : MonoBehaviour
                 {
                     Debug.LogError(err);
                 }
-                // The entry itself is removed from the queue (Down may have inserted another at the
-                // front meanwhile), whether or not StreamLargeFile threw, so a failing entry is not
-                // retried in a loop.
+                // The entry itself is removed from the queue, whether or not StreamLargeFile threw,
+                // so a failing entry is not retried in a loop.
                 m_szNeedDown.Remove(next);
             }
             // Sleeping 100 ms keeps the loop from spinning while the queue is empty or all five
@@ -105,18 +108,21 @@ public sealed class DownFile : MonoBehaviour
 
     public static void Stop()
     {
-        for (int i = 0; i < m_szHttpRequest.Count; i++)
+        lock (m_szNeedDown)
         {
-            // Only requests that are actively Processing are aborted here. Queued requests are
-            // dropped only from the local list.
-            if (m_szHttpRequest[i] != null && m_szHttpRequest[i].State ==  HTTPRequestStates.Processing)
+            for (int i = 0; i < m_szHttpRequest.Count; i++)
             {
-                m_szHttpRequest[i].Abort();
+                // Only requests that are actively Processing are aborted here. Queued requests are
+                // dropped only from the local list.
+                if (m_szHttpRequest[i] != null && m_szHttpRequest[i].State ==  HTTPRequestStates.Processing)
+                {
+                    m_szHttpRequest[i].Abort();
+                }
             }
+            m_szNeedDown.Clear();
+            m_szDown.Clear();
+            m_szHttpRequest.Clear();
         }
-        m_szNeedDown.Clear();
-        m_szDown.Clear();
-        m_szHttpRequest.Clear();
     }
 
 	/// <summary>
@@ -216,6 +222,7 @@ public sealed class DownFile : MonoBehaviour
             }
         }
 
+        lock (m_szNeedDown)
         if (m_szNeedDown.FindIndex(p => p.url == downFile.url)<0 &&
             m_szDown.FindIndex(p => p.url == downFile.url) < 0
             )
@@ -275,8 +282,9 @@ public sealed class DownFile : MonoBehaviour
                             if (resp.IsStreamingFinished)
                             {
                                 status = "Streaming finished!";
-                                downFile.downState = 1;
-                                m_szDown.Remove(downFile);
+                                // A failed write (state 2) stays an error, so the next Down starts the file again.
+                                if (downFile.downState != 2) downFile.downState = 1;
+                                lock (m_szNeedDown) m_szDown.Remove(downFile);
                                 request = null;
                             }
                             else
@@ -289,7 +297,7 @@ public sealed class DownFile : MonoBehaviour
                             status = string.Format("Request finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}", resp.StatusCode, resp.Message, resp.DataAsText);
                             Debug.LogError(status);
                             downFile.downState = 5;
-                            m_szDown.Remove(downFile);
+                            lock (m_szNeedDown) m_szDown.Remove(downFile);
                             request = null;
                         }
                         break;
@@ -299,6 +307,7 @@ public sealed class DownFile : MonoBehaviour
                         status = "Request Finished with Error! " + (req.Exception != null ? (req.Exception.Message + "\n" + req.Exception.StackTrace) : "No Exception");
                         Debug.LogError(status);
                         downFile.downState = 2; //设置下载错误
+                        lock (m_szNeedDown) m_szDown.Remove(downFile);
                         request = null;
                         break;
 
@@ -306,12 +315,14 @@ public sealed class DownFile : MonoBehaviour
                     case HTTPRequestStates.Aborted:
                         status = "Request Aborted!";
                         Debug.LogWarning(status);
+                        lock (m_szNeedDown) m_szDown.Remove(downFile);
                         request = null;
                         break;
                     // Ceonnecting to the server is timed out.
                     case HTTPRequestStates.ConnectionTimedOut:
                         status = "Connection Timed Out!";
                         Debug.LogError(status);
+                        lock (m_szNeedDown) m_szDown.Remove(downFile);
                         request = null;
                         break;
 
@@ -319,6 +330,7 @@ public sealed class DownFile : MonoBehaviour
                     case HTTPRequestStates.TimedOut:
                         status = "Processing the request Timed Out!";
                         Debug.LogError(status);
+                        lock (m_szNeedDown) m_szDown.Remove(downFile);
                         request = null;
                         break;
                 }
@@ -359,18 +371,17 @@ public sealed class DownFile : MonoBehaviour
                     for (int i = 0; i < fragments.Count; i++)
                     {
                         fs.Write(fragments[i], 0, fragments[i].Length);
+                        // Progress counts only the bytes written, so a resume asks for the rest.
+                        downfile.downloadprogress += fragments[i].Length;
                     }
                 }
             }
             catch(Exception err)
             {
                 Debug.LogError("error: write->> "+err);
-            }
-            // Progress still advances even if the write failed, so after a failed write the
-            // recorded offset can be larger than the real file length.
-            for (int i = 0; i < fragments.Count; i++)
-            {
-                downfile.downloadprogress += fragments[i].Length;
+                // A failed write marks the download as an error, so the next Down deletes the file
+                // and starts again instead of resuming past the missing bytes.
+                downfile.downState = 2;
             }
         }
     }

@@ -173,6 +173,27 @@ namespace ElraNix.Tests
         }
 
         [Fact]
+        public void FailedDownloadsFreeTheirSlotsAndAFileThatCannotBeWrittenIsNotDone()
+        {
+            const string Open = "type m_pUserName 13800138000\ntype m_pUserPassWorld test1234\nclick Click_Login_Button\nwait 1\nscene start\nwait 1\n"
+                + "click Canvas/UIMainSwitch/Main/m_pViewGrid/UIHouseHot_Button(Clone)/Click_House_Button\nwait 6\n";
+            // the connection goes before the pictures download: more than five fail, and each one is started
+            var data = Directory.CreateTempSubdirectory("elranix").FullName;
+            ViewersTests.Run(Open + "network none\nclick ViewManager/m_pComm/Click_Effect_Button\nwait 3\n", data);
+            var rows = ViewersTests.Downloads(data);
+            Assert.True(rows.Count(r => (int)r["downState"] == 2) > 5, rows.ToJsonString());
+            Assert.DoesNotContain(rows, r => (int)r["downState"] == 0);
+
+            // the scene's file cannot be written: its download is an error, with no bytes counted
+            data = Directory.CreateTempSubdirectory("elranix").FullName;
+            Directory.CreateDirectory(Path.Combine(data, "persistent/Cache/GalbevelAsset/houseScenes/house_1001.assetBundle"));
+            ViewersTests.Run(Open, data);
+            var scene = ViewersTests.Downloads(data).Single(r => (string)r["filename"] == "house_1001.assetBundle");
+            Assert.Equal(2, (int)scene["downState"]);
+            Assert.Equal(0, (int)scene["downloadprogress"]);
+        }
+
+        [Fact]
         public void DraggingThePanoramaHoldsThePitchWithin80Degrees()
         {
             var holder = new UnityEngine.GameObject("UIPanorama");
