@@ -15,6 +15,8 @@ public class DynamicDataSetLoader : MonoBehaviour
     void Awake()
     {
         Debug.LogError("DynamicDataSetLoader");
+        // the folder DatasetWWW saves downloaded data sets into
+        extend_dir = Application.persistentDataPath + "/dataset/";
 
     }
     void Start () {

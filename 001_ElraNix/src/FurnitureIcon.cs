@@ -81,8 +81,8 @@ public class FurnitureIcon : MonoBehaviour
                 }
                 else if (mModelInfo5.downloadState == ModelInfo5.DownloadState.Downloaded && !finishdownload)
                 {
-                    // This branch runs only once per icon. finishdownload is never cleared,
-                    // including by reset.
+                    // This branch runs only once per model. reset clears finishdownload, so the
+                    // icon reused for another model places that one too.
                     finishdownload = true; //force to excute the "if" just once
                     frontground.gameObject.SetActive(false);
                     frontground.fillAmount = 1;
@@ -176,6 +176,7 @@ public class FurnitureIcon : MonoBehaviour
         mModelInfo5 = null;
         image.sprite = add_sprite;
         style = FurnitureStyle.Null;
+        finishdownload = false;
     }
 
     public void OnEnable()
@@ -283,13 +284,13 @@ public class FurnitureIcon : MonoBehaviour
                     url = StaticFunctionList.getFurnitureIconAddr(mModelInfo5.modelname);
                 }
                 Debug.Log("FurnitureIcon.loadicon  load image from url: " + url);
-                // This reads para.product_id even though the branch above allows para to be null.
-                // The cached file name is the product id followed by ".jpg".
-                string local_file = path + mModelInfo5.para.product_id + ".jpg";// 如果是第一次 那么file是空
-                if (File.Exists(local_file))
+                // The cached file name is the product id followed by ".jpg". A model without para
+                // has no cached file and loads its icon from the url computed above.
+                string local_file = mModelInfo5.para != null ? path + mModelInfo5.para.product_id + ".jpg" : null;// 如果是第一次 那么file是空
+                if (local_file == null || File.Exists(local_file))
                 {
                     Debug.Log("File Exist local: " + local_file);
-                    WWW www = new WWW("file:///" + path + mModelInfo5.para.product_id + ".jpg");
+                    WWW www = new WWW(local_file == null ? url : "file:///" + local_file);
                     yield return www;
                     Texture2D tex = www.texture;
                     image.type = Image.Type.Simple;

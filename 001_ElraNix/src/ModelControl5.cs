@@ -266,8 +266,8 @@ public partial class ModelControl5:MonoBehaviour
         isLeftPressed = false;
         right_Btn_EventTrigger.enabled = true;
         rightBtn.enabled = true;
-        // This re-attaches the swipe handlers. EasyTouch events are multicast delegates, so every
-        // extra += without a matching -= makes each handler run one more time per event.
+        // This re-attaches the swipe handlers. EasyTouch events are multicast delegates, so
+        // startListenSwipe removes each handler before adding it, or it would run once more per event.
         startListenSwipe(true);
     }
     /// <summary>
@@ -299,6 +299,10 @@ public partial class ModelControl5:MonoBehaviour
     {
         if (_is_listen_swipe)
         {
+            // Each handler is removed before it is added, so it is never attached twice.
+            EasyTouch.On_SwipeStart2Fingers -= EasyTouch_On_SwipeStart2Fingers;
+            EasyTouch.On_Swipe2Fingers -= EasyTouch_On_Swipe2Fingers;
+            EasyTouch.On_SwipeEnd2Fingers -= EasyTouch_On_SwipeEnd2Fingers;
             //监听在屏幕上双指滑动
             EasyTouch.On_SwipeStart2Fingers += EasyTouch_On_SwipeStart2Fingers;
             EasyTouch.On_Swipe2Fingers += EasyTouch_On_Swipe2Fingers;
@@ -385,9 +389,7 @@ public partial class ModelControl5:MonoBehaviour
                 isRightPressed = false;
                 isLeftPressed = false;
                 //监听在屏幕上双指滑动
-                EasyTouch.On_SwipeStart2Fingers += EasyTouch_On_SwipeStart2Fingers;
-                EasyTouch.On_Swipe2Fingers += EasyTouch_On_Swipe2Fingers;
-                EasyTouch.On_SwipeEnd2Fingers += EasyTouch_On_SwipeEnd2Fingers;
+                startListenSwipe(true);
             }
             //如果不是，则不高亮显示，隐藏左右旋转按钮UI
             else
@@ -423,7 +425,7 @@ public partial class ModelControl5:MonoBehaviour
         {
             selected_object.GetComponent<SimpleAction>().action();
         }
-        else if (gesture.pickedObject.tag.Equals(StaticFunctionList.submodelanimation))
+        else if (gesture.pickedObject != null && gesture.pickedObject.tag.Equals(StaticFunctionList.submodelanimation))
         {
             selected_object.GetComponent<MutipleAction>().runAction(gesture.pickedObject.name);
         }

@@ -587,9 +587,8 @@ public class ModelInfo5
                                 ResizeRectangle2 _rectangle = size_object.GetComponent<ResizeRectangle2>();
                                 if (_rectangle != null)
                                 {
-                                    // Unlike setMeasureObject, these values are passed without the
-                                    // 0.001 scaling.
-                                    _rectangle.setInitSize(length, width);
+                                    // As in setMeasureObject, millimetres are scaled by 0.001 to metres.
+                                    _rectangle.setInitSize(length * 0.001f, width * 0.001f);
                                     Debug.LogError("转向设置长宽");
                                 }
 

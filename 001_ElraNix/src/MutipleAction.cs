@@ -70,7 +70,7 @@ public class MutipleAction : MonoBehaviour
     {
         //第一步，大组件的碰撞体关闭，小物体碰撞体开启
         go.GetComponent<BoxCollider>().enabled = false;
-        foreach (string name in model.subModels)
+        foreach (string name in subActionInfos.Keys)
         {
             go.transform.Find(name).GetComponent<BoxCollider>().enabled = true;
         }

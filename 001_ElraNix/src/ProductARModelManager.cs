@@ -70,13 +70,13 @@ public class ProductARModelManager : MonoBehaviour {
         }
         if (_ismeasure)
         {
-            currentModelInfo.size_object.SetActive(true);
-            currentModelInfo.model_object.SetActive(false);
+            if (currentModelInfo.size_object != null) currentModelInfo.size_object.SetActive(true);
+            if (currentModelInfo.model_object != null) currentModelInfo.model_object.SetActive(false);
         }
         else
         {
-            currentModelInfo.size_object.SetActive(false);
-            currentModelInfo.model_object.SetActive(true);
+            if (currentModelInfo.size_object != null) currentModelInfo.size_object.SetActive(false);
+            if (currentModelInfo.model_object != null) currentModelInfo.model_object.SetActive(true);
         }
     }
     public static GameObject cloneGameObject(float width, float length, GameObject _measure_plane)
@@ -103,11 +103,12 @@ public class ProductARModelManager : MonoBehaviour {
                         currentModelInfo.displayWhendownLoaded = true;
                         return true;
                     }
+                    currentModelInfo.setActive(false);
                 }
-                // Switches to a cached model without hiding the previous one or calling setActive.
-                // Only the flag is set.
+                // Switches to a cached model: the previous one is hidden and this one shown.
                 currentModelInfo = display_modelinfo_dict[_para.product_id];
                 currentModelInfo.displayWhendownLoaded = true;
+                currentModelInfo.setActive(true);
                 return true;
             }
         }

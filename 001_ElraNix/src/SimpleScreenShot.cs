@@ -21,6 +21,9 @@ public class SimpleScreenShot : MonoBehaviour {
     {
         StartCoroutine("SaveAssetImage");
     }
+	void OnDestroy () {
+		ScreenshotManager.ScreenshotFinishedSaving -= ScreenshotSaved;
+	}
 	void ScreenshotSaved()
 	{
 		Debug.Log("screenshot finished saving");

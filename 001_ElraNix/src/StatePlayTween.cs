@@ -56,9 +56,10 @@ public class StatePlayTween : MonoBehaviour{
         {
             if(mDotTweenAnimation != null)
             {
-                // Plays backwards but leaves isvisible unchanged, so after a later re-enable the
-                // forward play is skipped while isvisible is still true.
+                // Plays backwards and marks the panel hidden, so a later re-enable plays it forward
+                // again.
                 mDotTweenAnimation.DOPlayBackwards();
+                isvisible = false;
             }
         }
 		Debug.Log ("Disable!!!StatePlayTween");

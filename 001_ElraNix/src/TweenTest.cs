@@ -48,9 +48,13 @@ public class TweenTest : MonoBehaviour
     /// <param name="t"></param>
     public void goBackwardToLeft(float t = 2f)
     {
-        ShortcutExtensions.DOMove(tr, startPosition, t);
-        tr.gameObject.SetActive(false);
-        tr.position = endPosition;
+        // Hidden and put back at endPosition once the tween has reached the left, so the exit is
+        // seen and the next entry starts from the same place.
+        ShortcutExtensions.DOMove(tr, startPosition, t).OnComplete(() =>
+        {
+            tr.gameObject.SetActive(false);
+            tr.position = endPosition;
+        });
         
     }
     #endregion

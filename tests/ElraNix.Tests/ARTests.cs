@@ -79,11 +79,13 @@ namespace ElraNix.Tests
         public void TheShellsArMessagePlacesTheFirstProductAnIconTapAnotherAndBackReturnsToTheWebView()
         {
             var output = AppRun.Run("send DCloud OnReceiveMsgFromDCloud {\"type\":\"ar\",\"productlist\":[{\"unique_model_name\":\"sofa_01\",\"product_id\":\"1\"},{\"unique_model_name\":\"sofa_03\",\"product_id\":\"2\"}]}\n"
-                + "wait 1\ntrack ImageTarget found\ndump ModelList\nclick FurnitureIcon1\ndump ModelList\nclick back_btn\nwait 1\nquit\n");
+                + "wait 1\ntrack ImageTarget found\ndump ModelList\nclick FurnitureIcon1\ndump ModelList\n"
+                + "wait 1\ntap sofa_03(Clone)(Clone)\ntap sofa_03(Clone)(Clone)\nswipe left 2\ndump ModelList\nclick back_btn\nwait 1\nquit\n");
             var dumps = Dumps(output);
             Assert.Contains("    sofa_03(Clone)(Clone)\n", dumps[0]);
             Assert.DoesNotContain("sofa_01(Clone)(Clone)", dumps[0]);
             Assert.Contains("    sofa_01(Clone)(Clone)\n", dumps[1]);
+            Assert.Contains(" (turned 0,90,0)\n    sofa_03(Clone)(Clone)\n", dumps[2]);   // one turn per swipe, however often the model was tapped
             Assert.Contains("#### Unity:  DCloud.ShowDCloudView!!!", output);
         }
 

@@ -26,6 +26,11 @@ namespace Vuforia
 
                     if (mDataset.Load(dataSetPath, VuforiaUnity.StorageType.STORAGE_ABSOLUTE))
                     {
+                        // activate the data set so that its targets are tracked
+                        ObjectTracker objectTracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
+                        objectTracker.Stop();
+                        objectTracker.ActivateDataSet(mDataset);
+                        objectTracker.Start();
                         mLoaded = true;
                     }
                     else
