@@ -164,7 +164,7 @@ public class ProductARModelInfo
     }
 
     /// <summary>
-    /// size_object must be set whenever hiding, or while a model exists, or this throws.
+    /// A measure box not yet made (size_object null) is left alone.
     /// </summary>
     public void setActive(bool isActive)
     {
@@ -175,11 +175,11 @@ public class ProductARModelInfo
         {
             parent_object.SetActive(isActive);
             model_object.SetActive(isActive);
-            size_object.SetActive(false);
+            if (size_object != null) size_object.SetActive(false);
         }
         if (!isActive)
         {
-            size_object.SetActive(false);
+            if (size_object != null) size_object.SetActive(false);
         }
         if (isActive) mDisplayState = DisplayState.DisplayFurniture;
         else mDisplayState = DisplayState.Hide;
@@ -195,6 +195,6 @@ public class ProductARModelInfo
         {
             displayWhendownLoaded = false;
         }
-        size_object.SetActive(false);
+        if (size_object != null) size_object.SetActive(false);
     }
 }
