@@ -145,6 +145,8 @@ public class AreaSearchControl : MonoBehaviour, IEnhancedScrollerDelegate,IBegin
         {
 
             Reset();
+            // Nothing was loaded, so the next page starts again from the first row.
+            index_end = _data.Count;
             Debug.Log("error: " + www.error);
             string alert_net_work_error = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, alert_net_work_error, 1f));
@@ -301,6 +303,8 @@ public class AreaSearchControl : MonoBehaviour, IEnhancedScrollerDelegate,IBegin
 
         if (www.error != null)
         {
+            // A failed page rewinds index_end, so the next drag asks for the same range again.
+            index_end = index_start - 1;
             Debug.Log("www.error: " + www.error);
             string alert_net_work_error = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, alert_net_work_error, 1f));

@@ -192,6 +192,9 @@ public class BrandScrollerViewCtrl : MonoBehaviour, IEnhancedScrollerDelegate, I
 
         if (www.error != null)
         {
+            // A failed page rewinds index_end, as an empty reply does, so the next drag asks for
+            // the same range again.
+            index_end = index_start - 1;
             Debug.Log("www.error: " + www.error);
             string alert_net_work_error = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, alert_net_work_error, 1f));
@@ -293,6 +296,8 @@ public class BrandScrollerViewCtrl : MonoBehaviour, IEnhancedScrollerDelegate, I
         if (www.error != null)
         {
             Debug.Log("error");
+            // Nothing was loaded, so the next drag starts again from the first row.
+            index_end = _data.Count;
             string alert_net_work_error = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText,
                alert_net_work_error, 1f));

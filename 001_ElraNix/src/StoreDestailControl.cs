@@ -167,6 +167,8 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
         }
         else {
             Reset();
+            // Nothing was loaded, so the next page starts again from the first item.
+            index_end = _data.Count;
             //用户提示框显示网络连接错误
             Debug.Log("www.error===" + www.error);
             string m = "网络连接错误！";
@@ -268,6 +270,8 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
         }
         else
         {
+            // A failed page rewinds index_end, so the next drag asks for the same range again.
+            index_end = index_start - 1;
             Debug.Log("www.error: " + www.error);
             string k = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, k, 1.0f));

@@ -27,7 +27,7 @@ public class StoreSearchControl : MonoBehaviour, IEnhancedScrollerDelegate, IBeg
     private int index_start = 0;
     /// <summary>
     /// Set by LoadData to the requested end (10), not the returned count, so the first AutoSearch
-    /// starts at 11 even when fewer rows came back.
+    /// starts at 11 even when fewer rows came back; a failed first request leaves it at 0.
     /// </summary>
     private int index_end;
     private int step_num = 10;
@@ -76,6 +76,8 @@ public class StoreSearchControl : MonoBehaviour, IEnhancedScrollerDelegate, IBeg
         if (www.error != null)
         {
             Reset();
+            // Nothing was loaded, so the next page starts again from the first row.
+            index_end = _data.Count;
             Debug.Log("www.error: " + www.error);
             string message = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, message, 1.0f));
@@ -113,6 +115,8 @@ public class StoreSearchControl : MonoBehaviour, IEnhancedScrollerDelegate, IBeg
 
         if (www.error != null)
         {
+            // A failed page rewinds index_end, so the next drag asks for the same range again.
+            index_end = index_start - 1;
             Debug.Log("www.error: " + www.error);
             string message = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, message, 1.0f));
