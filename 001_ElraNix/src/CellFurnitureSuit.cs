@@ -52,7 +52,7 @@ public class CellFurnitureSuit : EnhancedScrollerDemos.MultipleCellTypesDemo.Cel
 
     public override void SetData(EnhancedScrollerDemos.MultipleCellTypesDemo.Data data) {
 
-        base.SetData(_data);
+        base.SetData(data);
 
         furnitureSuitData = data as FurnitureSuitData;
         forniture_suit_name.text = furnitureSuitData.para.productName;

@@ -222,7 +222,7 @@ public class TextureLoad : MonoBehaviour {
                 {
                     // Drops the image if the cell was rebound to another product while the request
                     // was in flight. The cache flag is still updated below either way.
-                    if (req.Uri.ToString().Equals(_cellsearch.productData.para.icon_url))
+                    if (req.Uri.OriginalString.Equals(_cellsearch.productData.para.icon_url))
                     {
 
                         Texture2D texture = new Texture2D(0, 0);
@@ -349,7 +349,7 @@ public class TextureLoad : MonoBehaviour {
                     CellViewBrand _index = req.Tag as CellViewBrand;                 
                     // Stale-response guard for recycled brand cells: the sprite is set only if the
                     // cell still shows the brand that was requested.
-                    if (req.Uri.ToString().Equals(_index.brandData.brand_icon_url))
+                    if (req.Uri.OriginalString.Equals(_index.brandData.brand_icon_url))
                     {                                       
                         Texture2D texture = new Texture2D(0, 0);            
                         texture.LoadImage(resp.Data);
@@ -392,7 +392,7 @@ public class TextureLoad : MonoBehaviour {
                 if (resp.IsSuccess)
                 {
                     CellProduct _index = req.Tag as CellProduct;
-                    if (req.Uri.ToString().Equals(_index.productData.para.icon_url))
+                    if (req.Uri.OriginalString.Equals(_index.productData.para.icon_url))
                     {
                         Texture2D texture = new Texture2D(0, 0);
                         texture.LoadImage(resp.Data);
@@ -403,6 +403,7 @@ public class TextureLoad : MonoBehaviour {
                         if (texture.width == 8 && texture.height == 8)
                         {
                             Debug.Log("load image error: url: " + req.Uri.ToString());
+                            Destroy(texture);
                         }
                         else
                             _index.product_icon_image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));             
@@ -443,7 +444,7 @@ public class TextureLoad : MonoBehaviour {
                     CellPicture _index = req.Tag as CellPicture;
                     // Either url counts as a match because the request may have used the icon or
                     // the full picture url.
-                    if (req.Uri.ToString().Equals(_index.getPicturePara().pictureUrl) ||req.Uri.ToString().Equals(_index.getPicturePara().pictureIcon))
+                    if (req.Uri.OriginalString.Equals(_index.getPicturePara().pictureUrl) ||req.Uri.OriginalString.Equals(_index.getPicturePara().pictureIcon))
                     {
                         Texture2D texture = new Texture2D(0, 0);
 
@@ -534,7 +535,7 @@ public class TextureLoad : MonoBehaviour {
                 if (resp.IsSuccess)
                 {
                     ProductDetails _index = req.Tag as ProductDetails;
-                    if (req.Uri.ToString().Equals(_index.getProductPara().icon_url))
+                    if (req.Uri.OriginalString.Equals(_index.getProductPara().icon_url))
                     {
                         Texture2D texture = new Texture2D(0, 0);
 
@@ -575,7 +576,7 @@ public class TextureLoad : MonoBehaviour {
                 if (resp.IsSuccess)
                 {
                     PictureDetails _index = req.Tag as PictureDetails;
-                    if (req.Uri.ToString().Equals(_index.getPicturePara().pictureUrl) || req.Uri.ToString().Equals(_index.getPicturePara().pictureIcon))
+                    if (req.Uri.OriginalString.Equals(_index.getPicturePara().pictureUrl) || req.Uri.OriginalString.Equals(_index.getPicturePara().pictureIcon))
                     {
                         Texture2D texture = new Texture2D(0, 0);
                         texture.LoadImage(resp.Data);
@@ -641,7 +642,7 @@ public class TextureLoad : MonoBehaviour {
                     FurnitureIcon _index = req.Tag as FurnitureIcon;
                     // Compared from the model's url side, so a null icon_url on a rebound model
                     // throws here instead of being skipped.
-                    if (_index.mModelInfo5.para.icon_url.Equals(req.Uri.ToString()))
+                    if (_index.mModelInfo5.para.icon_url.Equals(req.Uri.OriginalString))
                     {                    
                         Texture2D texture = new Texture2D(0, 0);
                         texture.LoadImage(resp.Data);

@@ -22,7 +22,8 @@ public class Threads : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new Threads();
+                // A component needs a game object to run coroutines on.
+                instance = new GameObject("Threads").AddComponent<Threads>();
             }
             return instance;
         }

@@ -119,8 +119,11 @@ namespace PelteVio
                 // waiting for the icon also counts against the banner. For example, if the icon
                 // uses 8 of a 10-second limit, the banner gets only about 2 more.
                 float T = 0;
+                // Each load starts clean, so an earlier failure does not hide this one's images.
+                isDownLoadError = isDownLoadError2 = false;
                 WWW icon_ww = new WWW(storeData.para.seller_icon_url);
-                WWW banner_ww = new WWW(storeData.para.storeBanner);
+                // A store without a banner address loads no banner.
+                WWW banner_ww = storeData.para.storeBanner != null ? new WWW(storeData.para.storeBanner) : null;
 
                 //这个体现了可以不使用协程来判断是否已经下载图片
                 while (!icon_ww.isDone)
@@ -140,7 +143,7 @@ namespace PelteVio
                     yield return new WaitForSeconds(StaticFunctionList.spanTime);
                 }
 
-                while (!banner_ww.isDone)
+                while (banner_ww != null && !banner_ww.isDone)
                 {
                     if (T > StaticFunctionList.overTime)
                     {
@@ -161,7 +164,7 @@ namespace PelteVio
                     store_icon.sprite = Resources.Load<Sprite>("shibai");
                     isDownLoadError = true;
                 }
-                if(banner_ww.error != null)
+                if(banner_ww != null && banner_ww.error != null)
                 {
                     banner_ww.Dispose();
                     storeBanner.sprite = Resources.Load<Sprite>("shibai");
@@ -181,7 +184,7 @@ namespace PelteVio
                     }
                 }
 
-                if (!isDownLoadError2)
+                if (!isDownLoadError2 && banner_ww != null)
                 {
                     if (banner_ww.isDone)
                     {

@@ -91,8 +91,24 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 			if (icon_load_state == DownloadState.NotStart)
 			{
 				icon_load_state = DownloadState.Downloading;
+				// Frees the texture and sprite that an earlier load made for the previous picture.
+				if (product_icon_image.sprite != null)
+				{
+					Destroy(product_icon_image.sprite.texture);
+					Destroy(product_icon_image.sprite);
+				}
 				product_icon_image.sprite = null;
 				StartCoroutine(loadPictureImage());
+			}
+		}
+
+		private void OnDisable()
+		{
+			// Disabling stops the load coroutine, so an unfinished load starts again on the next
+			// OnEnable.
+			if (icon_load_state == DownloadState.Downloading)
+			{
+				icon_load_state = DownloadState.NotStart;
 			}
 		}
 
@@ -189,8 +205,13 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 				PictureStockState(picturetData.para.status);
 				Debug.Log("picturetData.para.status==" + picturetData.para.status);
 			}
-			// Forces OnEnable to load the picture for the new data.
-			icon_load_state = DownloadState.NotStart;
+			// Forces OnEnable to load the picture for the new data; an enabled cell calls it here,
+			// unless a load started by OnEnable is still waiting for this data.
+			if (icon_load_state != DownloadState.Downloading)
+			{
+				icon_load_state = DownloadState.NotStart;
+				if (isActiveAndEnabled) OnEnable();
+			}
 
 			if (favorite_text.text != null)
 			{
@@ -202,14 +223,13 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 		void clickIconImage()
 		{
 
-			// Status values other than "offline" and "online" do nothing; a null status throws
-			// here.
-			if (picturetData.para.status.Equals("offline"))
+			// Status values other than "offline" and "online", null among them, do nothing.
+			if (picturetData.para.status == "offline")
 			{
 				string news = "该商品已下架 !";
 				StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, news, 1f));
 			}
-			else if (picturetData.para.status.Equals("online"))
+			else if (picturetData.para.status == "online")
 			{
 				// Guards against a missing or destroyed detail panel by relying on
 				// UnityEngine.Object's bool conversion.
@@ -332,12 +352,12 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (picturetData.para.status.Equals("offline"))
+			if (picturetData.para.status == "offline")
 			{
 				string news = "该商品已下架 !";
 				StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, news, 1f));
 			}
-			else if (picturetData.para.status.Equals("online"))
+			else if (picturetData.para.status == "online")
 			{
 				if (PictureDetails.PictureDetailsDict[PictureDetails.PictureDetailsType.pictureSearch])
 				{

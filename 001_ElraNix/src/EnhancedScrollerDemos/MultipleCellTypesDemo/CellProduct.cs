@@ -83,9 +83,22 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 			// data reloads its picture the next time it is enabled.
 			if (icon_load_state.Equals (DownloadState.NotStart)) {
 				icon_load_state =  DownloadState.Downloading;
-				// Clears the previous product's picture while the new one loads.
+				// Clears the previous product's picture while the new one loads, freeing the texture
+				// and sprite that an earlier load made for it.
+				if (product_icon_image.sprite != null) {
+					Destroy (product_icon_image.sprite.texture);
+					Destroy (product_icon_image.sprite);
+				}
 				product_icon_image.sprite = null;
 				StartCoroutine (loadProductImage ());
+			}
+		}
+		void OnDisable ()
+		{
+			// Disabling stops the load coroutine, so an unfinished load starts again on the next
+			// OnEnable.
+			if (icon_load_state == DownloadState.Downloading) {
+				icon_load_state = DownloadState.NotStart;
 			}
 		}
 		public override void SetData (Data _data)
@@ -103,8 +116,13 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
             store_phone_text.text = CallPhoneFunction.instance.getPhone(productData.para.store_phone, store_phone_btn);
             store_mobile_text.text = CallPhoneFunction.instance.getMobilePhone(productData.para.store_mobile,store_mobile_btn,true);
             seller_text.text = productData.para.storeAddress;
-            // Marks the picture for reloading but does not start the load itself.
-            icon_load_state = DownloadState.NotStart;
+            // Marks the picture for reloading. OnEnable starts the load, so an enabled cell calls it
+            // here, unless a load started by OnEnable is still waiting for this data.
+            if (icon_load_state != DownloadState.Downloading)
+            {
+                icon_load_state = DownloadState.NotStart;
+                if (isActiveAndEnabled) OnEnable ();
+            }
            
             // A null status leaves the stock colours and model sprite as they were last set.
             if (productData.para.status != null)
@@ -120,14 +138,14 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
         void clickIconImage()
         {
 
-            if (productData.para.status.Equals("offline"))
+            if (productData.para.status == "offline")
             {
                 string NewsText = "该商品已下架 !";
                 StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,
                                MainUI.instance.Wrong_code_newsText, NewsText, 1));
 
             }
-            else if (productData.para.status.Equals("online"))
+            else if (productData.para.status == "online")
             {
                 if (ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productSearch])
                 {
@@ -257,13 +275,13 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 		/// </summary>
 		public void OnPointerClick (PointerEventData eventData)
 		{
-			if (productData.para.status.Equals("offline"))
+			if (productData.para.status == "offline")
 			{
 				string NewsText = "该商品已下架 !";
 				StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,
 																  MainUI.instance.Wrong_code_newsText, NewsText ,1));
 			}
-			else if (productData.para.status.Equals("online"))
+			else if (productData.para.status == "online")
 			{
                 if ( ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productSearch])
                 {

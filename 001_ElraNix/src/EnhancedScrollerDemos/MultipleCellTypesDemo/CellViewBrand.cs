@@ -44,6 +44,11 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 		{
 			// StopCoroutine is given a fresh enumerator here, not the one StartCoroutine received.
 			StopCoroutine (loadProductImage ());
+			// Disabling stops the load coroutine, so an unfinished load starts again on the next
+			// OnEnable.
+			if (icon_load_state == DownloadState.Downloading) {
+				icon_load_state = DownloadState.NotStart;
+			}
 		}
 
 		private void OnEnable()
@@ -53,7 +58,11 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 			// icon already loaded keeps its sprite.
 			if (icon_load_state == DownloadState.NotStart) {
 				// Clears the sprite first so a recycled cell does not show the previous brand's
-				// icon while loading.
+				// icon while loading, freeing the texture and sprite that an earlier load made.
+				if (brand_icon_image.sprite != null) {
+					Destroy (brand_icon_image.sprite.texture);
+					Destroy (brand_icon_image.sprite);
+				}
 				brand_icon_image.sprite = null;
 				icon_load_state = DownloadState.Downloading;
 				StartCoroutine (loadProductImage ());

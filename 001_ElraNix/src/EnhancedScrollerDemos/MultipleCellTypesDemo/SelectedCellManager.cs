@@ -39,6 +39,11 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
 
         public static event Action<int,Data> onDataAdded;
 
+        /// <summary>
+        /// This manager's handlers on SelectedCellNumberChanged, taken off again in OnDestroy.
+        /// </summary>
+        Action numberChangedHandlers;
+
         void Awake(){
             instance = this;
             mDOTweenAnimation = GetComponent<DOTweenAnimation>();
@@ -54,8 +59,9 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                 viewProductModel();
             });
 
-            // Subscribed inside Awake, so each Awake adds another handler to this static event.
-            SelectedCellNumberChanged += ()=>{
+            // Subscribed inside Awake and removed in OnDestroy, so a destroyed manager's handlers
+            // do not stay on this static event.
+            numberChangedHandlers += ()=>{
                 //选中商品数量改变时，需要做的工作:
                 //1.选中的产品变化，在ComboBox上做出改变;
                 Debug.Log("selected_product_data_list=="+selected_product_data_list.Count);
@@ -80,7 +86,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                 }
             };
 
-            SelectedCellNumberChanged += ()=>{
+            numberChangedHandlers += ()=>{
                 //选中商品数量改变时，需要做的工作:
                 //1.选中的产品变化，在ComboBox上做出改变;
                 Debug.Log("selected_product_data_list=="+selected_product_data_list.Count);
@@ -96,7 +102,12 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                     HideComboBox();
                 }
             };
+            SelectedCellNumberChanged += numberChangedHandlers;
 
+        }
+
+        void OnDestroy(){
+            SelectedCellNumberChanged -= numberChangedHandlers;
         }
 
         /// <summary>
