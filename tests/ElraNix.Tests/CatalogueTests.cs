@@ -77,6 +77,14 @@ namespace ElraNix.Tests
             Assert.Contains("  [Product] 原木台灯\n", output);
             Assert.Contains("  [Picture] 几何抽象画\n", output);
             Assert.DoesNotContain("Store_Detail_UI", output.Substring(output.LastIndexOf("> dump")));
+
+            // pages whose request failed are asked for again, the first ones too
+            var failed = Run($"network none\nclick goto_brandSelsectUI_btn\nwait 1\nnetwork wifi\ndrag {brands} 0 3000\nwait 1\nnetwork none\ndrag {brands} 0 3000\nwait 1\nnetwork wifi\ndrag {brands} 0 3000\nwait 1\n"
+                + $"network none\nclick {brands}/Container/CellStoreSearch(Clone)\nwait 1\nnetwork wifi\ndrag {store} 0 3000\nwait 1\nnetwork none\ndrag {store} 0 3000\nwait 1\nnetwork wifi\ndrag {store} 0 3000\nwait 1\n");
+            Assert.Contains("getsellerlist?from=1&to=20", failed);
+            Assert.Equal(3, failed.Split("getsellerlist?from=13&to=32").Length);
+            Assert.Contains("getproductlist?brandid=S01&from=1&to=8", failed);
+            Assert.Equal(3, failed.Split("getproductlist?brandid=S01&from=9&to=16").Length);
         }
 
         [Fact]
@@ -84,12 +92,14 @@ namespace ElraNix.Tests
         {
             const string tree = M + "/Area_classify_UI/mContentContainer", results = M + "/Area_result_ProductUI";
             var output = Run($"click goto_areaclassifyUI_btn\nwait 1\nclick {tree}/CommonSubClassifyUI(Clone)\ndump {tree}\nclick {tree}/客厅_itemlist/Classify3\nwait 1\ndump {results}\n"
-                + $"click {results}/back_Btn\nwait 1\nclick {tree}/客厅_itemlist/Classify0\nwait 1\ndrag {results} 0 3000\nwait 1\ndrag {results} 0 3000\nwait 1\ndump {results}/Container\nclick {results}/back_Btn\nwait 1\n"
+                + $"click {results}/back_Btn\nwait 1\nclick {tree}/客厅_itemlist/Classify0\nwait 1\ndrag {results} 0 3000\nwait 1\ndrag {results} 0 3000\nwait 1\n"
+                + $"network none\ndrag {results} 0 3000\nwait 1\nnetwork wifi\ndrag {results} 0 3000\nwait 1\ndump {results}/Container\nclick {results}/back_Btn\nwait 1\n"
                 + $"click {tree}/CommonSubClassifyUI(Clone)\ndump {tree}\n");
             Assert.Contains("mText \"客厅\"\n  客厅_itemlist\n    Classify0\n      buttontext \"沙发\"\n    Classify1\n      buttontext \"茶几\"\n    Classify2\n      buttontext \"电视柜\"\n    Classify3\n      buttontext \"装饰画\"\n  CommonSubClassifyUI(Clone)\n    mImage <>\n    mText \"卧室\"", output);   // its icon loaded
             Assert.Contains("class_word \"装饰画\"\n  _content\n  Container\n    [Picture] 山水横幅\n", output);   // pictures show as pictures
             Assert.Contains("searcharea?place=%e5%ae%a2%e5%8e%85&type=%e6%b2%99%e5%8f%91&from=11&to=13", output);
             Assert.Contains("  [Product] 小户型沙发床\n", output);
+            Assert.Equal(3, output.Split("&from=12&to=14").Length);   // a failed page is asked for again
             Assert.DoesNotContain("客厅_itemlist", output.Substring(output.LastIndexOf("> dump")));   // the row closes again
 
             var none = Run($"click goto_areaclassifyUI_btn\nwait 1\nclick {tree}/CommonSubClassifyUI(Clone)\nnetwork none\nclick {tree}/客厅_itemlist/Classify0\nwait 0.5\ndump {Note}\n"
@@ -102,13 +112,18 @@ namespace ElraNix.Tests
         public void SearchNeedsAKeywordAndEachTabSearchesPagesAndClearsTheOther()
         {
             var output = Run($"click goto_searchUI_btn\nwait 1\nclick {S}/productBtn\nclick {S}/search_Btn\ndump {Note}\n" + Search("沙发") + $"drag {Products} 0 3000\nwait 1\ndump {Products}/Container\n"
-                + $"click {S}/storeBtn\ndump {S}\n" + Search("家居") + $"dump {S}/storeSearchUi/Container\nclick {S}/productBtn\ndump {S}\n");
+                + $"click {S}/storeBtn\ndump {S}\n" + Search("家居") + $"dump {S}/storeSearchUi/Container\n" + Search("北岸") + $"dump {S}/storeSearchUi/Container\n"
+                + Search("市") + $"network none\ndrag {S}/storeSearchUi 0 3000\nwait 1\nnetwork wifi\ndrag {S}/storeSearchUi 0 3000\nwait 1\ndump {S}/storeSearchUi/Container\nclick {S}/productBtn\ndump {S}\n",
+                Data(d => d["missing"].AsArray().Add("S01.png")));
             Assert.Contains("Wrong_code_newsText \"请输入搜索关键词！\"", output);
             Assert.DoesNotContain("NullReferenceException", output);   // the product tab first
             Assert.Contains("search?type=product&keyword=%e6%b2%99%e5%8f%91&from=11&to=20", output);
             Assert.Contains("  [Product] 小户型沙发床\n", output);
             Assert.Contains("Search_UI\n  storeSearchUi\n    _content\n    Container\n  input_Field [input: \"\"]\n  back_Btn", output);
             Assert.Contains("storeName \"木言家居\"", output);
+            Assert.Contains("store_mobile \"139-0000-0102\"\n    store_icon <>\n", output);   // a row whose icon failed shows the next store's
+            var stores = output.Substring(output.LastIndexOf($"> dump {S}/storeSearchUi/Container"));
+            Assert.Contains("storeName \"墨韵画廊\"", stores.Substring(0, stores.IndexOf("\n> ")));   // a failed page is asked for again
             Assert.Contains("Search_UI\n  input_Field [input: \"\"]\n  productSearchUi\n    ScrollView_Search\n    _content\n    Container\n  back_Btn", output);
         }
 
