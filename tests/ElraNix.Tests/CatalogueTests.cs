@@ -121,9 +121,10 @@ namespace ElraNix.Tests
             Assert.Contains("  [Product] 小户型沙发床\n", output);
             Assert.Contains("Search_UI\n  storeSearchUi\n    _content\n    Container\n  input_Field [input: \"\"]\n  back_Btn", output);
             Assert.Contains("storeName \"木言家居\"", output);
-            Assert.Contains("store_mobile \"139-0000-0102\"\n    store_icon <>\n", output);   // a row whose icon failed shows the next store's
-            var stores = output.Substring(output.LastIndexOf($"> dump {S}/storeSearchUi/Container"));
-            Assert.Contains("storeName \"墨韵画廊\"", stores.Substring(0, stores.IndexOf("\n> ")));   // a failed page is asked for again
+            var stores = System.Array.ConvertAll(output.Split($"> dump {S}/storeSearchUi/Container"), d => d.Split("\n> ")[0]);   // 1: 家居, 2: 北岸, 3: 市
+            Assert.Contains("storeName \"北岸家具\"", stores[2]);
+            Assert.Contains("store_icon <>", stores[2]);   // the row whose icon failed shows the next store's
+            Assert.Contains("storeName \"墨韵画廊\"", stores[3]);   // a failed page is asked for again
             Assert.Contains("Search_UI\n  input_Field [input: \"\"]\n  productSearchUi\n    ScrollView_Search\n    _content\n    Container\n  back_Btn", output);
         }
 
