@@ -71,7 +71,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
         //刷新当前result List中所有的Cell
         public override void RefreshAllDataCellView(){           
             // Full refresh. It goes through SetData, so it also resets the icon state and the
-            // picture reloads on the next OnEnable.
+            // picture reloads, at once on an enabled cell.
             SetData(productData);
         }
         /// <summary>
