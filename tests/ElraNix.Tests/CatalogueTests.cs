@@ -18,7 +18,7 @@ namespace ElraNix.Tests
         }
 
         /// <summary>The server's data changed by edit, in a file of its own.</summary>
-        static string Data(System.Action<JsonNode> edit)
+        internal static string Data(System.Action<JsonNode> edit)
         {
             var json = JsonNode.Parse(File.ReadAllText(Path.Combine(AppRun.Root, "stubs/Server/data.json")));
             edit(json);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace ElraNix.Tests
@@ -19,16 +18,6 @@ namespace ElraNix.Tests
         }
 
         static string Run(string commands, string data = null, string serverData = null) => AppRun.Run("wait 1\n" + commands + "quit\n", data ?? Seen(), "Loading", serverData: serverData);
-
-        /// <summary>The server's data changed by edit, in a file of its own.</summary>
-        static string Data(System.Action<JsonNode> edit)
-        {
-            var json = JsonNode.Parse(File.ReadAllText(Path.Combine(AppRun.Root, "stubs/Server/data.json")));
-            edit(json);
-            var path = Path.Combine(Directory.CreateTempSubdirectory("elranix").FullName, "data.json");
-            File.WriteAllText(path, json.ToJsonString());
-            return path;
-        }
 
         static string Search(string keyword) =>
             $"click goto_mainmenuUI_btn\nwait 1\nclick goto_searchUI_btn\nwait 1\ntype {M}/Search_UI/input_Field {keyword}\nclick {M}/Search_UI/search_Btn\nwait 1\n";
@@ -135,7 +124,7 @@ namespace ElraNix.Tests
         [Fact]
         public void ARowWithoutAStatusTakesClicksAndTheShopOpenedAgainCountsAChoiceOnce()
         {
-            var data = Data(d => d["products"].AsArray().First(p => (string)p["code"] == "P008").AsObject().Remove("status"));
+            var data = CatalogueTests.Data(d => d["products"].AsArray().First(p => (string)p["code"] == "P008").AsObject().Remove("status"));
             var output = Run("scene Loading\nwait 1\n" + Keep("懒人", "[Product] 懒人沙发") + Open + $"click {Rows}[Product] 懒人沙发\nclick {Rows}[Product] 懒人沙发/product_icon_image_Btn\nwait 1\n", serverData: data);
             Assert.DoesNotContain("Object reference not set", output);
             Assert.Equal(3, output.Split("selected_product_data_list==1").Length);   // the first shop's manager no longer hears the choice

@@ -88,6 +88,8 @@ public class ImageLoader:MonoBehaviour{
 				}
 			}
 		}
+		// A failure is kept as LoadWithError, so OnEnable tries again; a loaded image stays.
+		loadState = bishibai ? LoadingState.LoadWithError : LoadingState.Loaded;
 		yield return null;
 	}
 }
