@@ -5,6 +5,6 @@ using RalneRia;
 
 var viewer = new SConsoleNetwork(SConsoleType.EDITOR);
 viewer.delegateOnReceiveLog = log => Console.WriteLine(log.logType + ": " + log.logContent);
-viewer.StartHost(args.Length > 0 ? int.Parse(args[0]) : 27889, 10, false);
+viewer.StartHost(args.Length > 0 ? int.Parse(args[0]) : SConsoleNetworkUtil.DEFAULT_PORT, SConsoleNetworkUtil.DEFAULT_MAX_CONNECTION, false);
 Console.WriteLine("viewer: listening on 127.0.0.1:" + viewer.GetSocketPort());
 while (true) { viewer.Update(); Thread.Sleep(50); }

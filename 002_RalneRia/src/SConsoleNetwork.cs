@@ -137,7 +137,7 @@ namespace RalneRia {
         /// <param name="maxConnection_">最大接続数</param>
         /// <param name="autoIncrementPort_">ポートが使用中なら、ポートを足していくか</param>
         /// <returns>void</returns>
-        public void StartHost (int connectPort_ = 27889, int maxConnection_ = 10, bool autoIncrementPort_ = true)
+        public void StartHost (int connectPort_ = SConsoleNetworkUtil.DEFAULT_PORT, int maxConnection_ = SConsoleNetworkUtil.DEFAULT_MAX_CONNECTION, bool autoIncrementPort_ = true)
         {
             _requestSendSystemInfo = false;
 
@@ -163,7 +163,7 @@ namespace RalneRia {
         /// <param name="_port">接続先ポート番号</param>
         /// <param name="autoIncrementPort_">ポートが使用中なら、ポートを足していくか</param>
         /// <returns>void</returns>
-        public void StartClient (string _ipAdress, int _port = 27889, bool autoIncrementPort_ = true)
+        public void StartClient (string _ipAdress, int _port = SConsoleNetworkUtil.DEFAULT_PORT, bool autoIncrementPort_ = true)
         {
             _requestSendSystemInfo = false;
 

@@ -242,9 +242,7 @@ namespace RalneRia
             }
 
             // Uses the callback default of 5 rather than the direct-call default of 2.
-            int skipStackFrameCount = DEFAULT_SKIP_STACK_FRAME_COUNT_ON_CALLBACK;
-
-            _consoleNetwork.HandleLog(type_, condition_, stackTrace_, skipStackFrameCount);
+            _consoleNetwork.HandleLog(type_, condition_, stackTrace_, DEFAULT_SKIP_STACK_FRAME_COUNT_ON_CALLBACK);
         }
 
         /// <summary>
@@ -378,10 +376,9 @@ namespace RalneRia
 
                     // _lastSendProfileTimeS starts at 0, so the first send comes once realtime
                     // passes the interval.
-                    float profileRefreshIntervalTimeS = _consoleNetwork.profileRefreshIntervalTimeS;
                     // The comparison is strict. With an interval of 0, a profile goes out on every
                     // frame where realtime has advanced.
-                    if ((_lastSendProfileTimeS + profileRefreshIntervalTimeS) < Time.realtimeSinceStartup)
+                    if ((_lastSendProfileTimeS + _consoleNetwork.profileRefreshIntervalTimeS) < Time.realtimeSinceStartup)
                     {
 
                         // The time is stamped before sending, so a throw in SendProfileInfo still
@@ -390,7 +387,7 @@ namespace RalneRia
 
                         ProfileInfoData profileInfoData = new ProfileInfoData();
                         // Example: per-frame rates of 50 and 40 over 2 frames give 45.
-                        profileInfoData.framePerSecond = (float)_accumulateTimeS / (float)_frameCount;
+                        profileInfoData.framePerSecond = _accumulateTimeS / _frameCount;
                         profileInfoData.usedHeapSize = Profiler.usedHeapSize;
 
                         _consoleNetwork.SendProfileInfo(profileInfoData);
