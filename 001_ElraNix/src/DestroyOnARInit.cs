@@ -8,7 +8,7 @@ public class DestroyOnARInit : MonoBehaviour {
 		Debug.Log ("######  DestroyOnARInit register !!!! ");
 		// The handler is registered only in Start, so an object that is inactive from the
 		// beginning never receives the event.
-		PelteVio.PelteVio.RegisterEvent (ConstEventName.InitAR, Destroy); 
+		PelteVio.PelteVio.RegisterEvent (ConstEventName.InitAR, Deactivate); 
 	}
 	
 	// Update is called once per frame
@@ -16,10 +16,7 @@ public class DestroyOnARInit : MonoBehaviour {
 		
 	}
 
-	/// <summary>
-	/// Despite its name, this method only deactivates the object and does not destroy it.
-	/// </summary>
-	void Destroy(object obj=null){
+	void Deactivate(object obj=null){
 		Debug.Log ("#### receive info ,destroy gameobject: " + gameObject.name);
 		gameObject.SetActive (false);
 	}
