@@ -211,8 +211,7 @@ public class CellProductSearch : CellView , IPointerClickHandler
 
     public ProductPara getProductPara()
     {
-        ProductPara productPara = productData.para;
-        return productPara;
+        return productData.para;
     }
 
 
@@ -234,10 +233,10 @@ public class CellProductSearch : CellView , IPointerClickHandler
             }
 
             // The Contains check keeps a product from being listed twice.
-            if (!SelectedCellManager.selected_product_data_list.Contains(productData as Data))
+            if (!SelectedCellManager.selected_product_data_list.Contains(productData))
             {
                 Debug.Log("添加产品" + productData.para);
-                SelectedCellManager.selected_product_data_list.Add(productData as Data);
+                SelectedCellManager.selected_product_data_list.Add(productData);
             }
 
         }
@@ -249,7 +248,7 @@ public class CellProductSearch : CellView , IPointerClickHandler
             {
                 return;
             }
-            SelectedCellManager.selected_product_data_list.Remove(productData as Data);
+            SelectedCellManager.selected_product_data_list.Remove(productData);
             Debug.Log("不选择");
             this.seSelectBtn.GetComponent<Image>().sprite = NoSelectedSp;
         }
