@@ -222,7 +222,7 @@ public class AreaClassifyUI2 : MonoBehaviour
             if (mBlankLayoutBottom == null)
             {
                 // The spacer is created lazily on first need and reused afterwards.
-                mBlankLayoutBottom = GameObject.Instantiate(Resources.Load("BlankLayoutBottomPrefab") as GameObject) as GameObject;
+                mBlankLayoutBottom = GameObject.Instantiate(Resources.Load("BlankLayoutBottomPrefab") as GameObject);
                 mBlankLayoutBottom.SetActive(_isVisible);
 
                 mBlankLayoutBottom.transform.SetParent(mContentContainer.transform, false);
@@ -259,11 +259,10 @@ public class AreaClassifyUI2 : MonoBehaviour
     /// </summary>
     private FirstClassifyUI CreateNewFirstClassifyUI()
     {
-        GameObject classifyuiCopy = GameObject.Instantiate(Resources.Load("CommonSubClassifyUIPrefab") as GameObject) as GameObject;
+        GameObject classifyuiCopy = GameObject.Instantiate(Resources.Load("CommonSubClassifyUIPrefab") as GameObject);
         classifyuiCopy.SetActive(true);
         classifyuiCopy.transform.SetParent(mContentContainer.transform, false);
-        FirstClassifyUI classifyUIInfo = classifyuiCopy.GetComponent<FirstClassifyUI>();
-        return classifyUIInfo;
+        return classifyuiCopy.GetComponent<FirstClassifyUI>();
     }
 
     IEnumerator loadDataThread()
