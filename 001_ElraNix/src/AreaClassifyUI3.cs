@@ -103,10 +103,10 @@ public class AreaClassifyUI3 : MonoBehaviour
             Debug.LogError("AreaClassifyUI2.SetUIData, para ClassifyCategory list is null!");
             return;
         }
-        int num = firstCategoryList.Count;
+        int categoryCount = firstCategoryList.Count;
         // Row i and panel i are built from the same category, so index i in both lists always
         // refers to the same category.
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < categoryCount; i++)
         {
             //生成多个FirstClassifyUI.
             FirstClassifyUI3 firstClassifyUI = CreateNewFirstClassifyUI();
@@ -236,7 +236,7 @@ public class AreaClassifyUI3 : MonoBehaviour
         {
             if (mBlankLayoutBottom == null)
             {
-                mBlankLayoutBottom = (GameObject)Instantiate(Resources.Load("BlankLayoutBottomPrefab")as GameObject);
+                mBlankLayoutBottom = Instantiate(Resources.Load("BlankLayoutBottomPrefab")as GameObject);
                 mBlankLayoutBottom.SetActive(_isVisible);
                 mBlankLayoutBottom.transform.SetParent(mContentContainer.transform, false);
                 mBlankLayoutBottom.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
@@ -259,7 +259,7 @@ public class AreaClassifyUI3 : MonoBehaviour
 
     private FirstClassifyUI3 CreateNewFirstClassifyUI()
     {
-        GameObject tempFirstClassifyUI = (GameObject)GameObject.Instantiate(Resources.Load("CommonSubClassifyUIPrefab3") as GameObject);
+        GameObject tempFirstClassifyUI = GameObject.Instantiate(Resources.Load("CommonSubClassifyUIPrefab3") as GameObject);
         tempFirstClassifyUI.SetActive(true);
         tempFirstClassifyUI.transform.SetParent(mContentContainer.transform,false);
         return tempFirstClassifyUI.GetComponent<FirstClassifyUI3>();
@@ -267,15 +267,15 @@ public class AreaClassifyUI3 : MonoBehaviour
 
     private SecondClassifyItemList3 AddSecondClassifyPanel(string _name = "defaultSecondClassifyPanel")
     {
-        GameObject instance = (GameObject)GameObject.Instantiate(Resources.Load("SecondSubClassifyUI3") as GameObject);
-        instance.transform.SetParent(mContentContainer.transform, false);
-        instance.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-        instance.transform.localScale = new Vector3(1, 1, 0);
-        instance.name = _name;
+        GameObject panel = GameObject.Instantiate(Resources.Load("SecondSubClassifyUI3") as GameObject);
+        panel.transform.SetParent(mContentContainer.transform, false);
+        panel.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
+        panel.transform.localScale = new Vector3(1, 1, 0);
+        panel.name = _name;
         // Panels start hidden until a row is tapped.
-        instance.SetActive(false);
+        panel.SetActive(false);
 
-        return instance.GetComponent<SecondClassifyItemList3>();
+        return panel.GetComponent<SecondClassifyItemList3>();
     }
 
 
@@ -298,16 +298,16 @@ public class AreaClassifyUI3 : MonoBehaviour
         {
             //加载
             try {
-            PreUIData testData = JsonMapper.ToObject<PreUIData>(result);
+            PreUIData baseData = JsonMapper.ToObject<PreUIData>(result);
             // Code 1001 means usable data, 1002 and any other code trigger a retry until three
             // retries have been made.
-            if (testData.code.Equals("1001"))
+            if (baseData.code.Equals("1001"))
             {
                 mClassifyCategory = JsonMapper.ToObject<ClassifyCategory>(result);
                 //更新场馆类型
                 SetUIData(mClassifyCategory);
             }
-            else if (testData.code.Equals("1002"))
+            else if (baseData.code.Equals("1002"))
             {
                 if (mLoadTimes < 3)
                 {
