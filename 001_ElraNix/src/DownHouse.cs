@@ -123,9 +123,8 @@ public static class DownHouse {
 	private static string GetEndString(string str)
 	{
 		// Returns the text after the last '/'. If there is no '/', it returns the whole string.
-		string[] array =str.Split ('/');
-		string rst = array [array.Length - 1];
+		string[] segments =str.Split ('/');
 
-		return rst;
+		return segments [segments.Length - 1];
 	}
 }
