@@ -137,25 +137,25 @@ public class Details : MonoBehaviour
     /// </summary>
     public string ChangeTextShow(string str)
     {
-        string _str = "";
+        string shown = "";
         if (str.Length <= 7)
         {
-            _str = str;
+            shown = str;
         }
         else if (str.Length > 7 && str.Length <= 19)
         {
-            string temp = str.Substring(0, 7);
-            string temp_str = str.Substring(7);
-            _str = temp + "\r\n" + temp_str;
+            string head = str.Substring(0, 7);
+            string rest = str.Substring(7);
+            shown = head + "\r\n" + rest;
 
         }
         else if (str.Length > 19)
         {
-            string temp = str.Substring(0, 7);
-            string temp_t = str.Substring(7, 12);
-            _str = temp + "\r\n" + temp_t + "...";
+            string head = str.Substring(0, 7);
+            string rest = str.Substring(7, 12);
+            shown = head + "\r\n" + rest + "...";
         }
-        return _str;
+        return shown;
     }
 
     void MakeSurePhoneCall()
