@@ -86,11 +86,10 @@ public class ConfigDropDownList : MonoBehaviour {
     }
 
     private void OnClickShareAppBtn() {
-        // This local obj hides the menu field of the same name.
-        GameObject obj = GalbevelUIManager.Instance.LoadUI("ShareAppUI", UIManager.Instance.m_pVerticalCanvas.transform);
-        if (obj != null) {
-            obj.SetActive(true);
-            obj.transform.DOMoveX(0.5f, m_fShareAppUITweenTime).SetEase(Ease.OutQuart);
+        GameObject shareAppUI = GalbevelUIManager.Instance.LoadUI("ShareAppUI", UIManager.Instance.m_pVerticalCanvas.transform);
+        if (shareAppUI != null) {
+            shareAppUI.SetActive(true);
+            shareAppUI.transform.DOMoveX(0.5f, m_fShareAppUITweenTime).SetEase(Ease.OutQuart);
         }
     }
 }
