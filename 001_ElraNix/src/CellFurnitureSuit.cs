@@ -69,28 +69,28 @@ public class CellFurnitureSuit : EnhancedScrollerDemos.MultipleCellTypesDemo.Cel
     }
 
     /// <summary>
-    /// Polls the download and gives up once progress passes overTime. progress rises by spanTime on
+    /// Polls the download and gives up once waitedTime passes overTime; it rises by spanTime on
     /// each pass, so the wait is about overTime seconds plus frame time; for example, 10 / 0.5
     /// gives about 20 passes.
     /// </summary>
     IEnumerator loadProductImage() {
         WWW www;
-        float progress;
+        float waitedTime;
         // OnEnable can start this before SetData has handed the cell its set.
         while (furnitureSuitData == null) {
             yield return new WaitForEndOfFrame();
         }
         if (furnitureSuitData != null) {
-            progress = 0f;
+            waitedTime = 0f;
             www = new WWW(furnitureSuitData.para.productIcon_url);
 
             while (!www.isDone) {
                 yield return new WaitForEndOfFrame();
-                if (progress > StaticFunctionList.overTime) {
+                if (waitedTime > StaticFunctionList.overTime) {
                     www.Dispose();
                     break;
                 }
-                progress += StaticFunctionList.spanTime;
+                waitedTime += StaticFunctionList.spanTime;
                 yield return new WaitForSeconds(StaticFunctionList.spanTime);
             }
             if (www.error != null) {
