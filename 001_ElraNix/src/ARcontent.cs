@@ -205,21 +205,21 @@ public class ARContent : MonoBehaviour
         bool isDownloadError = false;
         float currentTime = 0;
 
-        WWW www1 = new WWW(iconUrl);
+        WWW www = new WWW(iconUrl);
         Debug.Log("icon url is :" + iconUrl);
 
         // This is checked right after the request is created. An early error blanks the texture
         // and marks the load as failed.
-        if (www1.error != null)
+        if (www.error != null)
         {
             ARInterface.DisplayNoticesForSeconds("加载出现错误！",1.0f);
-            www1.Dispose();
+            www.Dispose();
             go.GetComponent<MeshRenderer>().material.mainTexture = null;
             isDownloadError = true;
-            Debug.Log("creatmural loadProductImage!!! www.error: " + www1.error);
+            Debug.Log("creatmural loadProductImage!!! www.error: " + www.error);
         }
 
-        while (!www1.isDone)
+        while (!www.isDone)
         {
             Debug.Log("currentTime is " + currentTime + ", overTime is " + StaticFunctionList.overTime + " , 9999999999999999");
 
@@ -227,7 +227,7 @@ public class ARContent : MonoBehaviour
             // already true.
             if (currentTime > StaticFunctionList.overTime)
             {
-                www1.Dispose();
+                www.Dispose();
                 break;
             }
 
@@ -239,22 +239,22 @@ public class ARContent : MonoBehaviour
 
         Debug.Log("creatmural loadProductImage!!!99999 currentTime is " + currentTime);
 
-        if (www1.error != null && !isDownloadError)
+        if (www.error != null && !isDownloadError)
         {
             ARInterface.DisplayNoticesForSeconds("加载出现错误！",1.0f);
             isDownloadError = true;
-            Debug.Log("99999999999creatmural loadProductImage!!! #########  www.error:" + www1.error);
+            Debug.Log("99999999999creatmural loadProductImage!!! #########  www.error:" + www.error);
         }
 
         Debug.Log("creatmural loadProductImage!!!99999 isDownloadError is " + isDownloadError);
 
         // A failure that arrives later, after the early check, shows the same notice and leaves
         // the texture unset.
-        if (!isDownloadError && www1.isDone)
+        if (!isDownloadError && www.isDone)
         {
-            Texture2D tempT2 = www1.texture;
+            Texture2D texture = www.texture;
             Debug.Log("9999999999creatmural loadProductImage!!! load success #########################");
-            go.GetComponent<MeshRenderer>().material.mainTexture = tempT2;
+            go.GetComponent<MeshRenderer>().material.mainTexture = texture;
         }
         else
         {
