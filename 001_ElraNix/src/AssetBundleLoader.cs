@@ -233,12 +233,12 @@ public class AssetBundleLoader : SingletonBehaviour<AssetBundleLoader>
         // Unloads and forgets a cached bundle by name; an unknown name does nothing.
         if (cache.Count > 0)
         {
-            WWW temp;
-            if (cache.TryGetValue(assetName, out temp))
+            WWW cached;
+            if (cache.TryGetValue(assetName, out cached))
             {
-                if (temp.assetBundle != null)
+                if (cached.assetBundle != null)
                 {
-                    temp.assetBundle.Unload(false);
+                    cached.assetBundle.Unload(false);
                 }
                 cache.Remove(assetName);
             }
