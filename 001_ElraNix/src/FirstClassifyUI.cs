@@ -70,18 +70,18 @@ public class FirstClassifyUI:MonoBehaviour
             mSecondClassifyItemLists[i].SetFirstClassifyPara(firstCate);
             list.Remove(firstCate);
             //给每个按钮增加事件.
-            int temp_int = i;
+            int index = i;
             // Adds a listener on each call, so calling this again doubles the click handlers.
             mImageList[i].gameObject.GetComponent<Button>().onClick.AddListener(() =>
             {
-                AreaClassifyUI3.instance.OpenSecondClassifyUI(this, temp_int);
+                AreaClassifyUI3.instance.OpenSecondClassifyUI(this, index);
             });
         }
         // Slots past the shown count are hidden.
         if (num <= mImageList.Count)
         {
-            int temp = mImageList.Count;
-            for (int i = num; i < temp; i++)
+            int slotCount = mImageList.Count;
+            for (int i = num; i < slotCount; i++)
             {
                 //不需要显示.
                 mImageList[i].gameObject.SetActive(false);
@@ -96,7 +96,7 @@ public class FirstClassifyUI:MonoBehaviour
 
     private SecondClassifyItemList3 AddSecondClassifyPanel(string _name = "defaultSecondClassifyPanel")
     {
-        GameObject instance = (GameObject)GameObject.Instantiate(Resources.Load("SecondSubClassifyUI3") as GameObject);
+        GameObject instance = GameObject.Instantiate(Resources.Load("SecondSubClassifyUI3") as GameObject);
         instance.transform.SetParent(this.gameObject.transform, false);
         instance.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
         instance.transform.localScale = new Vector3(1, 1, 0);
