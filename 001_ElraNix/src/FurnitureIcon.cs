@@ -115,12 +115,12 @@ public class FurnitureIcon : MonoBehaviour
         {
             if (furniture != null)
             {
-                GameObject temp = GameObject.Instantiate(furniture);
+                GameObject clone = GameObject.Instantiate(furniture);
                 // The clone gets the same parent and local scale as the source, which stays hidden
                 // as a template.
-                temp.transform.parent = furniture.transform.parent;
-                temp.SetActive(true);
-                temp.transform.localScale = furniture.transform.localScale;
+                clone.transform.parent = furniture.transform.parent;
+                clone.SetActive(true);
+                clone.transform.localScale = furniture.transform.localScale;
             }
         }
         else if (style == FurnitureStyle.MODELINFO)
