@@ -62,8 +62,8 @@ public class FurnitureIconList : MonoBehaviour
     {
         if (pre_model_info != null)
         {
-            int num = pre_model_info.Count;
-            for (int i=0; i<num; i++)
+            int count = pre_model_info.Count;
+            for (int i=0; i<count; i++)
             {
                 pre_model_info[i].removeCloneObjects();
             }
