@@ -201,8 +201,7 @@ public class FurnitureSuitController : MonoBehaviour, IEnhancedScrollerDelegate,
         // end-of-data notice shows only if the last page was empty.
         if (eventData.position.y > prePointPos.y && note_no_more_product)
         {
-            string tmpStr = "已经没有更多数据了！";
-            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, tmpStr, 0.5f));
+            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, "已经没有更多数据了！", 0.5f));
         }
         // Cleared after each drag so the notice shows at most once per empty fetch.
         note_no_more_product = false;
@@ -247,8 +246,7 @@ public class FurnitureSuitController : MonoBehaviour, IEnhancedScrollerDelegate,
         if (www.error != null)
         {
             Debug.Log("www.error: " + www.error);
-            string tmpStr = "网络连接错误！";
-            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, tmpStr, 1.0f));
+            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, "网络连接错误！", 1.0f));
         }
         else
         {
