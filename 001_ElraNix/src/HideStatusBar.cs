@@ -48,13 +48,13 @@ class ApplicationChrome
     private const int VIEW_SYSTEM_UI_FLAG_IMMERSIVE = 2048;
     private const int VIEW_SYSTEM_UI_FLAG_IMMERSIVE_STICKY = 4096;
     /// <summary>
-    /// Each window flag has the same numeric value as one of the view flags above: FULLSCREEN is
-    /// 1024, FORCE_NOT_FULLSCREEN is 2048 and LAYOUT_IN_SCREEN is 256. They go to Window.setFlags,
-    /// not to setSystemUiVisibility.
+    /// Window flags go to Window.setFlags, not to setSystemUiVisibility. FULLSCREEN (1024),
+    /// FORCE_NOT_FULLSCREEN (2048) and LAYOUT_IN_SCREEN (256) share their numbers with view flags
+    /// above, but not their meaning.
     /// </summary>
-    private static int WINDOW_FLAG_FULLSCREEN = VIEW_SYSTEM_UI_FLAG_LAYOUT_FULLSCREEN;
-    private static int WINDOW_FLAG_FORCE_NOT_FULLSCREEN = VIEW_SYSTEM_UI_FLAG_IMMERSIVE;
-    private static int WINDOW_FLAG_LAYOUT_IN_SCREEN = VIEW_SYSTEM_UI_FLAG_LAYOUT_STABLE;
+    private static int WINDOW_FLAG_FULLSCREEN = 0x00000400;
+    private static int WINDOW_FLAG_FORCE_NOT_FULLSCREEN = 0x00000800;
+    private static int WINDOW_FLAG_LAYOUT_IN_SCREEN = 0x00000100;
     private static int WINDOW_FLAG_TRANSLUCENT_STATUS = 0x04000000;
     private static int WINDOW_FLAG_TRANSLUCENT_NAVIGATION = 0x08000000;
     /// <summary>
