@@ -29,9 +29,7 @@ public class JsonParse : MonoBehaviour
         // succeeded.
         if (ww.error == null)
         {
-            string t = ww.text.Trim();
-
-            JsonData j = JsonMapper.ToObject(t);
+            JsonData j = JsonMapper.ToObject(ww.text.Trim());
             // Only code "0" counts as success here.
             if (j["code"].ToString().Equals("0"))
             {
@@ -63,9 +61,7 @@ public class JsonParse : MonoBehaviour
         yield return ww;
         if (ww.error == null)
         {
-            string result = ww.text.Trim();
-
-            JsonData jsonObject = JsonMapper.ToObject(result);
+            JsonData jsonObject = JsonMapper.ToObject(ww.text.Trim());
             if (jsonObject["code"].ToString().Equals("0"))
             {
                 JsonData store = jsonObject["data"];
@@ -172,9 +168,7 @@ public class JsonParse : MonoBehaviour
         yield return ww;
         if (ww.error == null)
         {
-            string t = ww.text.Trim();
-
-            JsonData j = JsonMapper.ToObject(t);
+            JsonData j = JsonMapper.ToObject(ww.text.Trim());
             if (j["code"].ToString().Equals("0"))
             {
                 Debug.Log(j["code"]);
