@@ -422,7 +422,7 @@ public class ModelInfo5
             parent_object.transform.parent = grand_parent.transform;
         }
         //绑定下载数据
-        SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>() as SubInstanceInfo;
+        SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>();
         _sub_info.bindWithModelInfo(this);
     }
 
@@ -492,7 +492,7 @@ public class ModelInfo5
                     parent_object.transform.parent = grand_parent.transform;
                 }
 
-                SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>() as SubInstanceInfo;
+                SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>();
                 _sub_info.bindWithModelInfo(this);
             }
         }
@@ -610,7 +610,7 @@ public class ModelInfo5
                     www.Dispose();
                     www = null;
 
-                    SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>() as SubInstanceInfo;
+                    SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>();
                     _sub_info.bindWithModelInfo(this);
 
                 }
@@ -673,7 +673,7 @@ public class ModelInfo5
        }
 
        //绑定
-       SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>() as SubInstanceInfo;
+       SubInstanceInfo _sub_info = parent_object.AddComponent<SubInstanceInfo>();
        _sub_info.bindWithModelInfo(this);
 
        downloadState = DownloadState.Downloaded;
@@ -785,7 +785,7 @@ public class ModelInfo5
         // Adding the frame count keeps clone names apart across frames; two clones made in the
         // same frame get the same name.
         _obj.name = modelname + Time.frameCount;
-        SubInstanceInfo _sub_instance_info = _obj.AddComponent<SubInstanceInfo>() as SubInstanceInfo;
+        SubInstanceInfo _sub_instance_info = _obj.AddComponent<SubInstanceInfo>();
         _sub_instance_info.addModelInfo(this, _obj);
         addCloneObject(_obj);
     }
@@ -795,7 +795,7 @@ public class ModelInfo5
         Debug.Log("createFurnitureFromModelInfo(vec3,vec3)!!!");
         GameObject _obj = new GameObject();
         _obj.name = modelname + Time.frameCount;
-        SubInstanceInfo _sub_instance_info = _obj.AddComponent<SubInstanceInfo>() as SubInstanceInfo;
+        SubInstanceInfo _sub_instance_info = _obj.AddComponent<SubInstanceInfo>();
         _sub_instance_info.addModelInfo(this, _obj, _pos, _rotation);
         addCloneObject(_obj);
     }
