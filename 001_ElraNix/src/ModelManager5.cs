@@ -182,10 +182,10 @@ public class ModelManager5 : MonoBehaviour {
         }
         currentModelInfo = virtualModelInfo5;
         //标尺为虚拟标尺;
-        currentModelInfo.width = (int)(10 * _width);
-        currentModelInfo.length = (int)(10 * _length);
+        currentModelInfo.width = 10 * _width;
+        currentModelInfo.length = 10 * _length;
         Debug.Log("DisplayVirturalFurniture, _length :" + _length);
-        currentModelInfo.size_object.GetComponent<ResizeRectangle2>().setInitSize((int)_width * 10 * 0.001f, (int)_length*10*0.001f);
+        currentModelInfo.size_object.GetComponent<ResizeRectangle2>().setInitSize(_width * 10 * 0.001f, _length*10*0.001f);
         currentModelInfo.parent_object.transform.position=new Vector3(0, 0, 0);
         currentModelInfo.parent_object.transform.eulerAngles=new Vector3(0, 0, 0);
         // Divides local by world scale so that the box reaches the requested size in world units
@@ -193,7 +193,7 @@ public class ModelManager5 : MonoBehaviour {
         // assumes the parents are scaled evenly.
         float scale_ratio = currentModelInfo.model_object.transform.localScale.x / currentModelInfo.model_object.transform.lossyScale.x;
 
-        currentModelInfo.model_object.transform.localScale =new Vector3((int)_width*scale_ratio*10, (int)_height*scale_ratio*10, (int)_length*scale_ratio*10);
+        currentModelInfo.model_object.transform.localScale =new Vector3(_width*scale_ratio*10, _height*scale_ratio*10, _length*scale_ratio*10);
         // Lifts the box by half its height so that it stands on the floor rather than straddling
         // it.
         currentModelInfo.model_object.transform.localPosition = new Vector3(0, _height * scale_ratio * 0.5f * 10, 0);
