@@ -148,8 +148,8 @@ public class Model_DB : MonoBehaviour {
         // Because modelName is the key, the list is either empty or holds ten entries.
         List<string> list = new List<string>();
         //查询指定名称的模型数据
-        var modelnames = db.Select<ModelParameter>("from Modeles_Table where modelName==?", modelname);
-        foreach (var s in modelnames)
+        var rows = db.Select<ModelParameter>("from Modeles_Table where modelName==?", modelname);
+        foreach (var s in rows)
         {
             list.Add(s.left_Image_Address);
             list.Add(s.model_Company);
@@ -171,14 +171,14 @@ public class Model_DB : MonoBehaviour {
     /// <returns></returns>
     public List<string> ReturnModelNames()
     {
-        List<string> listverifv = new List<string>();//所有产品名称
+        List<string> modelNames = new List<string>();//所有产品名称
         //降序排序查询所有产品名称，方便前端展示查看
-        var ModelF = db.Select<ModelParameter>("from Modeles_Table order by  collectModel_Time  desc");
-        foreach (var s in ModelF)
+        var rows = db.Select<ModelParameter>("from Modeles_Table order by  collectModel_Time  desc");
+        foreach (var s in rows)
         {
-            listverifv.Add(s.modelName);
+            modelNames.Add(s.modelName);
         }
-        return listverifv;
+        return modelNames;
     }
 
     /// <summary>
