@@ -30,9 +30,9 @@ public class MutipleAction : MonoBehaviour
     {
         //读取动作文件
         Debug.Log("Loading!!!");
-        JsonData obj1 = JsonMapper.ToObject(jsonstr);
-        modelname = (string)obj1["modelname"];
-        JsonData submodels = obj1["submodels"];
+        JsonData json = JsonMapper.ToObject(jsonstr);
+        modelname = (string)json["modelname"];
+        JsonData submodels = json["submodels"];
         for (int i = 0; i < submodels.Count; i++)
         {
             SubActionInfo subaction = new SubActionInfo((string)submodels[i]["openaction"], (string)submodels[i]["closeaction"]);
