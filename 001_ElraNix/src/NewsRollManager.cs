@@ -135,8 +135,8 @@ public class NewsRollManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         {
             case ImageType.furnitureSuit:
                 FurnitureSuitData furnitureSuitData = _data[i] as FurnitureSuitData;
-                RollImage RollUrl = new RollImage(_image, mButton, ImageType.furnitureSuit, furnitureSuitData);
-                RollUrl.mButton.onClick.AddListener(() =>
+                RollImage rollSuit = new RollImage(_image, mButton, ImageType.furnitureSuit, furnitureSuitData);
+                rollSuit.mButton.onClick.AddListener(() =>
                 {
                     ClickFuc(furnitureSuitData, _image.sprite);
                 });
@@ -228,8 +228,8 @@ public class NewsRollManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         }
         if (www.isDone)
         {
-            Texture2D image = www.texture;
-            if (image.width == 8 && image.height == 8)
+            Texture2D texture = www.texture;
+            if (texture.width == 8 && texture.height == 8)
             {
                 _image.sprite = Resources.Load<Sprite>("shibai");
                 www.Dispose();
@@ -238,7 +238,7 @@ public class NewsRollManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             else
             {
                 _image.type = Image.Type.Simple;
-                _image.sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0, 0));
+                _image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                 Roll_icon_load = DownloadState.Downloaded;
                 www.Dispose();
             }
