@@ -185,7 +185,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
                 // JsonMapper.ToObject and the "code" index throw on a malformed body or a missing
                 // key, and the coroutine then stops without setting parseState.
-                if(((JsonData)jsonInfo_json["code"]).ToString().Equals("0"))
+                if(jsonInfo_json["code"].ToString().Equals("0"))
 
                 {
                     Debug.Log(jsonInfo_json["code"]);
@@ -270,7 +270,7 @@ public partial class ProductInfoParse : MonoBehaviour
                     //frame
                     if(StaticFunctionList.getJsonData(productPara_json, "frameList") != null)
                     {
-                        JsonData info = ((JsonData)productPara_json)["frameList"];
+                        JsonData info = productPara_json["frameList"];
                         pictureParameters.pictureFrameCode = StaticFunctionList.getJsonData(info, "pictureFrameCode");
                         pictureParameters.pictureFrameUrl = StaticFunctionList.getJsonData(info, "pictureFrameUrl");
                         // A frame size may be a range such as "30~40"; the last number is kept, so
@@ -334,7 +334,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
                 }
                 else if(
-                    (((JsonData)jsonInfo_json["code"]).ToString().Equals("4")))
+                    (jsonInfo_json["code"].ToString().Equals("4")))
                 {
                     string NewsStr = "商品已经下架，请联系商家处理！";
                     // This coroutine is started without waiting for it, so continueScan runs while
@@ -413,7 +413,7 @@ public partial class ProductInfoParse : MonoBehaviour
                 JsonData jsonInfo_json = JsonMapper.ToObject(jsonStr);
 
 
-                if(((JsonData)jsonInfo_json["code"]).ToString().Equals("0"))
+                if(jsonInfo_json["code"].ToString().Equals("0"))
 
                 {
                     JsonData productPara_json = jsonInfo_json["data"];
@@ -534,7 +534,7 @@ public partial class ProductInfoParse : MonoBehaviour
                         parseState = ParseStateEnum.NotStart;
                     }
                 }
-                else if(((JsonData)jsonInfo_json["code"]).ToString().Equals("4"))
+                else if(jsonInfo_json["code"].ToString().Equals("4"))
                 {
                     string NewsStr = "商品已经下架，请联系商家处理！";
                     yield return StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, NewsStr));
@@ -732,7 +732,7 @@ public partial class ProductInfoParse : MonoBehaviour
         // A missing key returns false, so "absent" and "false" look the same to callers.
         if(_json.Keys.Contains(_key))
         {
-            _str = ((JsonData)_json[_key]).ToString().Trim();
+            _str = _json[_key].ToString().Trim();
         }
         else
         {
@@ -754,7 +754,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
         if(_json.Keys.Contains(_key))
         {
-            return ((JsonData)_json[_key]).ToString().Trim();
+            return _json[_key].ToString().Trim();
         }
         return null;
     }
