@@ -97,8 +97,7 @@ public partial class ProductInfoParse : MonoBehaviour
     public static ProductPara parseJsonToProductPara(String _json)
     {
 
-        ProductPara para = null;
-        return para;
+        return null;
     }
 
     /// <summary>
@@ -107,8 +106,7 @@ public partial class ProductInfoParse : MonoBehaviour
     public static string getProductJsonFileUrl(string _qr_url, string _device_id = "deviceidtest")
     {
 
-        string weburl = getProductInfoFromid(getProductIdfromUrl(_qr_url), _device_id);
-        return weburl;
+        return getProductInfoFromid(getProductIdfromUrl(_qr_url), _device_id);
     }
 
 
@@ -135,8 +133,7 @@ public partial class ProductInfoParse : MonoBehaviour
                 _device_id = _deviceid.Substring(0, 10);
             }
         }
-        String web_json_url = StaticFunctionList.getBaseProductInfoJsonURL();
-        String url = web_json_url + "code=" + _product_id;
+        String url = StaticFunctionList.getBaseProductInfoJsonURL() + "code=" + _product_id;
         Debug.Log("Product Url : " + url);
         return url;
     }
@@ -785,8 +782,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
     public static ProductInfo getProductInfoFromJson(String _json)
     {
-        ProductInfo info = new ProductInfo();
-        return info;
+        return new ProductInfo();
     }
 
 
