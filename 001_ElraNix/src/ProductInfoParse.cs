@@ -704,15 +704,15 @@ public partial class ProductInfoParse : MonoBehaviour
     {
         if(click_product_dict != null)
         {
-            List<String> _key = new List<string>(click_product_dict.Keys);
-            int _count = _key.Count;
+            List<String> keys = new List<string>(click_product_dict.Keys);
+            int _count = keys.Count;
             for(int i = 0; i < _count; i++)
             {
-                if(click_product_dict.ContainsKey(_key[i]))
+                if(click_product_dict.ContainsKey(keys[i]))
                 {
-                    if(((DateTime.Now - click_product_dict[_key[i]]).TotalMinutes) >= StaticFunctionList.getIntervalByMin())
+                    if(((DateTime.Now - click_product_dict[keys[i]]).TotalMinutes) >= StaticFunctionList.getIntervalByMin())
                     {
-                        click_product_dict.Remove(_key[i]);
+                        click_product_dict.Remove(keys[i]);
                     }
                 }
             }
