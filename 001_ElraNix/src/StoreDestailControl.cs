@@ -152,16 +152,16 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
         if (www.error == null)
         {
             Debug.Log("www.text==StoreDetailControl=" + www.text);
-            string j = www.text.Trim();
+            string infoStr = www.text.Trim();
             
-            if (j == "null")
+            if (infoStr == "null")
             {//表明没找到
                 MainUI.instance.wrong_code_image.SetActive(true);
                 // A literal "null" body means the server found nothing for this range.
                 index_end = _data.Count;
             }
             else {
-                yield return StartCoroutine(JsonParse.GetProductParaFromJsonStr(_data,j,scroller));
+                yield return StartCoroutine(JsonParse.GetProductParaFromJsonStr(_data,infoStr,scroller));
                 index_end = _data.Count;
             }
         }
@@ -171,8 +171,8 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
             index_end = _data.Count;
             //用户提示框显示网络连接错误
             Debug.Log("www.error===" + www.error);
-            string m = "网络连接错误！";
-            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, m, 1.0f));
+            string message = "网络连接错误！";
+            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, message, 1.0f));
         }
 
         www.Dispose();
@@ -201,8 +201,8 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
         if (eventData.position.y > prePointPos.y && note_no_more_product)
         {
             //显示没有更多商品了
-            string v = "已经没有更多数据了！";
-            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, v, 0.5f));
+            string message = "已经没有更多数据了！";
+            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, message, 0.5f));
             note_no_more_product = false;
         }
     }
@@ -240,8 +240,8 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
         {
             Debug.Log("www.text: " + www.text);
 
-            string m_text = www.text.Trim();
-            if (m_text == "null")
+            string infoStr = www.text.Trim();
+            if (infoStr == "null")
             { //尾部查询为空则不查询
               //如果List的个数为0 那么禁止滑动，显示提示框
                 Debug.Log("www.text:1111111111 " + www.text);
@@ -264,7 +264,7 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
             }
             else
             {
-                yield return StartCoroutine(JsonParse.GetProductParaFromJsonStr(_data, m_text, scroller,true));
+                yield return StartCoroutine(JsonParse.GetProductParaFromJsonStr(_data, infoStr, scroller,true));
                 index_end = _data.Count;
             }
         }
@@ -273,8 +273,8 @@ public class StoreDestailControl : MonoBehaviour, IEnhancedScrollerDelegate, IBe
             // A failed page rewinds index_end, so the next drag asks for the same range again.
             index_end = index_start - 1;
             Debug.Log("www.error: " + www.error);
-            string k = "网络连接错误！";
-            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, k, 1.0f));
+            string message = "网络连接错误！";
+            StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, message, 1.0f));
         }
 
         www.Dispose();
