@@ -140,7 +140,7 @@ public class StoreSearchControl : MonoBehaviour, IEnhancedScrollerDelegate, IBeg
                     // the same range is requested again on the next drag.
                     if (index_end >= step_num)
                     {
-                        index_end = index_end - 10;
+                        index_end = index_end - step_num;
                     }
                     else
                     {
