@@ -78,8 +78,8 @@ public class ShareAppUI : MonoBehaviour {
         content["type"] = System.Convert.ToString((int)ContentType.Image);
 
 
-        ShareResultEvent buSEvent = new ShareResultEvent(ShareResultHandler);
-        ShareSDK.shareContent(PlatformType.QQ, content, buSEvent);
+        ShareResultEvent callback = new ShareResultEvent(ShareResultHandler);
+        ShareSDK.shareContent(PlatformType.QQ, content, callback);
         Debug.Log(" come in  QQ 11111111111111111======");
     }
 
@@ -94,8 +94,8 @@ public class ShareAppUI : MonoBehaviour {
         content["url"] = "http://m.shop.example/site/mobile/?from=singlemessage&isappinstalled=0";
         content["type"] = System.Convert.ToString((int)ContentType.News);
 
-        ShareResultEvent buSEvent = new ShareResultEvent(ShareResultHandler);
-        ShareSDK.shareContent(PlatformType.WeChat, content, buSEvent);
+        ShareResultEvent callback = new ShareResultEvent(ShareResultHandler);
+        ShareSDK.shareContent(PlatformType.WeChat, content, callback);
     }
 
     private void OnWechatTimelineBtnShare(){
@@ -108,8 +108,8 @@ public class ShareAppUI : MonoBehaviour {
         content["url"] = "http://m.shop.example/site/mobile/?from=singlemessage&isappinstalled=0";
         content["type"] = System.Convert.ToString((int)ContentType.News);
 
-        ShareResultEvent buSEvent = new ShareResultEvent(ShareResultHandler);
-        ShareSDK.shareContent(PlatformType.WeChatMoments, content, buSEvent);
+        ShareResultEvent callback = new ShareResultEvent(ShareResultHandler);
+        ShareSDK.shareContent(PlatformType.WeChatMoments, content, callback);
     }
 
     /// <summary>
@@ -126,8 +126,8 @@ public class ShareAppUI : MonoBehaviour {
         }else if (state == ResponseState.Fail)
         {
             // Reads error_msg directly from the error table.
-            string str = error["error_msg"].ToString();
-            GalbevelUIManager.Instance.LoadUI("WrongCodeNotices", transform).GetComponent<WrongCodeNotices>().Show(str, 1.0f);
+            string errorStr = error["error_msg"].ToString();
+            GalbevelUIManager.Instance.LoadUI("WrongCodeNotices", transform).GetComponent<WrongCodeNotices>().Show(errorStr, 1.0f);
             print("fail! error code = " + error["error_code"] + "; error msg = " + error["error_msg"]);
 
         }else if (state == ResponseState.Cancel)
