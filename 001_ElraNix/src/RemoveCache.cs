@@ -43,8 +43,8 @@ public class RemoveCache : MonoBehaviour {
 
 	void  setCleanState(){
 		float spaceBytes = Caching.spaceOccupied;
-		float byteLength = spaceBytes / 1000000;
-		text1.text = "瞄再买工具版本已经缓存了<color=#FF886D>" + byteLength.ToString ("F2") + "</color>M";
+		float megabytes = spaceBytes / 1000000;
+		text1.text = "瞄再买工具版本已经缓存了<color=#FF886D>" + megabytes.ToString ("F2") + "</color>M";
 		cleanBtn.gameObject.SetActive (true);
 		txtobj1.SetActive (true);
 		goback_btn_after_clean.SetActive (false);
