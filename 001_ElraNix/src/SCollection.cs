@@ -22,16 +22,16 @@ public class SCollection : MonoBehaviour
 
     IEnumerator ChangeFavorStateThread(int type, string id, bool isFavor)
     {
-        string request = "";
+        string url = "";
         if (isFavor)
         {
-            request = ElraNix.Data.UrlManager.GetAddFavorUrl();
+            url = ElraNix.Data.UrlManager.GetAddFavorUrl();
         }
         else
         {
-            request = ElraNix.Data.UrlManager.GetDeleteFavorUrl();
+            url = ElraNix.Data.UrlManager.GetDeleteFavorUrl();
         }
-        HTTPRequest httpRequest = new HTTPRequest(new System.Uri(request), HTTPMethods.Post);
+        HTTPRequest httpRequest = new HTTPRequest(new System.Uri(url), HTTPMethods.Post);
         httpRequest.AddField("user_id", ElraNix.DataNotConfuser.UserConfig.userData.data.user_id);
         httpRequest.AddField("type", type.ToString());
         httpRequest.AddField("id", id);
@@ -39,7 +39,7 @@ public class SCollection : MonoBehaviour
         httpRequest.Send();
         yield return StartCoroutine(httpRequest);//返回成功还是失败
         string data = httpRequest.Response != null ? httpRequest.Response.DataAsText : null;
-        Debug.Log("Add Favorite: " + request + " , Result: " + data);
+        Debug.Log("Add Favorite: " + url + " , Result: " + data);
         if (data != null)
         {
             try
