@@ -17,8 +17,8 @@ public class SecondClassifyItemList : MonoBehaviour
     const int mItemNumberInEachLine = 5;
 	void Awake()
 	{
-        int temp_num = mAreaClassifyBtnList.Count;
-        for (int i = 0; i < temp_num; i++)
+        int btnCount = mAreaClassifyBtnList.Count;
+        for (int i = 0; i < btnCount; i++)
         {
             mAreaClassifyBtnList[i].gameObject.SetActive(false);
         }
@@ -50,10 +50,10 @@ public class SecondClassifyItemList : MonoBehaviour
             mAreaClassifyBtnList[i].gameObject.SetActive(true);
         }
         // Unused buttons are hidden so no earlier labels stay visible.
-        int temp_num = mAreaClassifyBtnList.Count;
-        if (temp_num >= cateCnt)
+        int btnCount = mAreaClassifyBtnList.Count;
+        if (btnCount >= cateCnt)
         {
-            for (int i = cateCnt; i < temp_num; i++)
+            for (int i = cateCnt; i < btnCount; i++)
             {
                 mAreaClassifyBtnList[i].gameObject.SetActive(false);
             }

@@ -41,10 +41,10 @@ public class SecondClassifyItemList3 : MonoBehaviour
         }
         Debug.Log("Set Second Classify List For:　" + _cate.name + " , len = " + cateCnt);
         // Unused buttons are hidden.
-        int temp_num = mAreaClassifyBtnList.Count;
-        if (temp_num >= cateCnt)
+        int btnCount = mAreaClassifyBtnList.Count;
+        if (btnCount >= cateCnt)
         {
-            for (int i = cateCnt; i < temp_num; i++)
+            for (int i = cateCnt; i < btnCount; i++)
             {
                 mAreaClassifyBtnList[i].gameObject.SetActive(false);
             }
