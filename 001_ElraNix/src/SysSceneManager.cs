@@ -256,7 +256,7 @@ public class SysSceneManager : MonoBehaviour
             produceRoot.transform.SetParent(partent.transform);
 
             produceRoot.name = item.productid;
-            foreach (var item2 in item.objinstance)
+            foreach (var instanceInfo in item.objinstance)
             {
                 #region 通过bundle加载
                 GameObject prefab = null;
@@ -273,9 +273,9 @@ public class SysSceneManager : MonoBehaviour
                 GameObject productOne = prefab;
                 productOne.transform.name = assetname;
                 productOne.transform.SetParent(produceRoot.transform);
-                productOne.transform.localPosition = GalbevelMath.ConvertArrayToVector3(item2.position);
-                productOne.transform.localRotation = GalbevelMath.ConvertArrayToQuaternion(item2.rotation);
-                productOne.transform.localScale = GalbevelMath.ConvertArrayToVector3(item2.scale);
+                productOne.transform.localPosition = GalbevelMath.ConvertArrayToVector3(instanceInfo.position);
+                productOne.transform.localRotation = GalbevelMath.ConvertArrayToQuaternion(instanceInfo.rotation);
+                productOne.transform.localScale = GalbevelMath.ConvertArrayToVector3(instanceInfo.scale);
 
                 #region 初始化单品数据
                 // 初始化模型信息
@@ -293,7 +293,7 @@ public class SysSceneManager : MonoBehaviour
                 }
 
                 // 模型全局ID
-                productModelInfo.modelGlobalID = item2.name;
+                productModelInfo.modelGlobalID = instanceInfo.name;
                 productModelInfo.productname = item.modelname;
 
                 // 3D单品层共同信息
@@ -311,8 +311,8 @@ public class SysSceneManager : MonoBehaviour
     /// 得到3D实例
     /// </summary>
     /// <param name="name"></param>
-    /// <param name="productObj">取得实例后回调</param>
-    IEnumerator GetInstanceProduct_WithName(string name, Action<GameObject> productObj)
+    /// <param name="callback">取得实例后回调</param>
+    IEnumerator GetInstanceProduct_WithName(string name, Action<GameObject> callback)
     {
         var downInfor = DBManager.instance.Select_DownFile_WithModeName(name + ".assetBundle");
         if (ReferenceEquals(downInfor, null))
@@ -341,7 +341,7 @@ public class SysSceneManager : MonoBehaviour
         }
         else
         {
-            productObj(GameObject.Instantiate(request.asset as GameObject));
+            callback(GameObject.Instantiate(request.asset as GameObject));
 
             bundle.Unload(false);
             www.Dispose();
