@@ -97,8 +97,7 @@ public partial class ProductInfoParse : MonoBehaviour
     public static ProductPara parseJsonToProductPara(String _json)
     {
 
-        ProductPara para = null;
-        return para;
+        return null;
     }
 
     /// <summary>
@@ -107,8 +106,7 @@ public partial class ProductInfoParse : MonoBehaviour
     public static string getProductJsonFileUrl(string _qr_url, string _device_id = "deviceidtest")
     {
 
-        string weburl = getProductInfoFromid(getProductIdfromUrl(_qr_url), _device_id);
-        return weburl;
+        return getProductInfoFromid(getProductIdfromUrl(_qr_url), _device_id);
     }
 
 
@@ -135,8 +133,7 @@ public partial class ProductInfoParse : MonoBehaviour
                 _device_id = _deviceid.Substring(0, 10);
             }
         }
-        String web_json_url = StaticFunctionList.getBaseProductInfoJsonURL();
-        String url = web_json_url + "code=" + _product_id;
+        String url = StaticFunctionList.getBaseProductInfoJsonURL() + "code=" + _product_id;
         Debug.Log("Product Url : " + url);
         return url;
     }
@@ -185,7 +182,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
                 // JsonMapper.ToObject and the "code" index throw on a malformed body or a missing
                 // key, and the coroutine then stops without setting parseState.
-                if(((JsonData)jsonInfo_json["code"]).ToString().Equals("0"))
+                if(jsonInfo_json["code"].ToString().Equals("0"))
 
                 {
                     Debug.Log(jsonInfo_json["code"]);
@@ -270,7 +267,7 @@ public partial class ProductInfoParse : MonoBehaviour
                     //frame
                     if(StaticFunctionList.getJsonData(productPara_json, "frameList") != null)
                     {
-                        JsonData info = ((JsonData)productPara_json)["frameList"];
+                        JsonData info = productPara_json["frameList"];
                         pictureParameters.pictureFrameCode = StaticFunctionList.getJsonData(info, "pictureFrameCode");
                         pictureParameters.pictureFrameUrl = StaticFunctionList.getJsonData(info, "pictureFrameUrl");
                         // A frame size may be a range such as "30~40"; the last number is kept, so
@@ -334,7 +331,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
                 }
                 else if(
-                    (((JsonData)jsonInfo_json["code"]).ToString().Equals("4")))
+                    (jsonInfo_json["code"].ToString().Equals("4")))
                 {
                     string NewsStr = "商品已经下架，请联系商家处理！";
                     // This coroutine is started without waiting for it, so continueScan runs while
@@ -413,7 +410,7 @@ public partial class ProductInfoParse : MonoBehaviour
                 JsonData jsonInfo_json = JsonMapper.ToObject(jsonStr);
 
 
-                if(((JsonData)jsonInfo_json["code"]).ToString().Equals("0"))
+                if(jsonInfo_json["code"].ToString().Equals("0"))
 
                 {
                     JsonData productPara_json = jsonInfo_json["data"];
@@ -534,7 +531,7 @@ public partial class ProductInfoParse : MonoBehaviour
                         parseState = ParseStateEnum.NotStart;
                     }
                 }
-                else if(((JsonData)jsonInfo_json["code"]).ToString().Equals("4"))
+                else if(jsonInfo_json["code"].ToString().Equals("4"))
                 {
                     string NewsStr = "商品已经下架，请联系商家处理！";
                     yield return StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, NewsStr));
@@ -707,15 +704,15 @@ public partial class ProductInfoParse : MonoBehaviour
     {
         if(click_product_dict != null)
         {
-            List<String> _key = new List<string>(click_product_dict.Keys);
-            int _count = _key.Count;
+            List<String> keys = new List<string>(click_product_dict.Keys);
+            int _count = keys.Count;
             for(int i = 0; i < _count; i++)
             {
-                if(click_product_dict.ContainsKey(_key[i]))
+                if(click_product_dict.ContainsKey(keys[i]))
                 {
-                    if(((DateTime.Now - click_product_dict[_key[i]]).TotalMinutes) >= StaticFunctionList.getIntervalByMin())
+                    if(((DateTime.Now - click_product_dict[keys[i]]).TotalMinutes) >= StaticFunctionList.getIntervalByMin())
                     {
-                        click_product_dict.Remove(_key[i]);
+                        click_product_dict.Remove(keys[i]);
                     }
                 }
             }
@@ -732,7 +729,7 @@ public partial class ProductInfoParse : MonoBehaviour
         // A missing key returns false, so "absent" and "false" look the same to callers.
         if(_json.Keys.Contains(_key))
         {
-            _str = ((JsonData)_json[_key]).ToString().Trim();
+            _str = _json[_key].ToString().Trim();
         }
         else
         {
@@ -754,7 +751,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
         if(_json.Keys.Contains(_key))
         {
-            return ((JsonData)_json[_key]).ToString().Trim();
+            return _json[_key].ToString().Trim();
         }
         return null;
     }
@@ -785,8 +782,7 @@ public partial class ProductInfoParse : MonoBehaviour
 
     public static ProductInfo getProductInfoFromJson(String _json)
     {
-        ProductInfo info = new ProductInfo();
-        return info;
+        return new ProductInfo();
     }
 
 
