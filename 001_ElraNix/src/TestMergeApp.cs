@@ -125,8 +125,7 @@ public class TestMergeApp: MonoBehaviour
         aVRContentData.is_favorite = null;
         // The VR test data is built by converting a VRContentData, so it uses the same path as
         // received data.
-        HouseDetailsData2 aHouseDetailsData2 = aVRContentData.GetHouseDetailsData2();  
-        return aHouseDetailsData2;
+        return aVRContentData.GetHouseDetailsData2();
     }
 
     public static GalbevelReceiveARMsg CreateTestGalbevelReceiveARMsg()
