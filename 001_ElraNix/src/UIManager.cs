@@ -106,9 +106,9 @@ public class UIManager : MonoBehaviour {
         }
         else if (ui_list.Count > 2)
         {
-            int used_json=ui_list.Count-2;
-            ui_list[used_json].SetActive(keep_current_ui);
-            for (int i = used_json-1; i >=0; i--)
+            int below_top=ui_list.Count-2;
+            ui_list[below_top].SetActive(keep_current_ui);
+            for (int i = below_top-1; i >=0; i--)
             {
                 ui_list[i].SetActive(false);//把前面的数据进行置错
             }
