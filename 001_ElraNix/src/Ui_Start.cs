@@ -118,13 +118,13 @@ public class Ui_Start : MonoBehaviour
 
     IEnumerator UpLoad(string email, string suggestion, string _device_id = "deviceidtest")
     {
-        WWWForm asy = new WWWForm();
-        asy.AddField("Email_Address", email, System.Text.Encoding.UTF8);        //邮箱        <--Email_Address
-        asy.AddField("Suggestion", suggestion, System.Text.Encoding.UTF8);      //反馈
-        WWW asw = new WWW(url, asy);
-        yield return asw;
+        WWWForm form = new WWWForm();
+        form.AddField("Email_Address", email, System.Text.Encoding.UTF8);        //邮箱        <--Email_Address
+        form.AddField("Suggestion", suggestion, System.Text.Encoding.UTF8);      //反馈
+        WWW www = new WWW(url, form);
+        yield return www;
         // On failure the inputs are kept so the user can resend; only success clears them.
-        if (asw.error != null)
+        if (www.error != null)
         {
             Debug.Log("提交错误");
             SendState("发送错误");
