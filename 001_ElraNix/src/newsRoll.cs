@@ -100,60 +100,60 @@ public class NewsRoll : MonoBehaviour
 
     IEnumerator Load(int i, Data mData)
     {
-        var mYX = new ImageType();
+        var imageType = new ImageType();
 
-        mYX = ImageType.none;
+        imageType = ImageType.none;
 
-        var mI = mImage[i].GetComponent<Image>();
-        var mB = mImage[i].GetComponent<Button>();
+        var image = mImage[i].GetComponent<Image>();
+        var button = mImage[i].GetComponent<Button>();
 
         if (mData is ProductData)
         {
-            mYX = ImageType.product;
+            imageType = ImageType.product;
         }
         else if (mData is PictureData)
         {
-            mYX = ImageType.picture;
+            imageType = ImageType.picture;
         }
         else
         {
-            mYX = ImageType.furnitureSuit;
+            imageType = ImageType.furnitureSuit;
         }
 
-        switch (mYX)
+        switch (imageType)
         {
             case ImageType.furnitureSuit:
                 // The item is read again from _data by index rather than from mData; both refer to
                 // the same entry.
                 var furnitureSuitData = _data[i] as FurnitureSuitData;
-                var mMoveG = new RollImage(mI, mB, ImageType.furnitureSuit, furnitureSuitData);
-                mMoveG.mButton.onClick.AddListener(() => ClickFuc(furnitureSuitData));
-                yield return StartCoroutine(loadProductImage(furnitureSuitData.para.productIcon_url, mI));//加载图片 
+                var suitRoll = new RollImage(image, button, ImageType.furnitureSuit, furnitureSuitData);
+                suitRoll.mButton.onClick.AddListener(() => ClickFuc(furnitureSuitData));
+                yield return StartCoroutine(loadProductImage(furnitureSuitData.para.productIcon_url, image));//加载图片 
                 break;
             case ImageType.picture:
                 var pictureData = _data[i] as PictureData;
-                var mMoveC = new RollImage(mI, mB, ImageType.picture, pictureData);
-                mMoveC.mButton.onClick.AddListener(() => ClickFuc(pictureData));
+                var pictureRoll = new RollImage(image, button, ImageType.picture, pictureData);
+                pictureRoll.mButton.onClick.AddListener(() => ClickFuc(pictureData));
                 // A banner image takes priority; the plain picture URL is only used when no banner
                 // is set.
                 if (pictureData.para.picturebannerImage != null)
                 {
-                    yield return StartCoroutine(loadProductImage(pictureData.para.picturebannerImage, mI));//加载图片
+                    yield return StartCoroutine(loadProductImage(pictureData.para.picturebannerImage, image));//加载图片
                     break;
                 }
-                yield return StartCoroutine(loadProductImage(pictureData.para.pictureUrl, mI));//加载图片
+                yield return StartCoroutine(loadProductImage(pictureData.para.pictureUrl, image));//加载图片
                 break;
             case ImageType.product:
                 var productData = _data[i] as ProductData;
-                var mMoveY = new RollImage(mI, mB, ImageType.product, productData);
-                mMoveY.mButton.onClick.AddListener(() => ClickFuc(productData));
+                var productRoll = new RollImage(image, button, ImageType.product, productData);
+                productRoll.mButton.onClick.AddListener(() => ClickFuc(productData));
                 // Same rule as pictures: the banner image first, otherwise the product icon.
                 if (productData.para.productbannerImage != null)
                 {
-                    yield return StartCoroutine(loadProductImage(productData.para.productbannerImage, mI));//加载图片 
+                    yield return StartCoroutine(loadProductImage(productData.para.productbannerImage, image));//加载图片 
                     break;
                 }
-                yield return StartCoroutine(loadProductImage(productData.para.icon_url, mI));//加载图片 
+                yield return StartCoroutine(loadProductImage(productData.para.icon_url, image));//加载图片 
                 break;
             default:
                 break;
