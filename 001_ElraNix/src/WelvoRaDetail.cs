@@ -120,10 +120,10 @@ public class WelvoRaDetail : MonoBehaviour
             GameObject singleFurniture_obj = AddChild(content, singleFurniture_Prefab);
             singleFurniture_obj.name = "SingleFurniture" + i.ToString();
             singleBoxList.Add(singleFurniture_obj);
-            SingleFurniture furnitureSuit = singleFurniture_obj.GetComponent<SingleFurniture>();
-            furnitureSuit.clearThisInterface();
-            furnitureSuit.subProductName.text = product_List[i].product_name;
-            furnitureSuit.para = product_List[i];
+            SingleFurniture singleFurniture = singleFurniture_obj.GetComponent<SingleFurniture>();
+            singleFurniture.clearThisInterface();
+            singleFurniture.subProductName.text = product_List[i].product_name;
+            singleFurniture.para = product_List[i];
             
         }
 
