@@ -43,7 +43,7 @@ namespace ElraNix.Start
             arui.ar = ar;
             Set(main, "Horizontal_Measure_UI", landscape.gameObject);
             Set(main, "wallFrame_Go", Prefab("Prefabs/wallFrame"));
-            // the selection bar whose lists AR reads (its place in the favourites screen is issue 9's)
+            // the selection bar whose lists AR reads (its place is the favourites screen)
             Node("SelectedCellManager", manager.m_pVerticalCanvas.transform, typeof(RectTransform), typeof(DG.Tweening.DOTweenAnimation), typeof(EnhancedScrollerDemos.MultipleCellTypesDemo.SelectedCellManager));
         }
 
