@@ -97,43 +97,43 @@ namespace ElraNix.UI
         /// </summary>
         public void RefAndLoad()
         {
-            UIHistoryRecordDay[] _arr0=GetComponentsInChildren<UIHistoryRecordDay>();
-            foreach(UIHistoryRecordDay _item0 in _arr0){
-                Destroy(_item0.gameObject);
+            UIHistoryRecordDay[] oldDays=GetComponentsInChildren<UIHistoryRecordDay>();
+            foreach(UIHistoryRecordDay oldDay in oldDays){
+                Destroy(oldDay.gameObject);
             }
-            UIHouseRecord_Button[] _arr1=GetComponentsInChildren<UIHouseRecord_Button>();
-            for (int i1 = 0; i1 < _arr1.Length; i1++)
+            UIHouseRecord_Button[] oldRows=GetComponentsInChildren<UIHouseRecord_Button>();
+            for (int i = 0; i < oldRows.Length; i++)
             {
-                Destroy(_arr1[i1].gameObject);
+                Destroy(oldRows[i].gameObject);
             }
             // Each rebuild leaves delete-selection mode, so selections never survive a refresh.
             InitState(false);
 
-            GameObject _obj0;
-            UIHistoryRecordDay _script0;
-            UIHouseRecord_Button _script1;
+            GameObject cell;
+            UIHistoryRecordDay dayHeader;
+            UIHouseRecord_Button houseRow;
 
             // Each entry yields one day header followed by its rows, all placed in the same grid,
             // so list order is display order.
-            List<DayBrowseHouseDetails> _list0 = DBManager.instance.Select_BrowseHouseDetailsDay();
-            for (int i0 = 0; i0 < _list0.Count; i0++)
+            List<DayBrowseHouseDetails> days = DBManager.instance.Select_BrowseHouseDetailsDay();
+            for (int i = 0; i < days.Count; i++)
             {
-                _obj0 = Instantiate(m_pPreUIHistoryRecordDay);
-                _obj0.transform.SetParent(m_pViewGrid.transform);
+                cell = Instantiate(m_pPreUIHistoryRecordDay);
+                cell.transform.SetParent(m_pViewGrid.transform);
                 // Reparenting can change the scale under a scaled canvas, so it is reset to one.
-                _obj0.GetComponent<RectTransform>().localScale = Vector3.one;
-                _script0 = _obj0.GetComponent<UIHistoryRecordDay>();
-                _script0.SetDate(_list0[i0].mmmmyydd);
+                cell.GetComponent<RectTransform>().localScale = Vector3.one;
+                dayHeader = cell.GetComponent<UIHistoryRecordDay>();
+                dayHeader.SetDate(days[i].mmmmyydd);
 
-                List<HouseDetailsData2> _list1 = _list0[i0].szHouseDetails;
-                for (int i1 = 0; i1 < _list1.Count; ++i1)
+                List<HouseDetailsData2> houses = days[i].szHouseDetails;
+                for (int j = 0; j < houses.Count; ++j)
                 {
-                    _obj0 = Instantiate(m_pPreUIHouseDetails);
-                    _obj0.transform.SetParent(m_pViewGrid.transform);
-                    _obj0.GetComponent<RectTransform>().localScale = Vector3.one;
-                    _script1 = _obj0.GetComponent<UIHouseRecord_Button>();
-                    _script1.SetHouseDeta(_list1[i1]);
-                    Debug.Log("UIHistoryRecord: " + _list1[i1].house_mes.house_id);
+                    cell = Instantiate(m_pPreUIHouseDetails);
+                    cell.transform.SetParent(m_pViewGrid.transform);
+                    cell.GetComponent<RectTransform>().localScale = Vector3.one;
+                    houseRow = cell.GetComponent<UIHouseRecord_Button>();
+                    houseRow.SetHouseDeta(houses[j]);
+                    Debug.Log("UIHistoryRecord: " + houses[j].house_mes.house_id);
                 }
             }
         }
