@@ -44,29 +44,29 @@ namespace ElraNix.UI
         /// </summary>
         protected virtual void Init_HouseUI()
         {
-            GameObject _obj0;
-            UIHouseBaseData _script0;
+            GameObject cell;
+            UIHouseBaseData row;
 
-            UIHouseBaseData[] _arr0 = m_pViewGrid.GetComponentsInChildren<UIHouseBaseData>();
-            foreach (UIHouseBaseData _item0 in _arr0)
+            UIHouseBaseData[] oldRows = m_pViewGrid.GetComponentsInChildren<UIHouseBaseData>();
+            foreach (UIHouseBaseData oldRow in oldRows)
             {
-                Destroy(_item0.gameObject);
+                Destroy(oldRow.gameObject);
             }
             if (m_vListData==null)
             {
                 return;
             }
 
-            foreach (HouseBaseData _item0 in m_vListData.data.list)
+            foreach (HouseBaseData house in m_vListData.data.list)
             {
-                _obj0 = Instantiate(m_pPreUIHouseData);
-                _obj0.transform.SetParent(m_pViewGrid.transform);
-                _obj0.GetComponent<RectTransform>().localScale = Vector3.one;
-                _script0 = _obj0.GetComponent<UIHouseBaseData>();
-                _script0.SetHouseDeta(_item0);
+                cell = Instantiate(m_pPreUIHouseData);
+                cell.transform.SetParent(m_pViewGrid.transform);
+                cell.GetComponent<RectTransform>().localScale = Vector3.one;
+                row = cell.GetComponent<UIHouseBaseData>();
+                row.SetHouseDeta(house);
                 // Rows keep a reference to this page so they can send ReceivesMessage_Delete back
                 // to it.
-                _script0.SetBelonePage(this.gameObject);
+                row.SetBelonePage(this.gameObject);
             }
         }
 
