@@ -67,23 +67,23 @@ namespace ElraNix.UI
 
         protected override void Init_HouseUI()
         {
-            GameObject _obj0;
-            UIHouseHot_Button _script0;
+            GameObject cell;
+            UIHouseHot_Button button;
 
-            UIHouseHot_Button[] _arr0 = m_pViewGrid.GetComponentsInChildren<UIHouseHot_Button>();
-            foreach (UIHouseHot_Button _item0 in _arr0)
+            UIHouseHot_Button[] oldRows = m_pViewGrid.GetComponentsInChildren<UIHouseHot_Button>();
+            foreach (UIHouseHot_Button oldRow in oldRows)
             {
-                Destroy(_item0.gameObject);
+                Destroy(oldRow.gameObject);
             }
 
-            foreach (HouseBaseData _item0 in m_vListData.data.list)
+            foreach (HouseBaseData house in m_vListData.data.list)
             {
-                _obj0 = Instantiate(m_pPreUIHouseData);
-                _obj0.transform.SetParent(m_pViewGrid.transform);
-                _obj0.GetComponent<RectTransform>().localScale = Vector3.one;
-                _script0 = _obj0.GetComponent<UIHouseHot_Button>();
-                _script0.SetHouseDeta(_item0);
-                _script0.SetBelonePage(this.gameObject);
+                cell = Instantiate(m_pPreUIHouseData);
+                cell.transform.SetParent(m_pViewGrid.transform);
+                cell.GetComponent<RectTransform>().localScale = Vector3.one;
+                button = cell.GetComponent<UIHouseHot_Button>();
+                button.SetHouseDeta(house);
+                button.SetBelonePage(this.gameObject);
             }
         }
 
@@ -110,10 +110,10 @@ namespace ElraNix.UI
                 //解析数据
                 try
                 {
-                    PreUIData _m0 = JsonMapper.ToObject<PreUIData>(_sText);
+                    PreUIData preUIData = JsonMapper.ToObject<PreUIData>(_sText);
                     // Code 1000 leaves the current list unchanged.
-                    if (_m0.code.Equals("1000")) { }
-                    else if (_m0.code.Equals("1001"))
+                    if (preUIData.code.Equals("1000")) { }
+                    else if (preUIData.code.Equals("1001"))
                     {
                         m_vListData = JsonMapper.ToObject<HouseListData>(_sText);
                         // The cache is filled only on code 1001, so only a successful list is
@@ -121,19 +121,19 @@ namespace ElraNix.UI
                         s_vListData = m_vListData;
                         SetUIData(m_vListData);
                     }
-                    else if (_m0.code.Equals("1002"))
+                    else if (preUIData.code.Equals("1002"))
                     {
                         // Code 1002 fails the type check in SetUIData, so the old rows stay on
                         // screen.
                         SetUIData(null);
                     }
-                    else if (_m0.code.Equals("1007") || _m0.code.Equals("1008") || _m0.code.Equals("1009"))
+                    else if (preUIData.code.Equals("1007") || preUIData.code.Equals("1008") || preUIData.code.Equals("1009"))
                     {
                         UIReLoginDialog.instance.Show();
                     }
                     else
                     {
-                        Debug.LogError("未知消息（热门户型）：" + _m0.code );
+                        Debug.LogError("未知消息（热门户型）：" + preUIData.code );
                     }
                 }
                 catch (Exception e)
