@@ -110,21 +110,21 @@ namespace ElraNix.UI
                 //解析数据
                 try
                 {
-                    PreUIData _m0 = JsonMapper.ToObject<PreUIData>(_sText);
-                    if (_m0.code.Equals("1000"))
+                    PreUIData preUIData = JsonMapper.ToObject<PreUIData>(_sText);
+                    if (preUIData.code.Equals("1000"))
                     {
                         SetUIData(null);
                     }
-                    else if (_m0.code.Equals("1001"))
+                    else if (preUIData.code.Equals("1001"))
                     {
                         m_vListData = JsonMapper.ToObject<HouseListData>(_sText);
                         SetUIData(m_vListData);
                     }
-                    else if (_m0.code.Equals("1002"))
+                    else if (preUIData.code.Equals("1002"))
                     {
                         SetUIData(null);
                     }
-                    else if (_m0.code.Equals("1007") || _m0.code.Equals("1008") || _m0.code.Equals("1009"))
+                    else if (preUIData.code.Equals("1007") || preUIData.code.Equals("1008") || preUIData.code.Equals("1009"))
                     {
                         // Codes 1007 to 1009 ask the user to log in again and leave the list
                         // unchanged.
@@ -132,7 +132,7 @@ namespace ElraNix.UI
                     }
                     else
                     {
-                        Debug.LogError("未知消息（我的收藏）："+_m0.code );
+                        Debug.LogError("未知消息（我的收藏）："+preUIData.code );
                     }
                 }
                 catch (Exception e)
@@ -165,8 +165,8 @@ namespace ElraNix.UI
                 //解析数据
                 try
                 {
-                    PreUIData _m0 = JsonMapper.ToObject<PreUIData>(_sText);
-                    if (_m0.code.Equals("1001"))
+                    PreUIData preUIData = JsonMapper.ToObject<PreUIData>(_sText);
+                    if (preUIData.code.Equals("1001"))
                     {
                         // On success the current tab is reloaded to show the list without the
                         // removed item. Type "2" is never reloaded here.
