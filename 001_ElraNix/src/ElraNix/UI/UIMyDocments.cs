@@ -93,10 +93,10 @@ namespace ElraNix.UI
         public override void SetUIData(UIData _data)
         {
             {//销毁所有旧UI
-                UIHouseBaseData[] l = m_pViewGrid.GetComponentsInChildren<UIHouseBaseData>();
-                for (int i = 0; i < l.Length; i++)
+                UIHouseBaseData[] oldRows = m_pViewGrid.GetComponentsInChildren<UIHouseBaseData>();
+                for (int i = 0; i < oldRows.Length; i++)
                 {
-                    GameObject.Destroy(l[i].gameObject);
+                    GameObject.Destroy(oldRows[i].gameObject);
                 }
             }
 
