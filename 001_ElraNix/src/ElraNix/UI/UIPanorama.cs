@@ -130,13 +130,13 @@ namespace ElraNix.UI
             // 全景图
 
             {
-                var l = m_pEffectListParent.GetComponentsInChildren<UIPanoramaList_Button>();
-                for (int i = 0; i < l.Length; i++)
+                var oldButtons = m_pEffectListParent.GetComponentsInChildren<UIPanoramaList_Button>();
+                for (int i = 0; i < oldButtons.Length; i++)
                 {
                     // DestroyImmediate is used rather than Destroy because Destroy would leave the
                     // old buttons in place until the end of the frame, and they would sit in the
                     // parent beside the new ones.
-                    DestroyImmediate(l[i].gameObject);
+                    DestroyImmediate(oldButtons[i].gameObject);
                 }
             }
 
