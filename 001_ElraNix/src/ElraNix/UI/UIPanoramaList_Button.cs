@@ -13,12 +13,12 @@ namespace ElraNix.UI
         [SerializeField]
         Image m_pImage;
 
-        private PanoramaImage m_vPanoramaPath;
+        private PanoramaImage m_vPanorama;
 
         private void Start()
         {
             // This requires SetImageData to have run before Start, which InitInterface does right
-            // after Instantiate. Without it, m_vPanoramaPath would be null here.
+            // after Instantiate. Without it, m_vPanorama would be null here.
             SetUIData(null);
         }
 
@@ -31,21 +31,21 @@ namespace ElraNix.UI
 
         public void Click_SetPanoramaMain_Button()
         {
-            UIPanorama.instance.SetPanoramaTexeture(PathManager.GetImageFile(UrlManager.GetImageUrl(m_vPanoramaPath.panorama_img)));
+            UIPanorama.instance.SetPanoramaTexeture(PathManager.GetImageFile(UrlManager.GetImageUrl(m_vPanorama.panorama_img)));
         }
 
         #endregion
 
         public void SetImageData(PanoramaImage data)
         {
-            m_vPanoramaPath = data;
+            m_vPanorama = data;
         }
 
         #region UIData
         public override void SetUIData(UIData _data)
         {
             //异步下载图片
-            StartCoroutine(LoadImage(m_pImage, PathManager.GetImageFile(UrlManager.GetImageUrl(m_vPanoramaPath.panorama_img_small))));
+            StartCoroutine(LoadImage(m_pImage, PathManager.GetImageFile(UrlManager.GetImageUrl(m_vPanorama.panorama_img_small))));
         }
 
         #endregion
