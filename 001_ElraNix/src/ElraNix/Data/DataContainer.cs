@@ -615,7 +615,7 @@ namespace ElraNix.Data
             }
             else
             {
-                string text = "";
+                string url = "";
                 HouseDesignContent houseDesign = null;
 
                 // When house_json holds text, the scene URL and model list come from that parsed
@@ -623,13 +623,13 @@ namespace ElraNix.Data
                 if (house.house_mes.house_json.CheckStringNull())
                 {
                     Debug.LogError("### ### DBManager.GetDownloadProgress_HouseScene house_json: " + house.house_mes.house_json);
-                    // A parse failure is logged and leaves text empty, which is then reported as a
+                    // A parse failure is logged and leaves url empty, which is then reported as a
                     // bad scene address.
                     try
                     {
                         houseDesign = JsonMapper.ToObject<HouseDesignContent>(house.house_mes.house_json);
 
-                        text = houseDesign.housemessage.GetAssetSceneUrl();
+                        url = houseDesign.housemessage.GetAssetSceneUrl();
                     }
                     catch (Exception e)
                     {
@@ -638,10 +638,10 @@ namespace ElraNix.Data
                 }
                 else
                 {
-                    text = house.house_mes.GetAssetSceneUrl();
+                    url = house.house_mes.GetAssetSceneUrl();
                 }
 
-                if (!text.CheckStringNull())
+                if (!url.CheckStringNull())
                 {
                     //为空或者值为“”
                     Debug.LogError("### 下载场景地址或名称错误:" + house.house_mes.house_id);
@@ -649,16 +649,16 @@ namespace ElraNix.Data
                 }
                 else
                 {
-                    text = UrlManager.GetSceneDataUrl(text);
+                    url = UrlManager.GetSceneDataUrl(url);
 
                     DB_Table_DownFileInfo info;
 
-                    info = Select_DownFile_WithUrl(text);
+                    info = Select_DownFile_WithUrl(url);
                     // Without a record for the scene file the method returns false, and the model
                     // files are not counted at all.
                     if (object.ReferenceEquals(info, null))
                     {
-                        Debug.LogError("### error:没有下载数据->:" + text);
+                        Debug.LogError("### error:没有下载数据->:" + url);
                         return false;
                     }
                     else
@@ -670,8 +670,8 @@ namespace ElraNix.Data
                         {
                             foreach (ProductInstanceList product in houseDesign.productinstancelist)
                             {
-                                text = UrlManager.GetModelUrl(product.modelname);
-                                info = Select_DownFile_WithUrl(text);
+                                url = UrlManager.GetModelUrl(product.modelname);
+                                info = Select_DownFile_WithUrl(url);
 
                                 if (object.ReferenceEquals(info, null))
                                 {
@@ -824,12 +824,12 @@ namespace ElraNix.Data
         }
         public ProductPara getProductPara(string _product_id)
         {
-            ProductPara list = null;
+            ProductPara product = null;
             foreach (var row in db_public.Select<ProductPara>("from FavoriteProductTable where product_id == ?", _product_id))
             {
-                list = row;
+                product = row;
             }
-            return list;
+            return product;
         }
 
         /// <summary>
