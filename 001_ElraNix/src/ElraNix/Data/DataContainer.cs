@@ -481,7 +481,7 @@ namespace ElraNix.Data
             // is returned even when unfinished, with an error logged.
             foreach (var row in db_public.Select<DB_Table_DownFileInfo>("from DownFileTable where filename == ?", filename))
             {
-                if (row.downState != 1)
+                if (row.downState != (int)DB_Table_DownFileInfo.DownState.DownSuccess)
                 {
                     Debug.LogError("下载未完成，不能正确使用-》" + row.url + " " + row.localpath + "/" + row.filename + "  " + row.downloadprogress);
                 }
@@ -504,7 +504,7 @@ namespace ElraNix.Data
 
             List<DB_Table_DownFileInfo> allNeed = new List<DB_Table_DownFileInfo>();
             // Every record not in state 1 (finished): not started, downloading or deleted.
-            foreach (var row in db_public.Select<DB_Table_DownFileInfo>("from DownFileTable where downState != ?", 1))
+            foreach (var row in db_public.Select<DB_Table_DownFileInfo>("from DownFileTable where downState != ?", (int)DB_Table_DownFileInfo.DownState.DownSuccess))
             {
                 allNeed.Add(row);
             }
