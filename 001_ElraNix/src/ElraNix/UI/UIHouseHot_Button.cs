@@ -67,8 +67,7 @@ namespace ElraNix.UI
         {
             // The label is the name, a line break, and then the area with the unit suffix, for
             // example "A1" and 90 shown as "A1\n\r90平".
-            string str = m_pHouseData.name + "\n\r" + m_pHouseData.area + "平";
-            m_pRoomInfo_Text.text = str;
+            m_pRoomInfo_Text.text = m_pHouseData.name + "\n\r" + m_pHouseData.area + "平";
             m_pRoom_Image.loadImage(UrlManager.GetImageUrl(m_pHouseData.img_house));
         }
 
