@@ -144,9 +144,7 @@ namespace ElraNix.UI
         private void SetHouse_Group()
         {
             // m_pHouseData must be set by SetHouseDeta or SetUIData before Start, or this throws.
-            string RoomInfo = m_pHouseData.name + "\n\r" + m_pHouseData.area + "平";
-
-            m_pRoomInfo_Text.text = RoomInfo;
+            m_pRoomInfo_Text.text = m_pHouseData.name + "\n\r" + m_pHouseData.area + "平";
             m_pRoom_Image.loadImage(UrlManager.GetImageUrl(m_pHouseData.img_house));
 
             StartCoroutine(LoadHouseDataThread(m_pHouseData.house_id));
