@@ -305,18 +305,18 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 					string file_path = path + productData.para.product_id + ".jpg";
 					if (File.Exists (file_path)) {
 						string WWW_path = "file:///" + path + productData.para.product_id + ".jpg";
-					WWW ddd = new WWW (WWW_path);
-						yield  return ddd;
-						if (ddd.error != null) {
+					WWW localFile = new WWW (WWW_path);
+						yield  return localFile;
+						if (localFile.error != null) {
 							icon_load_state = DownloadState.DownloadError;
-							Debug.Log (ddd.error);
+							Debug.Log (localFile.error);
 						}
-						Texture2D t =ddd.texture;
+						Texture2D texture =localFile.texture;
 						product_icon_image.type = Image.Type.Simple;
 						// The sprite covers the whole texture with its pivot at the bottom-left
 						// corner.
-						product_icon_image.sprite = Sprite.Create(t, new Rect(0,0,t.width,t.height),new Vector2(0, 0));
-						ddd.Dispose();
+						product_icon_image.sprite = Sprite.Create(texture, new Rect(0,0,texture.width,texture.height),new Vector2(0, 0));
+						localFile.Dispose();
 						icon_load_state = DownloadState.Downloaded;
 					} else {
 						if (TextureLoad.instance != null) {						
