@@ -235,10 +235,10 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                     return;
              }
 
-             int _l = selected_product_data_list.Count;
-             if(_l==0) return;
+             int count = selected_product_data_list.Count;
+             if(count==0) return;
 
-             for(int i=0; i<_l; i++)
+             for(int i=0; i<count; i++)
              {
                   // Each entry is cast to ProductData. Any other type yields null here.
                   if((selected_product_data_list[i] as ProductData).para.isOutOfStock || (selected_product_data_list[i] as ProductData).para.status.Equals("offline")){
@@ -279,10 +279,10 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                     return;
              }
 
-             int _l = selected_picture_data_list.Count;
-             if(_l==0) return;
+             int count = selected_picture_data_list.Count;
+             if(count==0) return;
 
-             for(int i=0; i<_l; i++)
+             for(int i=0; i<count; i++)
              {
                   // The status check is an exact, case-sensitive match on "offline".
                   if((selected_picture_data_list[i] as PictureData).para.isOutOfStock || (selected_picture_data_list[i] as PictureData).para.status.Equals("offline")){
@@ -308,9 +308,9 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
             {
                 return;
             }
-            int _l = selected_product_data_list.Count;
-            if(_l!=0){
-                for(int i=0;i<_l;i++)
+            int count = selected_product_data_list.Count;
+            if(count!=0){
+                for(int i=0;i<count;i++)
                 {
                     if(selected_product_data_list[i] is ProductData){
                         Debug.Log("selected_product_data_list[i]==>"+selected_product_data_list[i].ToString());
@@ -324,9 +324,9 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo{
                 }
             }
            
-            _l = selected_picture_data_list.Count;
-            if(_l!=0){
-                for(int i=0;i<_l;i++)
+            count = selected_picture_data_list.Count;
+            if(count!=0){
+                for(int i=0;i<count;i++)
                 {
                     if(selected_picture_data_list[i] is ProductData){
                         Debug.Log("selected_picture_data_list[i]==>"+selected_picture_data_list[i].ToString());
