@@ -27,7 +27,7 @@ namespace PelteVio
         private DownloadState icon_load_state = DownloadState.NotStart;
 
         static string path;
-        private bool isDownLoadError,isDownLoadError2;
+        private bool isDownLoadError,isBannerDownLoadError;
 
         void OnEnable()
         {
@@ -120,7 +120,7 @@ namespace PelteVio
                 // uses 8 of a 10-second limit, the banner gets only about 2 more.
                 float T = 0;
                 // Each load starts clean, so an earlier failure does not hide this one's images.
-                isDownLoadError = isDownLoadError2 = false;
+                isDownLoadError = isBannerDownLoadError = false;
                 WWW icon_ww = new WWW(storeData.para.seller_icon_url);
                 // A store without a banner address loads no banner.
                 WWW banner_ww = storeData.para.storeBanner != null ? new WWW(storeData.para.storeBanner) : null;
@@ -148,7 +148,7 @@ namespace PelteVio
                     if (T > StaticFunctionList.overTime)
                     {
                         banner_ww.Dispose();
-                        isDownLoadError2 = true;
+                        isBannerDownLoadError = true;
                         storeBanner.sprite = Resources.Load<Sprite>("shibai");
                         break;
                     }
@@ -168,7 +168,7 @@ namespace PelteVio
                 {
                     banner_ww.Dispose();
                     storeBanner.sprite = Resources.Load<Sprite>("shibai");
-                    isDownLoadError2 = true;
+                    isBannerDownLoadError = true;
                 }
 
                 if (!isDownLoadError)
@@ -184,7 +184,7 @@ namespace PelteVio
                     }
                 }
 
-                if (!isDownLoadError2 && banner_ww != null)
+                if (!isBannerDownLoadError && banner_ww != null)
                 {
                     if (banner_ww.isDone)
                     {
