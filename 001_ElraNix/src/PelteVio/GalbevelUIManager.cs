@@ -396,8 +396,8 @@ namespace PelteVio
             {
                 // For example, "icon" loads Resources/texture/icon.
                 string path = PathConst.Path_Texture + name;
-                Texture2D go = Resources.Load(path) as Texture2D;
-                iconList.Add(name, go);
+                Texture2D texture = Resources.Load(path) as Texture2D;
+                iconList.Add(name, texture);
             }
             return iconList[name];
         }
@@ -413,10 +413,10 @@ namespace PelteVio
 
                 foreach (var item in listKey)
                 {
-                    Texture2D go = iconList[item];
-                    if (go != null)
+                    Texture2D texture = iconList[item];
+                    if (texture != null)
                     {
-                        Resources.UnloadAsset(go);
+                        Resources.UnloadAsset(texture);
                     }
                     iconList.Remove(item);
                 }
