@@ -442,15 +442,15 @@ namespace PelteVio
             else
             {
                 AssetBundle assetBundle = www.assetBundle;
-                string[] sceneName = assetBundle.GetAllScenePaths();
+                string[] scenePaths = assetBundle.GetAllScenePaths();
 
                 // Exactly one scene is expected in the bundle.
-                if (sceneName == null || sceneName.Length != 1)
+                if (scenePaths == null || scenePaths.Length != 1)
                 {
                     Debug.LogError("### 没有场景，或场景过多");
                 }
                 // The scene loads by file name only: "Assets/Scenes/Room.unity" becomes "Room".
-                async = SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(sceneName[0]));
+                async = SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(scenePaths[0]));
                 int displayProgress = 0;
                 int toProgress = 0;
                 // While activation is held, Unity stops progress at 0.9. That is why the first
