@@ -36,8 +36,7 @@ namespace PelteVio {
         }
 
         public static Type GetUIScriptByType(EnumUIType _uiType) {
-            Type result = null;
-            return result;
+            return null;
         }
 
     }
