@@ -40,7 +40,7 @@ namespace FrameWork.UI
             }
             else
             {
-                GameObject go = Instantiate(prefab.gameObject) as GameObject;
+                GameObject go = Instantiate(prefab.gameObject);
                 go.SetActive(false);
                 prefab = go.GetComponent<T>();
                 // When the component is missing, the instance stays in the scene while null is
