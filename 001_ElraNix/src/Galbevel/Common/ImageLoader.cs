@@ -83,7 +83,7 @@ public class ImageLoader:MonoBehaviour{
 				}else{
 					image.type = UnityEngine.UI.Image.Type.Simple;
 					// Pivot (0,0) puts the sprite origin at its bottom-left corner.
-					image.sprite = Sprite.Create(texture, new Rect(0, 0, (float)texture.width, (float)texture.height), new Vector2(0, 0));
+					image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
 					www.Dispose();
 				}
 			}
