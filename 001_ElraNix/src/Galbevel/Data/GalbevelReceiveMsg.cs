@@ -31,26 +31,26 @@ namespace Galbevel.Data{
 
         public ProductPara GetProductPara()
         {
-            ProductPara temp = new ProductPara();
-            temp.icon_url = this.icon_url;
-            temp.icon_name = Path.GetFileNameWithoutExtension(temp.icon_url);
-            temp.product_name = temp.icon_name;
-            temp.unique_model_name = unique_model_name;
-            temp.product_height = GetInt(product_height);
-            temp.product_width = GetInt(product_width);
-            temp.product_length = GetInt(product_length);
-            temp.product_id = product_id;
-            temp.isRealViewReady = true; // 设置成存在
-            return temp;
+            ProductPara para = new ProductPara();
+            para.icon_url = this.icon_url;
+            para.icon_name = Path.GetFileNameWithoutExtension(para.icon_url);
+            para.product_name = para.icon_name;
+            para.unique_model_name = unique_model_name;
+            para.product_height = GetInt(product_height);
+            para.product_width = GetInt(product_width);
+            para.product_length = GetInt(product_length);
+            para.product_id = product_id;
+            para.isRealViewReady = true; // 设置成存在
+            return para;
         }
 
 
         public static int GetInt(string _s)
         {
-            int temp = 0;
-            if(int.TryParse(_s,out temp))
+            int value = 0;
+            if(int.TryParse(_s,out value))
             {
-                return temp;
+                return value;
             }
             return 0;
         }
@@ -75,8 +75,8 @@ namespace Galbevel.Data{
         {
             try
             {
-                ElraNix.Data.HouseDetailsData2 temp = new ElraNix.Data.HouseDetailsData2();
-                temp.if_collect = is_favorite;
+                ElraNix.Data.HouseDetailsData2 houseDetails = new ElraNix.Data.HouseDetailsData2();
+                houseDetails.if_collect = is_favorite;
                 ElraNix.Data.HouseMessage _message = new ElraNix.Data.HouseMessage();
                 _message.house_id = house_id;
                 _message.name = name;
@@ -85,8 +85,8 @@ namespace Galbevel.Data{
                 _message.paintdatajson = painthousejson;
                 _message.house_json = house_json;
                 _message.update_time = update_time;
-                temp.house_mes = _message;
-                return temp;
+                houseDetails.house_mes = _message;
+                return houseDetails;
             }catch(System.Exception e)
             {
                 Debug.LogError("####" + e);
