@@ -396,8 +396,8 @@ namespace PelteVio
             {
                 // For example, "icon" loads Resources/texture/icon.
                 string path = PathConst.Path_Texture + name;
-                Texture2D go = Resources.Load(path) as Texture2D;
-                iconList.Add(name, go);
+                Texture2D texture = Resources.Load(path) as Texture2D;
+                iconList.Add(name, texture);
             }
             return iconList[name];
         }
@@ -413,10 +413,10 @@ namespace PelteVio
 
                 foreach (var item in listKey)
                 {
-                    Texture2D go = iconList[item];
-                    if (go != null)
+                    Texture2D texture = iconList[item];
+                    if (texture != null)
                     {
-                        Resources.UnloadAsset(go);
+                        Resources.UnloadAsset(texture);
                     }
                     iconList.Remove(item);
                 }
@@ -442,15 +442,15 @@ namespace PelteVio
             else
             {
                 AssetBundle assetBundle = www.assetBundle;
-                string[] sceneName = assetBundle.GetAllScenePaths();
+                string[] scenePaths = assetBundle.GetAllScenePaths();
 
                 // Exactly one scene is expected in the bundle.
-                if (sceneName == null || sceneName.Length != 1)
+                if (scenePaths == null || scenePaths.Length != 1)
                 {
                     Debug.LogError("### 没有场景，或场景过多");
                 }
                 // The scene loads by file name only: "Assets/Scenes/Room.unity" becomes "Room".
-                async = SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(sceneName[0]));
+                async = SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(scenePaths[0]));
                 int displayProgress = 0;
                 int toProgress = 0;
                 // While activation is held, Unity stops progress at 0.9. That is why the first
