@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ElraNix.Tests
 {
-    /// <summary>AR in the shop: products and pictures in the room, moving, measuring, tracking, screenshot and share (issue 10).</summary>
+    /// <summary>AR in the shop: products and pictures in the room, moving, measuring, tracking, screenshot and share.</summary>
     public class ARTests
     {
         const string Menu = "ui_root/VerticalCanvas/MainUI/";

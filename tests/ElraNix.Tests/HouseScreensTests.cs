@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ElraNix.Tests
 {
-    /// <summary>The house screens under UIMainSwitch in scene start (issue 5).</summary>
+    /// <summary>The house screens under UIMainSwitch in scene start.</summary>
     public class HouseScreensTests
     {
         const string MS = "Canvas/UIMainSwitch", M = MS + "/", Grid = M + "Main/m_pViewGrid", Hot = Grid + "/UIHouseHot_Button(Clone)/Click_House_Button";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ElraNix.Tests
 {
-    /// <summary>The native shell's messages to DCloud and SuperTool (issue 11).</summary>
+    /// <summary>The native shell's messages to DCloud and SuperTool.</summary>
     public class ShellTests
     {
         const string Send = "send DCloud OnReceiveMsgFromDCloud ";

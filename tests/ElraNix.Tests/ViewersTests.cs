@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ElraNix.Tests
 {
-    /// <summary>House download and the viewers: loading, 3D, effect pictures, panorama, VR (issue 6).</summary>
+    /// <summary>House download and the viewers: loading, 3D, effect pictures, panorama, VR.</summary>
     public class ViewersTests
     {
         const string Login = "type m_pUserName 13800138000\ntype m_pUserPassWorld test1234\nclick Click_Login_Button\nwait 1\n";
