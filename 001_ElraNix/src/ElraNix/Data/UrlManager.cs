@@ -20,92 +20,77 @@ namespace ElraNix.Data
 
         public static string GetRegisterUrl()
         {
-            string r = mall_url + "/mobile/register.php";
-            return r;
+            return mall_url + "/mobile/register.php";
         }
 
         public static string GetForgotPasswordUrl()
         {
-            string r = mall_url + "/mobile/findPwd.php";
-            return r;
+            return mall_url + "/mobile/findPwd.php";
         }
         public static string GetVersion()
         {
-            string r = base_url + "/app1/index/version";
-            return r;
+            return base_url + "/app1/index/version";
         }
 
         public static string GetHouseDetailsUrl()
         {
-            string r = base_url + "/app1/house/house_detail";
-            return r;
+            return base_url + "/app1/house/house_detail";
         }
 
         public static string GetCodeHouseDetailsUrl()
         {
-            string r = base_url + "/app1/qrcode/code_house";
-            return r;
+            return base_url + "/app1/qrcode/code_house";
         }
 
         public static string GetRemoveWorkUrl()
         {
-            string r = base_url + "app1/design/design_more_del";
-            return r;
+            return base_url + "app1/design/design_more_del";
         }
         
         public static string GetLoginUrl()
         {
-            string r = base_url + "app1/index/login";
-            return r;
+            return base_url + "app1/index/login";
         }
 
         public static string GetRegisteredSendCode()
         {
-            string r = base_url + "app1/sendsms/send_yzm";
-            return r;
+            return base_url + "app1/sendsms/send_yzm";
         }
 
         public static string GetRegistered()
         {
-            string r = base_url + "app1/index/register";
-            return r;
+            return base_url + "app1/index/register";
         }
 
         public static string GetRegisteredPasswordBack()
         {
-            string r = base_url + "app1/index/pwsd_back";
-            return r;
+            return base_url + "app1/index/pwsd_back";
         }
 
         public static string GetDesignListUrl()
         {
-            string r = base_url + "app1/virtual/virtual_list";
-            return r;
+            return base_url + "app1/virtual/virtual_list";
         }
 
         public static string GetMyFavorDesignListUrl()
         {
-            string r = base_url + "app1/virtual/person_virtual";
-            return r;
+            return base_url + "app1/virtual/person_virtual";
         }
 
         public static string GetMyWorkListUrl()
         {
-            string r = base_url + "app1/design/design_list";
-            return r;
+            return base_url + "app1/design/design_list";
         }
 
         public static string GetFavorListUrl()
         {
-            string r = base_url + "App1/collection/collect_list";
-            return r;
+            return base_url + "App1/collection/collect_list";
         }
 
         // ElraNix.Data.UrlManager.GetModelUrl(model_name)
         public static string GetModelUrl(string model_name)
         {
-            string r = "http://assets.example/android201720/" + model_name + ".assetBundle";
-            return r;
+            return "http://assets.example/android201720/" + model_name + ".assetBundle";
         }
 
         public static string GetSceneDataUrl(string _url)
@@ -124,27 +109,23 @@ namespace ElraNix.Data
 
         public static string GetRemovePersonVirtualUrl()
         {
-            string r = base_url + "app1/virtual/virtual_more_del";
-            return r;
+            return base_url + "app1/virtual/virtual_more_del";
         }
         
         public static string GetAddFavorUrl()
         {
-            string r = base_url + "App1/collection/collect_add";
-            return r;
+            return base_url + "App1/collection/collect_add";
         }
 
 
         public static string GetDeleteFavorUrl()
         {
-            string r = base_url + "App1/collection/collect_delete";
-            return r;
+            return base_url + "App1/collection/collect_delete";
         }
 
         public static string GetImageUrl(string _addr)
         {
-            string r = base_url + _addr;
-            return r;
+            return base_url + _addr;
         }
         
 
