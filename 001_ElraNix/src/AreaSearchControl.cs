@@ -178,7 +178,7 @@ public class AreaSearchControl : MonoBehaviour, IEnhancedScrollerDelegate,IBegin
 
                 // The next page is numbered from the rows actually received, not the requested
                 // upper bound, so a short first page still pages on from its real end.
-                index_end = this._data.Count + 0;
+                index_end = this._data.Count;
 
 
 
