@@ -160,7 +160,7 @@ public class ARUI : MonoBehaviour
         {
             ARInterface.instance.enableSetSize(false);
         }
-        // The first entry into AR clears the depth and colour buffers to black, waits briefly,
+        // The first entry into AR clears the colour buffer to black, waits briefly,
         // reactivates the view and loads AR content; later entries skip all of this.
         if (!ARInterface.init_image_target_already)
         {

@@ -51,7 +51,7 @@ public class ARContent : MonoBehaviour
 
     public  IEnumerator singleRealViewLoader( ProductPara _product_para)
     {
-        // Before the image target has initialised, the depth and colour buffers are cleared to
+        // Before the image target has initialised, the colour buffer is cleared to
         // black and one frame is waited, so no stale camera frame shows.
         if (ARInterface.init_image_target_already == false)
         {
