@@ -64,48 +64,48 @@ public class JsonParse : MonoBehaviour
             JsonData jsonObject = JsonMapper.ToObject(ww.text.Trim());
             if (jsonObject["code"].ToString().Equals("0"))
             {
-                JsonData store = jsonObject["data"];
-                for (int j = 0; j < store.Count; j++)
+                JsonData pictures = jsonObject["data"];
+                for (int j = 0; j < pictures.Count; j++)
                 {
                     PicturePara pictureData = new PicturePara();
 
-                    pictureData.pictureId = getJsonData(store[j], "pictureCode");
-                    pictureData.seller = getJsonData(store[j], "sellerName");
-                    pictureData.store_phone = getJsonData(store[j], "sellerPhone");
-                    pictureData.store_mobile = getJsonData(store[j], "sellerMobile");
-                    pictureData.storeAddress = getJsonData(store[j], "sellerAddress");
+                    pictureData.pictureId = getJsonData(pictures[j], "pictureCode");
+                    pictureData.seller = getJsonData(pictures[j], "sellerName");
+                    pictureData.store_phone = getJsonData(pictures[j], "sellerPhone");
+                    pictureData.store_mobile = getJsonData(pictures[j], "sellerMobile");
+                    pictureData.storeAddress = getJsonData(pictures[j], "sellerAddress");
 
 
-                    pictureData.pictureName = getJsonData(store[j], "pictureName");
-                    pictureData.description = getJsonData(store[j], "description");
+                    pictureData.pictureName = getJsonData(pictures[j], "pictureName");
+                    pictureData.description = getJsonData(pictures[j], "description");
 
-                    pictureData.pictureUrl = getJsonData(store[j], "pictureUrl");
-                    pictureData.pictureIcon = getJsonData(store[j], "pictureIcon");
-                    pictureData.style = getJsonData(store[j], "style");
+                    pictureData.pictureUrl = getJsonData(pictures[j], "pictureUrl");
+                    pictureData.pictureIcon = getJsonData(pictures[j], "pictureIcon");
+                    pictureData.style = getJsonData(pictures[j], "style");
 
-                    pictureData.picture_material = getJsonData(store[j], "productMaterial");
+                    pictureData.picture_material = getJsonData(pictures[j], "productMaterial");
 
-                    pictureData.picture_type = (getJsonData(store[j], "shape"));
+                    pictureData.picture_type = (getJsonData(pictures[j], "shape"));
                     // Width, height and favorite are optional. A present value must be integer
                     // text, because int.Parse throws on decimals such as "40.5". The text-based
                     // reader parses width and height as float instead.
-                    if (StaticFunctionList.getJsonData(store[j], "pictureWidth") != null)
+                    if (StaticFunctionList.getJsonData(pictures[j], "pictureWidth") != null)
                     {
 
-                        pictureData.pictureWidth = int.Parse(StaticFunctionList.getJsonData(store[j], "pictureWidth"));
+                        pictureData.pictureWidth = int.Parse(StaticFunctionList.getJsonData(pictures[j], "pictureWidth"));
                     }
-                    if (StaticFunctionList.getJsonData(store[j], "pictureHeight") != null)
+                    if (StaticFunctionList.getJsonData(pictures[j], "pictureHeight") != null)
                     {
-                        pictureData.pictureHeight = int.Parse(StaticFunctionList.getJsonData(store[j], "pictureHeight"));
+                        pictureData.pictureHeight = int.Parse(StaticFunctionList.getJsonData(pictures[j], "pictureHeight"));
                     }
-                    if (StaticFunctionList.getJsonData(store[j], "favorite") != null)
+                    if (StaticFunctionList.getJsonData(pictures[j], "favorite") != null)
                     {
-                        pictureData.favorite = int.Parse(StaticFunctionList.getJsonData(store[j], "favorite"));
+                        pictureData.favorite = int.Parse(StaticFunctionList.getJsonData(pictures[j], "favorite"));
                     }
 
                     // getBoolJsonData yields true only for the literal text "true" or "True". Any
                     // other value, including "1", counts as false.
-                    if (getBoolJsonData(store[j], "hasPictureFrame"))
+                    if (getBoolJsonData(pictures[j], "hasPictureFrame"))
                     {
                         pictureData.hasPictureFrame = true;
                     }
@@ -114,9 +114,9 @@ public class JsonParse : MonoBehaviour
                         pictureData.hasPictureFrame = false;
                     }
 
-                    pictureData.status = getJsonData(store[j], "status");
+                    pictureData.status = getJsonData(pictures[j], "status");
 
-                    if (StaticFunctionList.getBoolJsonData(store[j], "isdelete"))
+                    if (StaticFunctionList.getBoolJsonData(pictures[j], "isdelete"))
                     {
                         pictureData.isOutOfStock = true;
                     }
@@ -125,7 +125,7 @@ public class JsonParse : MonoBehaviour
                         pictureData.isOutOfStock = false;
                     }
 
-                    readPictureFrame(pictureData, store[j]);
+                    readPictureFrame(pictureData, pictures[j]);
 
                     _picture_List.Add(new PictureData(pictureData));
                 }
