@@ -104,7 +104,7 @@ namespace ElraNix.Start
             Field<Button>(config, "m_pShareAppBtn", config.transform);
         }
 
-        /// <summary>The list under Main_menu_UI: the catalogue's banners and suites come here.</summary>
+        /// <summary>The feedback form: its two fields, the note and the sent notice.</summary>
         static void Feedback(MainUI main)
         {
             var feedback = Part(main, "Feedback_UI", main.transform).AddComponent<FeedbackSubmit>();
