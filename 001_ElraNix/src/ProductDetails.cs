@@ -15,8 +15,8 @@ public class ProductDetails : BaseDetail
 
     public static ProductDetails instance;
     /// <summary>
-    /// Static and shared, so duplicate types or stale entries from a reloaded scene make Add in
-    /// Awake throw.
+    /// Static and shared, so it lives across scene reloads; a later Awake with the same type takes
+    /// the entry over.
     /// </summary>
     public static Dictionary<ProductDetailsType, ProductDetails> productDetailsDict;
     public enum ProductDetailsType
